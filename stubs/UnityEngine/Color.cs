@@ -1,0 +1,12 @@
+// Stand-in for Unity's Color.
+using System;
+
+namespace UnityEngine
+{
+    public partial struct Color
+    {
+        public float r, g, b, a;
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+    }
+}

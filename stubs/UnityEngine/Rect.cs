@@ -1,0 +1,11 @@
+// Stand-in for Unity's Rect.
+using System;
+
+namespace UnityEngine
+{
+    public partial struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    }
+}
