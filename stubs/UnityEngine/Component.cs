@@ -1,6 +1,7 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour (coroutines, Invoke, life cycle messages).
 using System;
 using System.Collections;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,20 +26,55 @@ namespace UnityEngine
 
     public partial class Behaviour : Component
     {
-        public bool enabled { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+        internal bool enabledFlag = true;
+        /// <summary>Turning a live MonoBehaviour on or off runs OnEnable/OnDisable (coroutines keep running).</summary>
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set { if (enabledFlag == value) return; enabledFlag = value; if (this is MonoBehaviour b) Engine.EnabledChanged(b); }
+        }
         public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public partial class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { throw new NotImplementedException(); }
-        public Coroutine StartCoroutine(string methodName) { throw new NotImplementedException(); }
-        public void StopCoroutine(Coroutine routine) { throw new NotImplementedException(); }
-        public void StopAllCoroutines() { throw new NotImplementedException(); }
-        public void Invoke(string methodName, float time) { throw new NotImplementedException(); }
-        public void CancelInvoke() { throw new NotImplementedException(); }
-        public void CancelInvoke(string methodName) { throw new NotImplementedException(); }
-        public bool IsInvoking(string methodName) { throw new NotImplementedException(); }
+        internal bool awoken, started, onEnabled;
+
+        /// <summary>Runs the routine up to its first yield now; it goes on in later frames while the object is active.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (destroyed || !Engine.IsLive(gameObject))
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var c = new Coroutine(this, routine);
+            Engine.Coroutines.Add(c);
+            Engine.Advance(c);
+            return c;
+        }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Engine.FindMessage(GetType(), methodName, value);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            Coroutine c = StartCoroutine(routine);
+            if (c != null) c.methodName = methodName;
+            return c;
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
+        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.Coroutines.Where(c => c.owner == this && c.routine == routine).ToArray()) c.Stop(); }
+        public void StopCoroutine(string methodName) { foreach (var c in Engine.Coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray()) c.Stop(); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
+        /// <summary>Calls methodName after time seconds of scaled time (frozen while timeScale is 0).</summary>
+        public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, frame = Time.frameCount }); }
+        public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking() { return Engine.Invokes.Any(i => i.owner == this); }
         public static void print(object message) { Debug.Log(message); }
     }
 }

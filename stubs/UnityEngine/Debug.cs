@@ -1,17 +1,28 @@
-// Stand-in for Unity's Debug: writes to the console.
+// Stand-in for Unity's Debug: writes to the console like Unity's log, and keeps each line in
+// EngineHost.Logs so a host or test can read what was logged.
 using System;
 
 namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
+        static void Write(string line)
+        {
+            Console.WriteLine(line);
+            var logs = EngineHost.Logs;
+            lock (logs)
+            {
+                if (logs.Count >= 100000) logs.RemoveRange(0, 50000);
+                logs.Add(line);
+            }
+        }
+        public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        public static void LogError(object message) { Write("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+        public static void LogException(Exception exception) { Write("Exception: " + exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }

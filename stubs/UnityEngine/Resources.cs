@@ -1,15 +1,48 @@
-// Stand-in for Unity's Resources: TextAssets from files under Resources/, prefabs the host registered, null for missing art.
+// Stand-in for Unity's Resources: TextAssets from files under Resources/ beside the program, prefabs
+// the host registered (EngineHost.RegisterPrefab), null for art that does not exist.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
     public static partial class Resources
     {
+        internal static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
+        internal static readonly Dictionary<string, TextAsset> Texts = new Dictionary<string, TextAsset>();
+        static readonly string[] preferred = { ".json", ".txt", ".xml" };
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static Object Load(string path, Type systemTypeInstance) { throw new NotImplementedException(); }
+        /// <summary>The registered prefab (or its component of that type), else a text file
+        /// Resources/&lt;path&gt;.&lt;ext&gt; as a TextAsset, else null.</summary>
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            if (Prefabs.TryGetValue(path, out GameObject prefab) && prefab)
+            {
+                if (systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
+                if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);
+                return null;
+            }
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (Texts.TryGetValue(path, out TextAsset cached)) return cached;
+            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*")
+                .Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full))
+                .OrderBy(f => { int i = Array.IndexOf(preferred, Path.GetExtension(f).ToLowerInvariant()); return i < 0 ? 99 : i; })
+                .FirstOrDefault();
+            if (file == null) return null;
+            var asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(full) };
+            Texts[path] = asset;
+            return asset;
+        }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { throw new NotImplementedException(); }
-        public static Object[] FindObjectsOfTypeAll(Type type) { throw new NotImplementedException(); }
+        /// <summary>Every object not destroyed, inactive ones and prefabs included.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.AllObjects().OfType<T>().ToArray(); }
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.AllObjects().Where(type.IsInstanceOfType).ToArray(); }
         public static void UnloadAsset(Object assetToUnload) { }
     }
 
