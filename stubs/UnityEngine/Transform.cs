@@ -1,12 +1,11 @@
 // Stand-in for Unity's Transform and RectTransform: the hierarchy and world/local placement.
 // Local position/rotation/scale are stored; world values are computed through the parents.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Transform : Component, IEnumerable
+    public partial class Transform : Component
     {
         internal Transform parentTr;
         internal readonly List<Transform> children = new List<Transform>();
@@ -84,7 +83,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = TMath.Normalize(value); } }
