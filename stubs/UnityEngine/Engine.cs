@@ -35,6 +35,10 @@ namespace UnityEngine
             foreach (var w in all.ToArray()) if (w.TryGetTarget(out Object o) && !o.destroyed) yield return o;
         }
 
+        /// <summary>List search by reference (Object's == treats all destroyed objects as equal).</summary>
+        internal static int IndexOfRef<T>(List<T> list, T item) where T : class { return list.FindIndex(x => ReferenceEquals(x, item)); }
+        internal static void RemoveRef<T>(List<T> list, T item) where T : class { int i = IndexOfRef(list, item); if (i >= 0) list.RemoveAt(i); }
+
         internal static bool IsLive(GameObject go) { return !ReferenceEquals(go, null) && go.inScene && !go.destroyed && go.activeInHierarchy; }
 
         // ---- messages -------------------------------------------------------------------------
@@ -117,7 +121,7 @@ namespace UnityEngine
         }
         internal static void Mark(GameObject go, bool inScene)
         {
-            if (go.inScene != inScene) { go.inScene = inScene; if (inScene) Live.Add(go); else Live.Remove(go); }
+            if (go.inScene != inScene) { go.inScene = inScene; if (inScene) Live.Add(go); else RemoveRef(Live, go); }
             foreach (Transform child in go.tr.children) Mark(child.gameObject, inScene);
         }
         internal static void StopCoroutines(MonoBehaviour b)
@@ -132,16 +136,16 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (IsLive(go)) Deactivate(go);
+                if (go.destroyed) return;
+                go.tr.SetParentRaw(null);
                 SendDestroy(go);
-                Transform parent = go.tr.parentTr;
-                if (!ReferenceEquals(parent, null)) parent.children.Remove(go.tr);
                 Live.RemoveAll(g => g.destroyed);
             }
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour b) { if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); } EndBehaviour(b); }
-                c.gameObject.components.Remove(c);
+                RemoveRef(c.gameObject.components, c);
                 c.destroyed = true;
             }
             else obj.destroyed = true;
@@ -165,7 +169,8 @@ namespace UnityEngine
         }
         static void FlushDestroys()
         {
-            foreach (var d in DelayedDestroy.Where(d => d.time <= Time.time).ToArray()) { DelayedDestroy.Remove(d); PendingDestroy.Add(d.obj); }
+            for (int i = DelayedDestroy.Count - 1; i >= 0; i--)
+                if (DelayedDestroy[i].time <= Time.time) { PendingDestroy.Add(DelayedDestroy[i].obj); DelayedDestroy.RemoveAt(i); }
             while (PendingDestroy.Count > 0)
             {
                 Object o = PendingDestroy[0];

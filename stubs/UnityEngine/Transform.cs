@@ -54,7 +54,7 @@ namespace UnityEngine
         }
         internal void SetParentRaw(Transform p)
         {
-            if (!ReferenceEquals(parentTr, null)) parentTr.children.Remove(this);
+            if (!ReferenceEquals(parentTr, null)) Engine.RemoveRef(parentTr.children, this);
             parentTr = p;
             if (!ReferenceEquals(p, null)) p.children.Add(this);
         }
@@ -65,20 +65,20 @@ namespace UnityEngine
             t.gameObject = gameObject;
             t.CopyLocal(this);
             t.parentTr = parentTr;
-            if (!ReferenceEquals(parentTr, null)) parentTr.children[parentTr.children.IndexOf(this)] = t;
+            if (!ReferenceEquals(parentTr, null)) parentTr.children[Engine.IndexOfRef(parentTr.children, this)] = t;
             foreach (Transform c in children) { c.parentTr = t; t.children.Add(c); }
             children.Clear();
-            gameObject.components[gameObject.components.IndexOf(this)] = t;
+            gameObject.components[Engine.IndexOfRef(gameObject.components, this)] = t;
             gameObject.tr = t;
             destroyed = true;
         }
         List<Transform> Siblings { get { return ReferenceEquals(parentTr, null) ? null : parentTr.children; } }
-        public int GetSiblingIndex() { return Siblings?.IndexOf(this) ?? 0; }
+        public int GetSiblingIndex() { return Siblings == null ? 0 : Engine.IndexOfRef(Siblings, this); }
         public void SetSiblingIndex(int index)
         {
             var s = Siblings;
             if (s == null) return;
-            s.Remove(this);
+            Engine.RemoveRef(s, this);
             s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
