@@ -1,17 +1,118 @@
-// Stand-in for Unity's Vector3.
+// Stand-in for Unity's Vector3: 3D vector math (left-handed, y up, z forward).
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
-    public partial struct Vector3
+    public partial struct Vector3 : IEquatable<Vector3>
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public Vector3(float x, float y) : this(x, y, 0f) { }
+
+        public float this[int i]
+        {
+            get { switch (i) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+            set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+        }
+
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+
+        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
+        public Vector3 normalized { get { return Normalize(this); } }
+        public void Normalize() { this = Normalize(this); }
+        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+        public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1E-05f ? v / m : zero; }
+        public static float Magnitude(Vector3 v) { return v.magnitude; }
+        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
+
+        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 d = target - current;
+            float m = d.magnitude;
+            if (m <= maxDistanceDelta || m == 0f) return target;
+            return current + d / m * maxDistanceDelta;
+        }
+        // Unsigned angle in degrees.
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float den = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            if (den < 1E-15f) return 0f;
+            return Mathf.Acos(Mathf.Clamp(Dot(from, to) / den, -1f, 1f)) * Mathf.Rad2Deg;
+        }
+        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+        {
+            float a = Angle(from, to);
+            return Dot(axis, Cross(from, to)) < 0f ? -a : a;
+        }
+        public static Vector3 Project(Vector3 v, Vector3 onNormal)
+        {
+            float d = Dot(onNormal, onNormal);
+            return d < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / d);
+        }
+        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
+        public static Vector3 Reflect(Vector3 dir, Vector3 normal) { return dir - 2f * Dot(normal, dir) * normal; }
+        public static Vector3 ClampMagnitude(Vector3 v, float maxLength) { return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v; }
+        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
+        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float ma = a.magnitude, mb = b.magnitude;
+            if (ma < 1E-05f || mb < 1E-05f) return Lerp(a, b, t);
+            Vector3 axis = Cross(a, b);
+            if (axis.sqrMagnitude < 1E-10f) axis = Mathf.Abs(a.x) < 0.9f * ma ? Cross(a, right) : Cross(a, up);
+            return Quaternion.AngleAxis(Angle(a, b) * t, axis) * (a / ma) * Mathf.LerpUnclamped(ma, mb, t);
+        }
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+        {
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
+        }
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+        {
+            // Per axis, with the speed limit applied to the whole vector first.
+            Vector3 change = ClampMagnitude(current - target, maxSpeed * Mathf.Max(0.0001f, smoothTime));
+            Vector3 goal = current - change;
+            float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
+            float rx = Mathf.SmoothDamp(current.x, goal.x, ref vx, smoothTime, Mathf.Infinity, deltaTime);
+            float ry = Mathf.SmoothDamp(current.y, goal.y, ref vy, smoothTime, Mathf.Infinity, deltaTime);
+            float rz = Mathf.SmoothDamp(current.z, goal.z, ref vz, smoothTime, Mathf.Infinity, deltaTime);
+            currentVelocity = new Vector3(vx, vy, vz);
+            return new Vector3(rx, ry, rz);
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+        // Equal when closer than 1e-5, as in Unity.
+        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+        public bool Equals(Vector3 o) { return x == o.x && y == o.y && z == o.z; }
+        public override bool Equals(object o) { return o is Vector3 v && Equals(v); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+        public string ToString(string format)
+        {
+            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
+        }
     }
 }
