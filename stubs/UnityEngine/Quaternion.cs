@@ -43,7 +43,7 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
-        static float Wrap360(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a; }
+        static float Wrap360(float a) { a = a % 360f + 0f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a; }
 
         public static Quaternion Euler(float x, float y, float z)
         {

@@ -1,0 +1,22 @@
+// Stand-in for Unity's Camera: view settings as data; Camera.main finds the enabled "MainCamera".
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float depth { get; set; }
+
+        // The first enabled camera tagged "MainCamera" on an active object, or null.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in FindObjectsOfType<Camera>())
+                    if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera") return c;
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in for Unity's Collider and its Box, Sphere, Capsule and Mesh shapes: shape data and world bounds.
+// No physics runs; the host's part sends the trigger and collision messages.
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        // World box of the shape's local box (see each shape).
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds l = LocalBounds();
+                Vector3 c = l.center, e = l.extents;
+                Bounds b = new Bounds(transform.TransformPoint(c - e), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                    b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
+                return b;
+            }
+        }
+        internal virtual Bounds LocalBounds() { return new Bounds(); }
+    }
+
+    public sealed class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds LocalBounds() { return new Bounds(center, size); }
+    }
+
+    public sealed class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds LocalBounds() { return new Bounds(center, Vector3.one * (2f * radius)); }
+    }
+
+    public sealed class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        // Axis of the capsule: 0 = x, 1 = y, 2 = z.
+        public int direction { get; set; } = 1;
+        internal override Bounds LocalBounds()
+        {
+            Vector3 s = Vector3.one * (2f * radius);
+            s[direction] = Mathf.Max(height, 2f * radius);
+            return new Bounds(center, s);
+        }
+    }
+
+    public sealed class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        internal override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's Font: a named font asset.
+namespace UnityEngine
+{
+    public sealed class Font : Object
+    {
+        public Font() { name = ""; }
+        public Font(string name) { this.name = name; }
+    }
+}
