@@ -10,6 +10,7 @@ namespace UnityEngine
         List<KeyValuePair<string, object>> m_Props = new List<KeyValuePair<string, object>>();
         List<string> m_Keywords = new List<string>();
 
+        internal Renderer instanceOwner;
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = -1;
 

@@ -1,14 +1,13 @@
 // Stand-in for Unity's Renderer and MeshRenderer: materials (shared and per-renderer copies), bounds, lightmap data.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
+        // Reading .material(s) first copies each material this renderer has not copied itself
+        // (a copied renderer, e.g. from Instantiate, makes its own copies again).
         Material[] m_Materials = new Material[0];
-        // Materials this renderer copied for itself; reading .material(s) copies any other one first.
-        List<Material> m_Own = new List<Material>();
 
         public bool enabled { get; set; } = true;
         public int lightmapIndex { get; set; } = -1;
@@ -26,12 +25,12 @@ namespace UnityEngine
         Material Own(int i)
         {
             Material m = m_Materials[i];
-            if (m == null || !m_Own.Contains(m))
+            if (m == null || !ReferenceEquals(m.instanceOwner, this))
             {
                 // An empty slot gets a fresh material so callers can set its properties.
                 m = m == null ? new Material(Shader.Find("Standard")) { name = "Default-Material (Instance)" } : new Material(m) { name = m.name + " (Instance)" };
+                m.instanceOwner = this;
                 m_Materials[i] = m;
-                m_Own.Add(m);
             }
             return m;
         }
