@@ -1,0 +1,8 @@
+// Stand-in for Unity UI's Image: the sprite it shows.
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        // sprite: waits for UnityEngine.Sprite (math)
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity UI's RawImage: a texture shown as is.
+namespace UnityEngine.UI
+{
+    public class RawImage : MaskableGraphic
+    {
+        // texture: waits for UnityEngine.Texture (math)
+    }
+}
