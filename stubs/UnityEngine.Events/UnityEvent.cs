@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEvent, UnityEvent<T0>, UnityAction and UnityAction<T0>: runtime listeners
 // (AddListener/RemoveListener/RemoveAllListeners) and persistent calls (what an inspector wires up:
 // a target object, a method name and an optional fixed argument) that Invoke runs, persistent first.
+// Runtime listeners are [NonSerialized]: like Unity, a copy made by Instantiate does not carry them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,20 +20,23 @@ namespace UnityEngine.Events
         public object argument;
         public bool hasArgument;
 
-        // A method with no parameter is called bare; with one, the fixed argument if given, else the event's.
+        // The method taking the fixed argument (or the event's) if there is one, else one taking none.
         internal void Invoke(object[] eventArgs)
         {
             if (target == null || string.IsNullOrEmpty(methodName)) return;
-            const BindingFlags F = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            int n = hasArgument ? 1 : eventArgs.Length;
-            foreach (MethodInfo m in target.GetType().GetMethods(F))
-            {
-                if (m.Name != methodName || m.GetParameters().Length != n) continue;
-                try { m.Invoke(target, hasArgument ? new[] { argument } : eventArgs); }
-                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-                return;
-            }
-            Debug.LogError("UnityEvent: no method " + methodName + " with " + n + " parameter(s) on " + target.GetType().Name);
+            object[] args = hasArgument ? new[] { argument } : eventArgs;
+            MethodInfo m = Find(args.Length);
+            if (m == null && (m = Find(0)) != null) args = new object[0];
+            if (m == null) { Debug.LogError("UnityEvent: no method " + methodName + " on " + target.GetType().Name); return; }
+            try { m.Invoke(target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        }
+
+        MethodInfo Find(int count)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (m.Name == methodName && m.GetParameters().Length == count) return m;
+            return null;
         }
     }
 
@@ -44,7 +48,6 @@ namespace UnityEngine.Events
         // Host-side wiring, as the inspector would do it.
         public void AddPersistentListener(Object target, string methodName) { persistentCalls.Add(new PersistentCall { target = target, methodName = methodName }); }
         public void AddPersistentListener(Object target, string methodName, object argument) { persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true }); }
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
 
         protected void InvokePersistent(object[] args) { foreach (PersistentCall c in persistentCalls.ToArray()) c.Invoke(args); }
     }
@@ -52,28 +55,30 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
+        [NonSerialized] List<UnityAction> calls;
+        List<UnityAction> Calls { get { return calls ?? (calls = new List<UnityAction>()); } }
+        public void AddListener(UnityAction call) { Calls.Add(call); }
+        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
+        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
-            foreach (UnityAction c in calls.ToArray()) c();
+            foreach (UnityAction c in Calls.ToArray()) c();
         }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
+        [NonSerialized] List<UnityAction<T0>> calls;
+        List<UnityAction<T0>> Calls { get { return calls ?? (calls = new List<UnityAction<T0>>()); } }
+        public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
+        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> c in calls.ToArray()) c(arg0);
+            foreach (UnityAction<T0> c in Calls.ToArray()) c(arg0);
         }
     }
 }

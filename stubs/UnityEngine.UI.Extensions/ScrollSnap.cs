@@ -1,6 +1,6 @@
-// Stand-in for the UI Extensions ScrollSnap: a paged list whose pages are the children of `content`
-// (or of its own object). ChangePage clamps to the pages there are and, when a ScrollRect sits on the
-// same object, scrolls it horizontally to that page; ResetPage goes back to the first page.
+// Stand-in for the UI Extensions ScrollSnap: a paged list on a ScrollRect whose pages are the children
+// of the ScrollRect's content (of its own object when there is none). ChangePage clamps to the pages
+// there are and scrolls the ScrollRect horizontally to that page at once; ResetPage goes back to page 0.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +9,6 @@ namespace UnityEngine.UI.Extensions
 {
     public class ScrollSnap : MonoBehaviour
     {
-        public Transform content;
         int page;
 
         public int CurrentPage() { return page; }
@@ -17,9 +16,10 @@ namespace UnityEngine.UI.Extensions
 
         public void ChangePage(int target)
         {
-            int count = (content != null ? content : transform).childCount;
-            page = Math.Clamp(target, 0, Math.Max(0, count - 1));
             ScrollRect rect = GetComponent<ScrollRect>();
+            Transform pages = rect != null && rect.content != null ? rect.content : transform;
+            int count = pages.childCount;
+            page = Math.Clamp(target, 0, Math.Max(0, count - 1));
             if (rect != null && count > 1) rect.horizontalNormalizedPosition = page / (float)(count - 1);
         }
     }
