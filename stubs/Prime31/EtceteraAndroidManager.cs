@@ -1,0 +1,43 @@
+// Stand-in for Prime31's EtceteraAndroidManager (namespace Prime31): the events an Android alert answers with.
+// The host (or a test) answers the open alert with AnswerAlert(button) or CancelAlert() — the stand-in's own hooks.
+using System;
+using UnityEngine;
+
+namespace Prime31
+{
+    public static class EtceteraAndroidManager
+    {
+        /// <summary>Raised with the text of the button pressed.</summary>
+        public static event Action<string> alertButtonClickedEvent;
+        /// <summary>Raised when the alert is dismissed without a button (Back key or outside tap).</summary>
+        public static event Action alertCancelledEvent;
+
+        /// <summary>Presses a button of the open alert; false when no alert is open.</summary>
+        public static bool AnswerAlert(string button)
+        {
+            if (EtceteraAndroid.CurrentAlert == null) return false;
+            EtceteraAndroid.CurrentAlert = null;
+            Debug.Log("[Etcetera] alert answered: " + button);
+            alertButtonClickedEvent?.Invoke(button);
+            return true;
+        }
+
+        /// <summary>Dismisses the open alert; false when no alert is open.</summary>
+        public static bool CancelAlert()
+        {
+            if (EtceteraAndroid.CurrentAlert == null) return false;
+            EtceteraAndroid.CurrentAlert = null;
+            Debug.Log("[Etcetera] alert cancelled");
+            alertCancelledEvent?.Invoke();
+            return true;
+        }
+
+        internal static void Reset()
+        {
+            alertButtonClickedEvent = null;
+            alertCancelledEvent = null;
+            EtceteraAndroid.CurrentAlert = null;
+            EtceteraAndroid.IsProgressDialogShowing = false;
+        }
+    }
+}
