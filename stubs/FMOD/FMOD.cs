@@ -1,0 +1,15 @@
+// Stand-in for the FMOD low-level API types the scripts name (namespace FMOD): RESULT and VECTOR.
+namespace FMOD
+{
+    public enum RESULT
+    {
+        OK,
+        ERR_INVALID_HANDLE,
+        ERR_INVALID_PARAM,
+    }
+
+    public struct VECTOR
+    {
+        public float x, y, z;
+    }
+}
