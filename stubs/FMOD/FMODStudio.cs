@@ -1,7 +1,7 @@
 // Stand-in for the FMOD Studio API (namespace FMOD.Studio) as MenuSound, MusicEmitter and VoiceEmitter use it:
 // EventInstance, ParameterInstance, ATTRIBUTES_3D, STOP_MODE, PLAYBACK_STATE and UnityUtil.to3DAttributes.
 // No audio is played: an event instance keeps its path, parameters, volume, 3D attributes and playing state.
-// Instances are made by FMODUnity.RuntimeManager.CreateInstance(path). Every parameter name exists on every
+// Instances are made by FMOD_StudioSystem.instance.GetEvent(path). Every parameter name exists on every
 // event (no banks are loaded); a released instance answers ERR_INVALID_HANDLE.
 using System.Collections.Generic;
 using UnityEngine;
@@ -68,7 +68,7 @@ namespace FMOD.Studio
         {
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
             IsReleased = true;
-            FMODUnity.RuntimeManager.Forget(this);
+            FMOD_StudioSystem.instance.Forget(this);
             return RESULT.OK;
         }
 

@@ -21,10 +21,6 @@ public class IronSource
 
     public void init(string appKey) { Debug.Log("[IronSource] init " + appKey); }
 
-    public void setConsent(bool consent) { Debug.Log("[IronSource] setConsent " + consent); }
-
-    public void onApplicationPause(bool isPaused) { }
-
     public bool isRewardedVideoAvailable() { return videoAvailable; }
 
     public void showRewardedVideo() { showRewardedVideo("DefaultRewardedVideo"); }

@@ -92,10 +92,8 @@ public static class MoPubManager
     public static event Action<string> OnConsentDialogFailedEvent;
     /// <summary>Ad unit id, error.</summary>
     public static event Action<string, string> OnAdFailedEvent;
-    public static event Action<string> OnInterstitialLoadedEvent;
     /// <summary>Ad unit id, error.</summary>
     public static event Action<string, string> OnInterstitialFailedEvent;
-    public static event Action<string> OnInterstitialDismissedEvent;
 
     internal static void RaiseConsentDialogFailed(string error) { OnConsentDialogFailedEvent?.Invoke(error); }
     internal static void RaiseAdFailed(string adUnitId, string error) { OnAdFailedEvent?.Invoke(adUnitId, error); }
@@ -107,8 +105,6 @@ public static class MoPubManager
         OnConsentDialogLoadedEvent = null;
         OnConsentDialogFailedEvent = null;
         OnAdFailedEvent = null;
-        OnInterstitialLoadedEvent = null;
         OnInterstitialFailedEvent = null;
-        OnInterstitialDismissedEvent = null;
     }
 }

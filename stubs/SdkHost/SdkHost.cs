@@ -16,7 +16,7 @@ public static class SdkHost
         IronSource.Reset();
         IronSourceEvents.Reset();
         ZalderexMoreGames.MoreGamesPanelController.Reset();
-        FMODUnity.RuntimeManager.Reset();
+        FMOD_StudioSystem.Reset();
         DG.Tweening.TweenManager.Reset();
         UnityEngine.Social.Reset();
     }
