@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class DriverInfo
+{
+	public string Name;
+}

@@ -1,0 +1,8 @@
+public enum GameState
+{
+	Starting,
+	Racing,
+	Paused,
+	Ending,
+	Ended
+}

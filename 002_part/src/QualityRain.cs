@@ -1,0 +1,6 @@
+public enum QualityRain
+{
+	QR_Off,
+	QR_Simple,
+	QR_Best
+}

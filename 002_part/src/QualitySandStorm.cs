@@ -1,0 +1,5 @@
+public enum QualitySandStorm
+{
+	QS_Off,
+	QS_On
+}

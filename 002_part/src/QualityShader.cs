@@ -1,0 +1,5 @@
+public enum QualityShader
+{
+	QS_Simple,
+	QS_Full
+}
