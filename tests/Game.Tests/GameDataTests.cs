@@ -1,0 +1,122 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GameDataTests
+{
+	// A career menu as the stage buttons see it: the chooser, the menu logic and the next menu.
+	static CareerEventSelection CareerMenu()
+	{
+		GameObject menu = new GameObject("menu");
+		menu.SetActive(false);
+		CareerEventSelection chooser = menu.AddComponent<CareerEventSelection>();
+		chooser.m = menu.AddComponent<MenuLogic>();
+		chooser.m.Header = new GameObject("header");
+		chooser.g = new GameObject("garage");
+		chooser.g.SetActive(false);
+		return chooser;
+	}
+
+	[Fact]
+	public void ChosenCareerEventSetsUpWhatTheRaceReads()
+	{
+		EngineHost.Reset();
+		PlayerProfile.Instance.CareerStageUnlocked = 49;
+		CareerEventSelection chooser = CareerMenu();
+		GameSettings s = GameSettings.Instance;
+
+		chooser.OnSelectEvent(3);
+		CareerSettings.sCareerEvent jam = CareerSettings.Instance.Career[2];
+		Assert.Equal(GameMode.Jam, s.GameMode);
+		Assert.Equal(jam._CheckPointAmmount, s.checkpointAmmount);
+		Assert.True(chooser.g.activeSelf);
+		Assert.Same(chooser.g, chooser.m.CurrentMenu);
+
+		chooser.OnSelectEvent(15);
+		CareerSettings.sCareerEvent race = CareerSettings.Instance.Career[14];
+		Assert.Equal(GameType.Career, s.GameType);
+		Assert.Equal(GameSettings.LastEvent.Career, s.lastEventForGA);
+		Assert.Equal(14, s.currentCareerEvent);
+		Assert.Equal(14, PlayerProfile.Instance.LastPlayedCareerLevel);
+		Assert.Equal(race._GameMode, s.GameMode);
+		Assert.Equal(race._Laps, s.laps);
+		Assert.Equal(race._Opponents.Length + 1, s.NumberOfDrivers);
+		Assert.Equal(race._Difficulty * 3, s.difficulty);
+		Assert.Equal("Hawaii", s.mapPath);
+		Assert.Equal(race._TrackNumber, s.raceTrack);
+		// The opponents are live components whose cars are garage cars.
+		Assert.Equal("Vehicles/X-Revo", race._Opponents[0].GetCar());
+		Assert.All(race._Opponents, o => Assert.NotNull(s.GetCarByID(o.GetCar())));
+	}
+
+	[Fact]
+	public void LockedCareerStageIsIgnored()
+	{
+		EngineHost.Reset();
+		PlayerProfile.Instance.CareerStageUnlocked = 4;
+		CareerEventSelection chooser = CareerMenu();
+
+		chooser.OnSelectEvent(6);
+		Assert.Equal(GameType.Undefined, GameSettings.Instance.GameType);
+		Assert.False(chooser.g.activeSelf);
+		chooser.OnSelectEvent(5);
+		Assert.Equal(4, GameSettings.Instance.currentCareerEvent);
+	}
+
+	[Fact]
+	public void GameDataMatchesTheEconomyTables()
+	{
+		EngineHost.Reset();
+		GameSettings s = GameSettings.Instance;
+		CareerSettings.sCareerEvent[] career = CareerSettings.Instance.Career;
+		int[] costs = RALVENIXDynamicConstants.CarCoinCosts;
+		int[] first = RALVENIXDynamicConstants.CareerRewardCoins1stPlace;
+
+		Assert.Equal(costs, s.AllVehicle.Select(v => v.UnlockPrice));
+		Assert.Equal(first, career.Select(e => e.EventPrize));
+		Assert.Equal(new[] { "GreenFields", "Hawaii", "SandDunes", "RedRock3" }, s.AllMaps.Select(m => m.Id));
+		Assert.Equal("Vehicles/Beetle 1", s.AllVehicle[0].Id);
+		Assert.Equal("Vehicles/Beetle/chassis_01", s.AllVehicle[0].paints[0].Paint);
+		for (int i = 0; i < career.Length; i++)
+		{
+			// Every event is on a map unlocked before it, with at most five opponents (six voices).
+			MapInfo map = s.AllMaps.Single(m => m.Id == CareerSettings.Instance.GetMap(i));
+			Assert.True(map.UnlockEvent == 0 || map.UnlockEvent < i, "event " + i);
+			Assert.InRange(career[i]._Opponents.Length, 1, 5);
+			Assert.True(career[i]._Opponents.Length <= s.AllDirverNames.Length);
+		}
+	}
+
+	[Fact]
+	public void CareerPodiumsUnlockTheMaps()
+	{
+		EngineHost.Reset();
+		PlayerProfile p = new PlayerProfile();
+		p.Load();
+		Assert.Empty(p.UnlockItemsForCareerEvent(8));
+		Assert.Equal("Hawaii", p.UnlockItemsForCareerEvent(9).Single().Value);
+		Assert.Equal(2, p.UnlockItemsForCareerEvent(49).Count);
+	}
+
+	[Fact]
+	public void LoadingSceneGoesToTheMenuOrTheMap()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("LoadingScene", () => new GameObject("loading").AddComponent<LoadingScene>());
+		EngineHost.RegisterScene("MenuScene", () => new GameObject("menu scene"));
+		EngineHost.RegisterScene("SandDunes", () => new GameObject("sand dunes scene"));
+
+		GameSettings.Instance.loadmenu = true;
+		SceneManager.LoadScene("LoadingScene");
+		EngineHost.Run(0.2f);
+		Assert.NotNull(GameObject.Find("menu scene"));
+		Assert.False(GameSettings.Instance.loadmenu);
+
+		GameSettings.Instance.mapPath = "SandDunes";
+		SceneManager.LoadScene("LoadingScene");
+		EngineHost.Run(0.2f);
+		Assert.NotNull(GameObject.Find("sand dunes scene"));
+		Assert.Null(GameObject.Find("menu scene"));
+	}
+}
