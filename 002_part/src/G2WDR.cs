@@ -4,9 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Daily reward panel. One claim per calendar day for up to 30 days; day n (counting from 0)
-/// pays BaseDR + n * DRIncrement coins. Progress is kept in PlayerPrefs. While the panel is up,
-/// Escape handling elsewhere is paused (ignoreEscape, shared by every popup).
+/// Daily reward panel (this object, hidden until shown). One claim per calendar day for up to
+/// 30 days; day n (counting from 0) pays BaseDR + n * DRIncrement coins. Progress is kept in
+/// PlayerPrefs. While the panel is up, Escape handling elsewhere is paused (ignoreEscape, shared
+/// by every popup).
 /// </summary>
 public class G2WDR : MonoBehaviour
 {
@@ -17,7 +18,6 @@ public class G2WDR : MonoBehaviour
 	const string DaysKey = "DR_CLAIMED_DAYS";
 	const string DateKey = "DR_LAST_CLAIM_DATE";
 
-	public GameObject panel;
 	public Text dayLabel;
 	public Text rewardLabel;
 
@@ -52,7 +52,7 @@ public class G2WDR : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		panel.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -72,7 +72,7 @@ public class G2WDR : MonoBehaviour
 			dayLabel.text = "DAY " + ClaimedDays;
 			rewardLabel.text = ClaimedDays < MaxDays ? "COME BACK TOMORROW" : "ALL REWARDS CLAIMED";
 		}
-		panel.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -90,7 +90,7 @@ public class G2WDR : MonoBehaviour
 			PlayerProfile.Instance.Save();
 			PlayerPrefs.Save();
 		}
-		panel.SetActive(false);
+		gameObject.SetActive(false);
 		ignoreEscape = false;
 		if (caller != null)
 			caller.SendMessage("UpdateBlipStatus");
