@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Firebase.Analytics;
+using Firebase.Messaging;
+using Prime31;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServicesTests
+{
+	// The SDK stand-ins and the profile singleton back to their first state as well.
+	static void ResetServices()
+	{
+		SdkHost.Reset();
+		typeof(PlayerProfile).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
+	}
+
+	static T Inactive<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	static Text Label(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<Text>();
+	}
+
+	[Fact]
+	public void AnalyticsSendsKeyValuePairsUserPropertiesAndFtueOnce()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		MenuLogic m = Inactive<MenuLogic>("MenuLogic");
+		m.FireBaseSelectCareer();
+		RALVENIXHelper.SessionCount = 4;
+		RALVENIXAnalyticsHelper.LogFirebaseEvent("rewarded", "coins", 250, "share", 0.5f);
+		Assert.Contains("event select_chapter chapter_name=career chapter_state=unlocked", FirebaseAnalytics.Logged);
+		Assert.Contains("user_property session_count=4", FirebaseAnalytics.Logged);
+		Assert.Contains("event rewarded coins=250 share=0.5", FirebaseAnalytics.Logged);
+
+		// Closing the GDPR popup sends the first-time event once, however often it is closed.
+		m.GDPR_Popup = new GameObject("GDPR");
+		m.MainMenu = new GameObject("Main");
+		m.CloseGDPR();
+		m.CloseGDPR();
+		Assert.Single(FirebaseAnalytics.Logged, l => l.StartsWith("event ftue_ad_permission"));
+		Assert.Equal(2, FirebaseAnalytics.Logged.Count(l => l.StartsWith("event privacy_policy_accept")));
+	}
+
+	[Fact]
+	public void BannersAndInterstitialsStopOnceAdsAreRemoved()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		RALVENIXAdHelper.DestroyAds();
+		string banner = RALVENIXHelper.mopubBannerPhoneID;
+		RALVENIXAdHelper.CreateBanner();
+		RALVENIXAdHelper.ShowBanner();
+		Assert.True(MoPubAndroid.Banners[banner]);
+		RALVENIXAdHelper.HideBanner();
+		Assert.False(MoPubAndroid.Banners[banner]);
+		AdvertManager.Instance.ShowInterstitial();
+		Assert.Contains(EngineHost.Logs, l => l.Contains("RequestInterstitialAd"));
+
+		// Once ads are removed nothing more reaches the ad service.
+		PlayerProfile.Instance.ShowAds = 0;
+		RALVENIXAdHelper.DestroyAds();
+		EngineHost.Logs.Clear();
+		RALVENIXAdHelper.CreateBanner();
+		RALVENIXAdHelper.ShowBanner();
+		RALVENIXAdHelper.RequestInterstitial();
+		AdvertManager.Instance.ShowInterstitial();
+		Assert.Empty(MoPubAndroid.Banners);
+		Assert.DoesNotContain(EngineHost.Logs, l => l.Contains("[MoPub]"));
+	}
+
+	[Fact]
+	public void RewardVideoReportsWhatTheAdServiceAnswers()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		Assert.False(AdvertManager.Instance.isGDPRConsentLoaded);
+		bool? loaded = null, watched = null;
+		AdvertManager.Instance.LoadRewardVideo(ok => loaded = ok);
+		AdvertManager.Instance.ShowRewardVideo(ok => watched = ok);
+		Assert.Null(loaded);
+		Assert.False(watched);
+
+		// A video arriving later answers the waiting load; watching it to the end is a success.
+		IronSource.SetTestVideoAvailable(true);
+		Assert.True(loaded);
+		AdvertManager.Instance.ShowRewardVideo(ok => watched = ok);
+		Assert.True(watched);
+		Assert.Equal(1, RALVENIXHelper.VidsWatchedCount);
+	}
+
+	static Shop ShopScreen()
+	{
+		Shop s = Inactive<Shop>("Shop");
+		s.removeAdsDollarCost = Label("RemoveAdsCost", s.gameObject);
+		s.comboDollarCost = Label("ComboCost", s.gameObject);
+		s.comboButton = new GameObject("Combo").AddComponent<Button>();
+		s.raButton = new GameObject("RemoveAds").AddComponent<Button>();
+		s.storeItems = new GameObject[0];
+		s.storeItemsPanel = new GameObject("Items");
+		s.packName = "Coin Pack 1";
+		return s;
+	}
+
+	[Fact]
+	public void UnpaidPurchasesShowTheErrorAlertAndUnlockNothing()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		InAppManager.Instance.Init(ref Shop.SkusAndroid);
+		Assert.Null(InAppManager.Instance.Skus);
+		Shop shop = ShopScreen();
+		int coins = PlayerProfile.Instance.Coins;
+
+		shop.OnBuyCombo();
+		Assert.Equal("PURCHASE ERROR", EtceteraAndroid.CurrentAlert.title);
+		EtceteraAndroidManager.AnswerAlert("OK");
+		shop.OnBuyPack(0);
+		Assert.NotNull(EtceteraAndroid.CurrentAlert);
+		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
+		Assert.False(PlayerProfile.Instance.ComboPurchased);
+		Assert.False(PlayerProfile.Instance.IsCarUnlocked(1));
+		Assert.Equal(1, PlayerProfile.Instance.ShowAds);
+		Assert.Equal(coins, PlayerProfile.Instance.Coins);
+	}
+
+	[Fact]
+	public void PaidPurchasesUnlockWhatTheHandlersSay()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		GoogleIAB.TestPaid = true;
+		GoogleIAB.TestSkus = new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "com.ralnovan.rhcc.combo", price = "$7.99", priceCurrencyCode = "USD" } };
+		InAppManager.Instance.Init(ref Shop.SkusAndroid);
+		Assert.Equal("USD $7.99", RALVENIXHelper.GetStorePrice(InAppManager.Instance.Skus, "com.ralnovan.rhcc.combo"));
+		Shop shop = ShopScreen();
+		int coins = PlayerProfile.Instance.Coins;
+
+		// A coin pack is bought, consumed, and its coins paid.
+		shop.OnBuyPack(0);
+		Assert.Equal(coins + RALVENIXDynamicConstants.Coinpack1Value, PlayerProfile.Instance.Coins);
+		Assert.Empty(GoogleIAB.Owned);
+
+		// The combo unlocks every car and removes ads.
+		shop.OnBuyCombo();
+		Assert.Null(EtceteraAndroid.CurrentAlert);
+		Assert.True(PlayerProfile.Instance.ComboPurchased);
+		Assert.Equal(0, PlayerProfile.Instance.ShowAds);
+		for (int i = 0; i < 6; i++)
+			Assert.True(PlayerProfile.Instance.IsCarUnlocked(i));
+		Assert.Equal("Purchased", shop.comboDollarCost.text);
+	}
+
+	[Fact]
+	public void AchievementsSignInThenShowAndReport()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		Inactive<Options>("Options").OnSocialButton();
+		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal(1, Social.AchievementsUIShown);
+		Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_ID_1"]);
+	}
+
+	[Fact]
+	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		SoundManager sm = null;
+		MenuSound menuSound = null;
+		EngineHost.Build(() =>
+		{
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			GameObject go = new GameObject("soundmanager");
+			sm = go.AddComponent<SoundManager>();
+			sm.musicPool = new[] { "event:/Music/Track1" };
+			menuSound = go.AddComponent<MenuSound>();
+		});
+		PlayerProfile.Instance.MusicVolume = 0.4f;
+		GameObject.Find("soundmanager").GetComponent<SoundManager>().PlayRandomMusicFromPool();
+		menuSound.PlayEvent(2f);
+		var music = FMOD_StudioSystem.instance.Instances.Single(e => e.Path == "event:/Music/Track1");
+		var gui = FMOD_StudioSystem.instance.Instances.Single(e => e.Path == "event:/GUI");
+		Assert.True(music.IsPlaying && gui.IsPlaying);
+		Assert.Equal(2f, gui.Parameters["GUI_Event"]);
+		Assert.Equal(0.4f, music.Volume);
+
+		// The music follows the volume setting, and a new track replaces the old one.
+		PlayerProfile.Instance.MusicVolume = 0.7f;
+		EngineHost.Step();
+		Assert.Equal(0.7f, music.Volume);
+		sm.PlayRandomMusicFromPool();
+		Assert.True(music.IsReleased);
+		Assert.Single(FMOD_StudioSystem.instance.Instances, e => e.Path == "event:/Music/Track1");
+	}
+
+	[Fact]
+	public void StringsFileHasEveryKeyTheCodeAsksFor()
+	{
+		EngineHost.Reset();
+		Locale.Load("en");
+		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!Directory.Exists(Path.Combine(dir.FullName, "002_part")))
+			dir = dir.Parent;
+		var keys = Directory.GetFiles(Path.Combine(dir.FullName, "002_part", "src"), "*.cs")
+			.SelectMany(f => Regex.Matches(File.ReadAllText(f), "Locale\\.Get *\\(\"([^\"]+)\"\\)").Select(x => x.Groups[1].Value))
+			.Concat(Enumerable.Range(0, 7).Select(n => "format." + n)).Distinct().ToList();
+		Assert.True(keys.Count > 20);
+		Assert.Empty(keys.Where(k => Locale.Get(k) == k && k != "YES" && k != "NO"));
+		Assert.Equal("missing.key", Locale.Get("missing.key"));
+	}
+
+	[Fact]
+	public void LanguageChoiceRedrawsTextsNamedByTheirKeys()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		LanguageSelector selector = null;
+		Text units = null, other = null;
+		EngineHost.Build(() =>
+		{
+			GameObject menu = new GameObject("Menu");
+			menu.AddComponent<Localizer>();
+			GameObject hidden = new GameObject("Options");
+			hidden.SetActive(false);
+			units = Label("kmh", hidden);
+			other = Label("Title", menu);
+			units.text = other.text = "?";
+			GameObject lang = new GameObject("Language");
+			new GameObject("BottomLeftButton").transform.SetParent(lang.transform, false);
+			selector = lang.AddComponent<LanguageSelector>();
+			selector.selector = new GameObject("Selector", typeof(RectTransform)).AddComponent<Image>();
+			Button en = new GameObject("en", typeof(RectTransform)).AddComponent<Button>();
+			en.image = en.gameObject.AddComponent<Image>();
+			selector.languageButtons = new[] { en };
+		});
+		EngineHost.Step();
+		EngineHost.Step();
+		Assert.Equal("KM/H", units.text);
+		units.text = "?";
+		selector.SwitchLanguage((int)Locales.en);
+		EngineHost.Step();
+		EngineHost.Step();
+		Assert.Equal("KM/H", units.text);
+		Assert.Equal("?", other.text);
+		Assert.Equal("en", PlayerProfile.Instance.Locale);
+	}
+
+	static G2WDR DailyReward(out GameObject caller)
+	{
+		G2WDR dr = null;
+		GameObject c = null;
+		EngineHost.Build(() =>
+		{
+			GameObject go = new GameObject("DailyReward");
+			dr = go.AddComponent<G2WDR>();
+			dr.dayLabel = Label("Day", go);
+			dr.rewardLabel = Label("Reward", go);
+			c = new GameObject("Caller");
+			c.AddComponent<BlipReceiver>();
+		});
+		caller = c;
+		return dr;
+	}
+
+	static void ClaimedYesterday(int days)
+	{
+		PlayerPrefs.SetInt("DR_CLAIMED_DAYS", days);
+		PlayerPrefs.SetString("DR_LAST_CLAIM_DATE", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
+	}
+
+	[Fact]
+	public void DailyRewardPaysOnceADayGrowingAndTellsTheCaller()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		G2WDR dr = DailyReward(out GameObject caller);
+		Assert.Same(dr, G2WDR.Instance);
+		Assert.False(dr.gameObject.activeSelf);
+		int coins = PlayerProfile.Instance.Coins;
+
+		Assert.True(G2WDR.isRewardAvailable);
+		dr.ShowDRUI(caller);
+		Assert.True(dr.gameObject.activeSelf && G2WDR.ignoreEscape);
+		Assert.Equal(RALVENIXDynamicConstants.BaseDR.ToString(), dr.rewardLabel.text);
+		dr.OnClaim();
+		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR, PlayerProfile.Instance.Coins);
+		Assert.Equal(1, caller.GetComponent<BlipReceiver>().calls);
+		Assert.False(dr.gameObject.activeSelf || G2WDR.ignoreEscape);
+
+		// A second claim the same day pays nothing; the next day pays one increment more.
+		dr.ShowDRUI(caller);
+		dr.OnClaim();
+		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR, PlayerProfile.Instance.Coins);
+		Assert.False(G2WDR.isRewardAvailable);
+		ClaimedYesterday(1);
+		dr.ShowDRUI(caller);
+		dr.OnClaim();
+		Assert.Equal(coins + 2 * RALVENIXDynamicConstants.BaseDR + RALVENIXDynamicConstants.DRIncrement, PlayerProfile.Instance.Coins);
+		Assert.Equal(2, dr.lastClaimedDay);
+	}
+
+	[Fact]
+	public void DailyRewardStopsAfterThirtyDays()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		G2WDR dr = DailyReward(out GameObject caller);
+		ClaimedYesterday(29);
+		int coins = PlayerProfile.Instance.Coins;
+		dr.ShowDRUI(caller);
+		dr.OnClaim();
+		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR + 29 * RALVENIXDynamicConstants.DRIncrement, PlayerProfile.Instance.Coins);
+		ClaimedYesterday(30);
+		Assert.False(G2WDR.isRewardAvailable);
+		Assert.Equal(30, dr.lastClaimedDay);
+	}
+
+	[Fact]
+	public void BackKeyClicksTheButtonUnlessAPopupIsUp()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		int clicks = 0;
+		ClickButtonOnBack back = null;
+		GameObject popup = null;
+		EngineHost.Build(() =>
+		{
+			Button b = new GameObject("Back").AddComponent<Button>();
+			b.onClick.AddListener(() => clicks++);
+			back = b.gameObject.AddComponent<ClickButtonOnBack>();
+			popup = new GameObject("Popup");
+			popup.SetActive(false);
+			popup.AddComponent<RALVENIXPopup>().mainMenuBackHandler = back;
+		});
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.Equal(1, clicks);
+		popup.SetActive(true);
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.Equal(1, clicks);
+		popup.SetActive(false);
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.Equal(2, clicks);
+	}
+
+	[Fact]
+	public void PermissionPopupShowsOnlyUntilAnswered()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		GameObject popup = null;
+		EngineHost.Build(() =>
+		{
+			popup = new GameObject("PermissionPopup");
+			popup.SetActive(false);
+			new GameObject("Permission").AddComponent<PermissionScript>().popup = popup;
+		});
+		PermissionScript.instance.ShowPermissionPopup();
+		Assert.True(popup.activeSelf && G2WDR.ignoreEscape);
+		PermissionScript.instance.OnPermissionOK();
+		Assert.False(popup.activeSelf || G2WDR.ignoreEscape);
+		PermissionScript.instance.ShowPermissionPopup();
+		Assert.False(popup.activeSelf);
+	}
+
+	[Fact]
+	public void PushRegistrationReachesTheServerAndANotificationOpensItsUrlOnce()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		typeof(RALVENIXHelper).GetField("isURLOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		GameServer server = new GameServer();
+		server.Start();
+		Environment.SetEnvironmentVariable("WWW_REDIRECT_URL", server.Url);
+		try
+		{
+			GoogleCloudMessagingManager.HostToken = "device-token-1";
+			EngineHost.Build(() => new GameObject("PNS").AddComponent<PNS>());
+			EngineHost.Run(0.5f);
+			GameServer.Request reg = server.Requests.Single(r => r.Path == "/android_devices/add");
+			Assert.Equal("POST", reg.Method);
+			Assert.Contains("registration_id=device-token-1", reg.Query);
+			Assert.Contains("app_id=122", reg.Body);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WWW_REDIRECT_URL", null);
+			server.Stop();
+		}
+		var payload = new Dictionary<string, object> { { "badge", "1" }, { "message", "New cars" }, { "open_url", "https://games.example/new" } };
+		GoogleCloudMessagingManager.DeliverNotification(payload);
+		GoogleCloudMessagingManager.DeliverNotification(payload);
+		Assert.Equal(new[] { "https://games.example/new" }, EngineHost.OpenedUrls);
+	}
+
+	[Fact]
+	public void FirebaseNotificationOpensItsUrlOnlyWhenTapped()
+	{
+		EngineHost.Reset();
+		ResetServices();
+		EngineHost.Build(() => new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>());
+		var data = new Dictionary<string, string> { { "open_url", "https://games.example/event" } };
+		FirebaseMessaging.DeliverMessage(new FirebaseMessage { Data = data, NotificationOpened = false });
+		Assert.Empty(EngineHost.OpenedUrls);
+		FirebaseMessaging.DeliverMessage(new FirebaseMessage { Data = data, NotificationOpened = true });
+		Assert.Equal(new[] { "https://games.example/event" }, EngineHost.OpenedUrls);
+	}
+}
+
+// Stands in for GameLogic as the daily reward's caller: counts the UpdateBlipStatus messages.
+public class BlipReceiver : MonoBehaviour
+{
+	public int calls;
+	void UpdateBlipStatus() { calls++; }
+}
