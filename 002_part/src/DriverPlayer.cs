@@ -1,0 +1,56 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The player's car: it drives by the controls InputManager reads.
+/// </summary>
+public class DriverPlayer : Driver {
+
+	/// <summary>
+	/// Degrees per second the start camera circles the car during the countdown.
+	/// </summary>
+	public float startCameraSpeed = 30.0f;
+
+	public override DriverType getType() {
+		return DriverType.Human;
+	}
+
+	void Update() {
+		InputManager input = InputManager.Instance;
+		if (CanDrive && input != null) {
+			Car.Steering = input.Steering;
+			Car.Gas = input.Gas;
+		}
+		else {
+			Car.Steering = 0;
+			Car.Gas = 0;
+		}
+	}
+
+	/// <summary>
+	/// Run by GameLogic at every Starting: during the countdown the scene's start camera
+	/// circles the car, then it is hidden and the car camera starts from its place behind the
+	/// car.
+	/// </summary>
+	public IEnumerator StartCamera() {
+		GameObject startCamera = GameLogic.Instance.StartCamera;
+		if (startCamera != null)
+			startCamera.SetActive(true);
+
+		float angle = 0;
+		while (GameLogic.Instance != null && GameLogic.Instance.GameState == GameState.Starting) {
+			if (startCamera != null) {
+				angle += startCameraSpeed * Time.deltaTime;
+				startCamera.transform.position = transform.position + Quaternion.Euler(0, transform.rotation.eulerAngles.y + 180.0f + angle, 0) * new Vector3(0, 3.0f, 8.0f);
+				startCamera.transform.LookAt(transform.position);
+			}
+			yield return null;
+		}
+
+		if (startCamera != null)
+			startCamera.SetActive(false);
+		CarCamera carCamera = GetComponentInChildren<CarCamera>();
+		if (carCamera != null)
+			carCamera.Reset();
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Paints a car: sits on the car's body and puts a paint texture from Resources on the body's
+/// renderer.
+/// </summary>
+public class TextureChanger : MonoBehaviour {
+
+	/// <summary>
+	/// The Resources path of the paint shown now.
+	/// </summary>
+	public string texturePath;
+
+	public void SetTexture(string path) {
+		texturePath = path;
+		Texture2D texture = Resources.Load<Texture2D>(path);
+		Renderer body = GetComponent<Renderer>();
+		if (texture != null && body != null)
+			body.material.mainTexture = texture;
+	}
+}
