@@ -1,0 +1,423 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Races driven through GameLogic on a small map scene. There is no physics, so the tests send
+// the trigger messages a car entering a checkpoint, gate or item would cause.
+public class RaceTests
+{
+	const RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague BL = RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.BeginnerLeague;
+
+	[Fact]
+	public void QuickRaceCircuit_PlayerWinsAfterItsLapsThroughCheckpointsInOrder()
+	{
+		EngineHost.Reset();
+		GameLogic game = StartQuickRace(GameMode.Race, drivers: 3, laps: 2);
+		int coins = PlayerProfile.Instance.Coins;
+		Driver player = game.PlayerVehicle;
+		DriverAI ai = (DriverAI)game.vehicles[0];
+		List<CheckPoint> cps = game.GetComponent<GameModeCircuitRace>().Checkpoints;
+		float aiToStart = Vector3.Distance(ai.transform.position, cps[0].transform.position);
+
+		// The player's gas comes from the input manager; the car rolls forward.
+		Vector3 start = player.transform.position;
+		EngineHost.SetAxis("Vertical", 1);
+		EngineHost.Run(1);
+		EngineHost.SetAxis("Vertical", 0);
+		Assert.True(Vector3.Distance(start, player.transform.position) > 1);
+		// The computer car drives toward its target, the start line.
+		Assert.True(Vector3.Distance(ai.transform.position, cps[0].transform.position) < aiToStart);
+
+		// A checkpoint out of order does not count and shows the wrong-checkpoint sign.
+		Pass(cps[1], player);
+		Assert.Equal(0, player.currentLap);
+		Assert.True(game.WrongCheckpoint.gameObject.activeSelf);
+
+		Pass(cps[0], player);
+		Assert.Equal(1, player.currentLap);
+		Assert.Equal(cps[1].transform, player.Target);
+		Pass(cps[1], player); Pass(cps[2], player); Pass(cps[3], player);
+		Pass(cps[0], player);
+		Assert.Equal(2, player.currentLap);
+		EngineHost.Step();
+		Assert.Equal("Laps: 2/2", game.TopInfoLabel.text);
+		Assert.Equal(GameState.Racing, game.GameState);
+		Pass(cps[1], player); Pass(cps[2], player); Pass(cps[3], player);
+		Pass(cps[0], player);
+
+		FinishRace(game);
+		Assert.Equal(player, game.finished[0]);
+		Assert.False(player.isRacing);
+		Assert.True(player.time > 0);
+		Assert.Equal(1, player.RacePosition);
+		Assert.Equal(PlayerProfile.Instance.playerName, RowText(game.resultsPositionLabels[0], "Name"));
+		Assert.Equal(string.Format("{0:00}:{1:00.000}", Mathf.FloorToInt(player.time / 60), player.time % 60), RowText(game.resultsPositionLabels[0], "Value"));
+		Assert.Equal(3, game.ResultsStars.Count(s => s.gameObject.activeSelf));
+		Assert.Equal(coins + RALVENIXDynamicConstants.QRBLRewardCoins1stPlace[0], PlayerProfile.Instance.Coins);
+		Assert.Equal(3, PlayerProfile.Instance.GetStarForQR(BL, 0));
+		Assert.Equal(1, RALVENIXQuickRaceSelection.BLStageUnlocked);
+	}
+
+	[Fact]
+	public void QuickRaceAB_OpponentFinishingFirstPutsThePlayerSecond()
+	{
+		EngineHost.Reset();
+		GameLogic game = StartQuickRace(GameMode.ABRace, drivers: 3, laps: 1);
+		int coins = PlayerProfile.Instance.Coins;
+		Driver player = game.PlayerVehicle;
+		List<CheckPoint> cps = game.GetComponent<GameModeABRace>().Checkpoints;
+
+		foreach (CheckPoint c in cps)
+			Pass(c, game.vehicles[1]);
+		Assert.Equal(game.vehicles[1], game.finished[0]);
+		Assert.Equal(GameState.Racing, game.GameState);
+
+		Pass(cps[0], player);
+		EngineHost.Step();
+		Assert.True(player.DistanceTraveled >= 0 && player.DistanceTraveled < 1);
+		foreach (CheckPoint c in cps.Skip(1))
+			Pass(c, player);
+		Assert.Equal(1f, player.DistanceTraveled);
+
+		FinishRace(game);
+		Assert.Equal("100%", game.TopInfoLabel.text);
+		Assert.Equal(PlayerProfile.Instance.playerName, RowText(game.resultsPositionLabels[1], "Name"));
+		// The one still racing comes last, its time estimated from the player's.
+		Assert.Equal(game.vehicles[0].identifier, RowText(game.resultsPositionLabels[2], "Name"));
+		Assert.True(game.vehicles[0].time >= player.time);
+		Assert.Equal(2, game.ResultsStars.Count(s => s.gameObject.activeSelf));
+		Assert.Equal(coins + RALVENIXDynamicConstants.QRBLRewardCoins2ndPlace[0], PlayerProfile.Instance.Coins);
+		Assert.Equal(2, PlayerProfile.Instance.GetStarForQR(BL, 0));
+	}
+
+	[Fact]
+	public void CareerKnockout_LastDriverOfEachLapIsOutAndThePlayerWins()
+	{
+		EngineHost.Reset();
+		int ev = Array.FindIndex(CareerSettings.Instance.Career, e => e._Opponents.Length >= 2);
+		PlayerProfile.Instance.CareerStageUnlocked = ev;
+		GameLogic game = StartRace(GameType.Career, GameMode.Knockout, 3, 0, 0, ev);
+		int coins = PlayerProfile.Instance.Coins;
+		Driver player = game.PlayerVehicle, ai0 = game.vehicles[0], ai1 = game.vehicles[1];
+		List<CheckPoint> cps = game.GetComponent<GameModeKnockout>().Checkpoints;
+		Assert.Equal(2, GameSettings.Instance.laps);
+
+		foreach (Driver d in game.vehicles)
+			Pass(cps[0], d);
+		Lap(cps, player);
+		Assert.False(ai1.KnockedOut);
+		Lap(cps, ai0);
+		// Everyone but ai1 has done lap 1: ai1 is out.
+		Assert.True(ai1.KnockedOut);
+		Assert.False(ai1.isRacing);
+		Assert.StartsWith("1", game.lblOpponentEliminated.text);
+		Assert.True(game.lblOpponentEliminated.gameObject.activeSelf);
+		// A knocked out driver's checkpoints no longer count.
+		Pass(cps[1], ai1);
+		Pass(cps[2], ai1);
+		Assert.Equal(cps[1].transform, ai1.Target);
+
+		Lap(cps, player);
+		Assert.True(ai0.KnockedOut);
+
+		FinishRace(game);
+		Assert.Equal(new[] { "WINNER", "KO", "KO" }, game.resultsPositionLabels.Take(3).Select(l => RowText(l, "Value")));
+		Assert.Equal(new[] { player.identifier, ai0.identifier, ai1.identifier }, game.resultsPositionLabels.Take(3).Select(l => RowText(l, "Name")));
+		Assert.Equal(coins + RALVENIXDynamicConstants.CareerRewardCoins1stPlace[ev], PlayerProfile.Instance.Coins);
+		Assert.Equal(3, PlayerProfile.Instance.GetRewardForCareerEvent(ev));
+		Assert.Equal(ev + 1, PlayerProfile.Instance.CareerStageUnlocked);
+	}
+
+	[Fact]
+	public void QuickRaceJam_GatesScoreButNotTheSameTwiceInARow()
+	{
+		EngineHost.Reset();
+		GameLogic game = StartQuickRace(GameMode.Jam, drivers: 2, laps: 3);
+		int gates = PlayerProfile.Instance.GatesCollected;
+		Driver player = game.PlayerVehicle, ai = game.vehicles[0];
+		Gate[] g = game.GetComponent<GameModeJam>().Checkpoints.Select(t => t.GetComponent<Gate>()).ToArray();
+		Assert.Equal(3, GameSettings.Instance.targetScore);
+
+		Pass(g[0], player);
+		Pass(g[0], player);
+		Assert.Equal(1, player.Score);
+		Assert.True(game.WrongCheckpoint.gameObject.activeSelf);
+		Pass(g[1], player);
+		Pass(g[2], ai);
+		EngineHost.Step();
+		Assert.NotEqual(g[1].transform, player.Target);
+		Assert.Equal("Gates: 2/3", game.TopInfoLabel.text);
+		Pass(g[0], player);
+
+		FinishRace(game);
+		Assert.Equal(new[] { "3", "1" }, game.resultsPositionLabels.Take(2).Select(l => RowText(l, "Value")));
+		Assert.Equal(gates + 3, PlayerProfile.Instance.GatesCollected);
+		Assert.Equal(3, PlayerProfile.Instance.GetStarForQR(BL, 0));
+	}
+
+	[Fact]
+	public void QuickRaceCollector_ItemsCountOnceAndEqualScoresRankByWhoGotThereFirst()
+	{
+		EngineHost.Reset();
+		GameLogic game = StartQuickRace(GameMode.Collector, drivers: 3, laps: 2);
+		int pins = PlayerProfile.Instance.PinsCollected;
+		Driver player = game.PlayerVehicle, ai0 = game.vehicles[0], ai1 = game.vehicles[1];
+		Collectible[] items = game.GetComponent<GameModeCollector>().Checkpoints.Select(t => t.GetComponent<Collectible>()).ToArray();
+
+		Pass(items[0], ai1);
+		EngineHost.Run(0.5f);
+		Pass(items[1], ai0);
+		Pass(items[1], player);
+		Assert.Equal(0, player.Score);
+		Pass(items[2], player);
+		EngineHost.Step();
+		Assert.NotEqual(items[2].transform, player.Target);
+		// All three have one item: the one who got it first leads.
+		Assert.True(ai1.lastPickupTime < ai0.lastPickupTime);
+		Assert.Equal(new[] { ai1, ai0, player }, game.Positions.Select(p => p.Key));
+		Assert.Equal(3, player.RacePosition);
+		Pass(items[3], player);
+
+		FinishRace(game);
+		Assert.Equal(new[] { player.identifier, ai1.identifier, ai0.identifier }, game.resultsPositionLabels.Take(3).Select(l => RowText(l, "Name")));
+		Assert.Equal(pins + 2, PlayerProfile.Instance.PinsCollected);
+	}
+
+	[Fact]
+	public void CameraChangeCyclesTheTypesAndIsRemembered()
+	{
+		EngineHost.Reset();
+		GameLogic game = StartQuickRace(GameMode.Freeride, drivers: 1, laps: 1);
+		CarCamera cam = game.PlayerVehicle.GetComponentInChildren<CarCamera>();
+		cam.Type = CarCamera.CameraType.RearAerial;
+		game.OnCameraChange();
+		Assert.Equal(CarCamera.CameraType.Chase, PlayerProfile.Instance.LastCamera);
+		game.OnCameraChange();
+		Assert.Equal(CarCamera.CameraType.Chase + 1, PlayerProfile.Instance.LastCamera);
+		// Free ride does not end by itself.
+		EngineHost.Run(5);
+		Assert.Equal(GameState.Racing, game.GameState);
+	}
+
+	[Fact]
+	public void InputFollowsTheControlSchemeAndFlip()
+	{
+		EngineHost.Reset();
+		InputManager input = new GameObject("InputManager").AddComponent<InputManager>();
+		PlayerProfile.Instance.InputType = InputType.TouchAll;
+		PlayerProfile.Instance.FlipControls = false;
+		float w = Screen.width;
+		// Left half steers (left quarter: left), right half: brake inside, gas at the edge.
+		EngineHost.SetTouches(Touch(0.1f * w), Touch(0.9f * w));
+		EngineHost.Step();
+		Assert.Equal(-1f, input.Steering);
+		Assert.Equal(1f, input.Gas);
+
+		PlayerProfile.Instance.FlipControls = true;
+		EngineHost.Step();
+		Assert.Equal(1f, input.Steering);
+		Assert.Equal(1f, input.Gas);
+
+		PlayerProfile.Instance.InputType = InputType.GyroAutoGas;
+		EngineHost.SetTouches();
+		Input.acceleration = new Vector3(-0.2f, 0, 0);
+		EngineHost.Step();
+		Assert.True(input.Steering < 0);
+		Assert.Equal(1f, input.Gas);
+		PlayerProfile.Instance.FlipControls = false;
+		PlayerProfile.Instance.InputType = InputType.TouchAll;
+	}
+
+	static Touch Touch(float x)
+	{
+		return new Touch { position = new Vector2(x, 100), phase = TouchPhase.Stationary };
+	}
+
+	// ---- driving the race ----
+
+	static void Pass(Component trigger, Driver driver)
+	{
+		trigger.SendMessage("OnTriggerEnter", driver.GetComponent<Collider>());
+	}
+
+	static void Lap(List<CheckPoint> cps, Driver d)
+	{
+		for (int i = 1; i < cps.Count; ++i)
+			Pass(cps[i], d);
+		Pass(cps[0], d);
+	}
+
+	static void FinishRace(GameLogic game)
+	{
+		Assert.Equal(GameState.Ending, game.GameState);
+		EngineHost.Run(4);
+		Assert.Equal(GameState.Ended, game.GameState);
+		Assert.True(game.ResultsPanel.gameObject.activeSelf);
+	}
+
+	static string RowText(Component row, string child)
+	{
+		return row.transform.Find(child).GetComponent<Text>().text;
+	}
+
+	static GameLogic StartQuickRace(GameMode mode, int drivers, int laps)
+	{
+		RALVENIXQuickRaceSelection.LeagueSelected = BL;
+		RALVENIXQuickRaceSelection.currentRace = 0;
+		RALVENIXQuickRaceSelection.BLStageUnlocked = 0;
+		RALVENIXQuickRaceSelection.BeginnerLeagueRaces_ST = new QuickRaceInfo[8];
+		return StartRace(GameType.QUickRace, mode, drivers, laps, laps, 0);
+	}
+
+	/// <summary>Sets up the race as the menus do, loads the map scene and runs the countdown.</summary>
+	static GameLogic StartRace(GameType type, GameMode mode, int drivers, int laps, int amount, int careerEvent)
+	{
+		GameSettings s = GameSettings.Instance;
+		s.GameType = type;
+		s.GameMode = mode;
+		s.NumberOfDrivers = drivers;
+		s.laps = laps;
+		s.checkpointAmmount = amount;
+		s.currentCareerEvent = careerEvent;
+		s.opponents = OpponentsType.Random;
+		s.difficulty = 0;
+		s.raceTrack = 1;
+		s.mapPath = TestMap;
+		EngineHost.RegisterScene(TestMap, BuildMapScene);
+		UnityEngine.SceneManagement.SceneManager.LoadScene(TestMap);
+		EngineHost.Run(4.5f);
+		GameLogic game = GameLogic.Instance;
+		Assert.Equal(GameState.Racing, game.GameState);
+		return game;
+	}
+
+	// ---- a small map scene: what a map scene must hold for a race ----
+
+	const string TestMap = "RaceTestMap";
+
+	static void BuildMapScene()
+	{
+		foreach (VehicleInfo v in GameSettings.Instance.AllVehicle)
+			EngineHost.RegisterPrefab(v.Id, CarPrefab(v.Id));
+
+		GameObject cam = new GameObject("Main Camera", typeof(Camera));
+		cam.tag = "MainCamera";
+		new GameObject("soundmanager").AddComponent<SoundManager>();
+		GameObject inputHolder = new GameObject("InputHolder");
+		new GameObject("InputManager").AddComponent<InputManager>().InputHolder = inputHolder;
+
+		GameObject holder = new GameObject("GameLogic");
+		holder.SetActive(false);
+		GameLogic game = holder.AddComponent<GameLogic>();
+		game.referenceTerrain = Terrain();
+		Fill(game);
+		holder.SetActive(true);
+	}
+
+	/// <summary>Gives every UI and object field of GameLogic a placeholder, each under a parent.</summary>
+	static void Fill(GameLogic game)
+	{
+		foreach (FieldInfo f in typeof(GameLogic).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.GetValue(game) != null)
+				continue;
+			Type t = f.FieldType;
+			if (t == typeof(GameObject))
+				f.SetValue(game, Node(f.Name));
+			else if (typeof(Component).IsAssignableFrom(t))
+				f.SetValue(game, Add(Node(f.Name), t));
+			else if (t.IsArray && typeof(Component).IsAssignableFrom(t.GetElementType()))
+			{
+				Array a = Array.CreateInstance(t.GetElementType(), 6);
+				for (int i = 0; i < a.Length; ++i)
+					a.SetValue(Add(Node(f.Name + i), t.GetElementType()), i);
+				f.SetValue(game, a);
+			}
+		}
+		game.CountDownPanel.gameObject.AddComponent<Animator>();
+		game.CountDownLabel.gameObject.AddComponent<Animator>();
+		game.GUIArrowTarget.AddComponent<SpriteRenderer>();
+		game.PreResultsPanelStateLabel.transform.parent.gameObject.AddComponent<Image>();
+		Node("Results").transform.SetParent(game.ResultsPanel.transform);
+		foreach (Component row in game.positionLabels.Cast<Component>().Concat(game.resultsPositionLabels))
+			foreach (string n in new[] { "Name", "Value", "Car", "Place" })
+				Node(n).AddComponent<Text>().transform.SetParent(row.transform);
+	}
+
+	static GameObject Node(string name)
+	{
+		GameObject parent = new GameObject(name + "Parent");
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		return go;
+	}
+
+	static object Add(GameObject go, Type t)
+	{
+		return t == typeof(Transform) ? go.transform : (object)go.AddComponent(t);
+	}
+
+	static GameObject CarPrefab(string id)
+	{
+		GameObject car = new GameObject(id, typeof(Rigidbody), typeof(CapsuleCollider), typeof(CarControl));
+		Child(car.transform, "Body", Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<TextureChanger>();
+		GameObject cam = Child(car.transform, "CarCamera", Vector3.zero);
+		cam.AddComponent<CarCamera>();
+		cam.SetActive(false);
+		return car;
+	}
+
+	static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent);
+		go.transform.position = position;
+		return go;
+	}
+
+	/// <summary>
+	/// A flat 1000 m terrain centred on the origin, with a node per game mode holding its spawn
+	/// points, checkpoints (a square track), gates or items, and objects.
+	/// </summary>
+	static GameObject Terrain()
+	{
+		GameObject terrain = new GameObject("Terrain", typeof(Terrain));
+		terrain.transform.position = new Vector3(-500, 0, -500);
+		TerrainData data = new TerrainData();
+		data.heightmapResolution = 33;
+		data.size = new Vector3(1000, 10, 1000);
+		terrain.GetComponent<Terrain>().terrainData = data;
+		Vector3[] square = { new Vector3(0, 0, 50), new Vector3(100, 0, 50), new Vector3(100, 0, 150), new Vector3(0, 0, 150) };
+
+		foreach (string mode in new[] { "Race", "ABRace" })
+			Track(Child(Child(terrain.transform, mode, Vector3.zero).transform, "1", Vector3.zero).transform, square, typeof(CheckPoint));
+		Track(Child(terrain.transform, "Jam", Vector3.zero).transform, square, typeof(Gate));
+		Track(Child(terrain.transform, "Collector", Vector3.zero).transform, square, typeof(Collectible));
+		Track(Child(terrain.transform, "Freeride", Vector3.zero).transform, square, null);
+		return terrain;
+	}
+
+	static Transform Track(Transform node, Vector3[] points, Type kind)
+	{
+		Transform spawns = Child(Child(node, "SpawnPoints", Vector3.zero).transform, "0", Vector3.zero).transform;
+		for (int i = 0; i < 6; ++i)
+			Child(spawns, "p" + i, new Vector3(-4 * i, 0, 20));
+		Transform cps = Child(node, "Checkpoints", Vector3.zero).transform;
+		for (int i = 0; i < points.Length; ++i)
+		{
+			GameObject cp = Child(cps, "c" + i, points[i]);
+			if (kind == typeof(Gate))
+				cp.AddComponent<Gate>().particles = new ParticleSystem[0];
+			else if (kind == typeof(Collectible))
+				cp.AddComponent<Collectible>().token = Child(cp.transform, "token", points[i]);
+			else if (kind != null)
+				cp.AddComponent(kind);
+		}
+		Child(node, "Objects", Vector3.zero);
+		return node;
+	}
+}
