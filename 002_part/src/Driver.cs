@@ -44,7 +44,7 @@ public abstract class Driver : MonoBehaviour {
 
 	CarControl car;
 
-	public CarControl Car {
+	protected CarControl Car {
 		get {
 			if (car == null)
 				car = GetComponent<CarControl>();

@@ -25,8 +25,6 @@ public class DriverAI : Driver {
 	float drivenTime;
 	List<Transform> opponents = new List<Transform>();
 
-	public float Level { get { return level; } }
-
 	public override DriverType getType() {
 		return DriverType.Computer;
 	}
