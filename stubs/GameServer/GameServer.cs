@@ -1,0 +1,197 @@
+// Stand-in for the game's backend web server (remote settings at games/init, the economy document
+// it points to, the promo banner images, and the push service's device registration POST).
+// A minimal HTTP/1.1 server on 127.0.0.1 (any free port) answering from the documents kept beside
+// this file; the host's part starts it and points WWW_REDIRECT_URL at it. Requests are recorded.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+public sealed class GameServer
+{
+	public sealed class Request
+	{
+		public string Method, Path, Query, Body;
+	}
+
+	TcpListener listener;
+	readonly List<Request> requests = new List<Request>();
+
+	/// <summary>Base address, e.g. http://127.0.0.1:5099 (set by Start).</summary>
+	public string Url { get; private set; }
+
+	/// <summary>Every request served so far, oldest first.</summary>
+	public List<Request> Requests { get { lock (requests) return new List<Request>(requests); } }
+
+	public void Start()
+	{
+		listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+		TcpListener l = listener;
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				TcpClient client;
+				try { client = await l.AcceptTcpClientAsync(); }
+				catch (Exception) { return; }
+				_ = Task.Run(() => Serve(client));
+			}
+		});
+	}
+
+	public void Stop()
+	{
+		if (listener != null) listener.Stop();
+		listener = null;
+	}
+
+	/// <summary>An address on 127.0.0.1 where nothing listens, for runs where the server is down.</summary>
+	public static string UnreachableUrl()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return "http://127.0.0.1:" + port;
+	}
+
+	void Serve(TcpClient client)
+	{
+		using (client)
+		using (NetworkStream stream = client.GetStream())
+		{
+			try
+			{
+				string head = ReadHead(stream);
+				string[] lines = head.Split("\r\n");
+				string[] first = lines[0].Split(' ');
+				int length = 0;
+				foreach (string line in lines)
+					if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+						length = int.Parse(line.Substring(15).Trim());
+				byte[] body = new byte[length];
+				for (int read = 0; read < length;)
+				{
+					int n = stream.Read(body, read, length - read);
+					if (n <= 0) break;
+					read += n;
+				}
+				string target = first[1];
+				int q = target.IndexOf('?');
+				var request = new Request
+				{
+					Method = first[0],
+					Path = q < 0 ? target : target.Substring(0, q),
+					Query = q < 0 ? string.Empty : target.Substring(q + 1),
+					Body = Encoding.UTF8.GetString(body)
+				};
+				lock (requests) requests.Add(request);
+				byte[] answer = Answer(request, out int status, out string type);
+				string header = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Type: " + type
+					+ "\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n";
+				stream.Write(Encoding.ASCII.GetBytes(header));
+				stream.Write(answer);
+			}
+			catch (IOException) { }
+		}
+	}
+
+	static string ReadHead(Stream stream)
+	{
+		var head = new StringBuilder();
+		while (!head.ToString().EndsWith("\r\n\r\n"))
+		{
+			int b = stream.ReadByte();
+			if (b < 0) break;
+			head.Append((char)b);
+		}
+		return head.ToString();
+	}
+
+	/// <summary>Routes on the path (WWW keeps it; only scheme, host and port are redirected).</summary>
+	static byte[] Answer(Request r, out int status, out string type)
+	{
+		status = 200;
+		type = "application/json";
+		if (r.Path == "/games/init") return Document("games-init.json");
+		if (r.Path == "/games/level-data") return Document("level-data.json");
+		if (r.Path == "/android_devices/add" && r.Method == "POST") return Encoding.UTF8.GetBytes("{\"status\":\"registered\"}");
+		if (r.Path.StartsWith("/promo/") && r.Path.EndsWith(".png"))
+		{
+			type = "image/png";
+			return BlankPng(4, 2);
+		}
+		status = 404;
+		type = "text/plain";
+		return Encoding.UTF8.GetBytes("not found");
+	}
+
+	/// <summary>Reads a document from GameServer/ beside the program, or from stubs/GameServer/ above it.</summary>
+	static byte[] Document(string name)
+	{
+		string path = Path.Combine(AppContext.BaseDirectory, "GameServer", name);
+		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); !File.Exists(path) && dir != null; dir = dir.Parent)
+			path = Path.Combine(dir.FullName, "stubs", "GameServer", name);
+		return File.ReadAllBytes(path);
+	}
+
+	/// <summary>A blank (white, opaque) RGB PNG of the given size, made here so no art file is needed.</summary>
+	public static byte[] BlankPng(int width, int height)
+	{
+		var raw = new MemoryStream();
+		for (int y = 0; y < height; y++)
+		{
+			raw.WriteByte(0);
+			for (int x = 0; x < width * 3; x++) raw.WriteByte(255);
+		}
+		var packed = new MemoryStream();
+		using (var z = new ZLibStream(packed, CompressionLevel.Optimal, true)) raw.WriteTo(z);
+		var png = new MemoryStream();
+		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+		var ihdr = new byte[13];
+		WriteInt(ihdr, 0, width);
+		WriteInt(ihdr, 4, height);
+		ihdr[8] = 8; // bit depth
+		ihdr[9] = 2; // truecolour
+		Chunk(png, "IHDR", ihdr);
+		Chunk(png, "IDAT", packed.ToArray());
+		Chunk(png, "IEND", new byte[0]);
+		return png.ToArray();
+	}
+
+	static void Chunk(Stream s, string kind, byte[] data)
+	{
+		var len = new byte[4];
+		WriteInt(len, 0, data.Length);
+		s.Write(len);
+		byte[] typed = new byte[4 + data.Length];
+		Encoding.ASCII.GetBytes(kind).CopyTo(typed, 0);
+		data.CopyTo(typed, 4);
+		s.Write(typed);
+		var crc = new byte[4];
+		WriteInt(crc, 0, (int)Crc32(typed));
+		s.Write(crc);
+	}
+
+	static void WriteInt(byte[] b, int at, int v)
+	{
+		b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
+	}
+
+	static uint Crc32(byte[] data)
+	{
+		uint c = 0xFFFFFFFF;
+		foreach (byte d in data)
+		{
+			c ^= d;
+			for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+		}
+		return c ^ 0xFFFFFFFF;
+	}
+}
