@@ -37,6 +37,34 @@ public static partial class Scenes
 		return boot;
 	}
 
+	/// <summary>True once the menu scene shows its main menu (MenuLogic's current menu).</summary>
+	public static bool MenuReached()
+	{
+		MenuLogic m = Object.FindObjectOfType<MenuLogic>();
+		return m != null && m.CurrentMenu == m.MainMenu && m.MainMenu.activeInHierarchy;
+	}
+
+	/// <summary>Steps 30 fps frames until done() holds or the game time is up; each frame calls onFrame.</summary>
+	public static bool StepUntil(System.Func<bool> done, float seconds, System.Action onFrame = null)
+	{
+		for (float t = 0; t < seconds; t += 1f / 30f)
+		{
+			EngineHost.Step(1f / 30f);
+			if (onFrame != null) onFrame();
+			if (done()) return true;
+			System.Threading.Thread.Sleep(1);
+		}
+		return false;
+	}
+
+	/// <summary>Invokes the button at path ("Root/child/...") as a tap would.</summary>
+	public static void Tap(string path)
+	{
+		int slash = path.IndexOf('/');
+		Transform t = GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1));
+		t.GetComponent<Button>().onClick.Invoke();
+	}
+
 	// ---- building helpers ----
 
 	static List<GameObject> roots;

@@ -98,7 +98,7 @@ public sealed class GameServer
 				stream.Write(Encoding.ASCII.GetBytes(header));
 				stream.Write(answer);
 			}
-			catch (IOException) { }
+			catch (Exception e) { Console.Error.WriteLine("GameServer: " + e.Message); }
 		}
 	}
 
