@@ -230,7 +230,12 @@ public static partial class Scenes
 
 	static void BuildOptions(MenuLogic m)
 	{
-		GameObject om = m.OptionsMenu;
+		BuildOptionsPanel(m.OptionsMenu, C(m, "OnBackMenu"));
+	}
+
+	/// <summary>The settings panel (menu and race scenes); Back saves, then makes the given calls.</summary>
+	static Options BuildOptionsPanel(GameObject om, params Call[] back)
+	{
 		Options o = om.AddComponent<Options>();
 		o.controlsTab = UI("ControlsTab", om);
 		o.helpTab = UI("HelpTab", om, false);
@@ -274,7 +279,9 @@ public static partial class Scenes
 		link.type = LinkButton.LinkType.MoreGames;
 		link.ANDROID_URL = "https://games.example/more-games";
 		more.onClick.AddPersistentListener(link, "OnBtnClicked");
-		Btn("Back", om, C(o, "OnBack"), C(m, "OnBackMenu"));
+		Button b = Btn("Back", om, C(o, "OnBack"));
+		Wire(b.onClick, back);
+		return o;
 	}
 
 	static void BuildCredits(MenuLogic m)
