@@ -17,6 +17,8 @@ public static class Program
 		Console.WriteLine("[host] game server on " + server.Url);
 		try
 		{
+			// The device's push token, which the push service hands PNS at registration
+			Prime31.GoogleCloudMessagingManager.HostToken = "host-device-token";
 			Scenes.RegisterAll();
 			Console.WriteLine("[host] first scene: LoadDynamicData");
 			Scenes.Boot();
@@ -30,6 +32,8 @@ public static class Program
 			Console.WriteLine("[host] QR unlock after " + RALVENIXDynamicConstants.CareerWinsToUnlockQR
 				+ " career wins, car costs " + string.Join(",", RALVENIXDynamicConstants.CarCoinCosts)
 				+ ", promo banners cached: " + YoyoCaching.yoyoImages.Count);
+			foreach (GameServer.Request r in server.Requests)
+				Console.WriteLine("[host] server saw " + r.Method + " " + r.Path + (r.Query.Length > 0 ? "?" + r.Query : ""));
 			return Array.IndexOf(args, "--race") < 0 || Race() ? 0 : 1;
 		}
 		finally
