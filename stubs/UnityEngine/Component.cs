@@ -13,10 +13,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
@@ -54,27 +52,17 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Engine.FindMessage(GetType(), methodName, value);
+            var m = Engine.FindMessage(GetType(), methodName);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            Coroutine c = StartCoroutine(routine);
-            if (c != null) c.methodName = methodName;
-            return c;
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[1] : null);
+            return StartCoroutine(routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.Coroutines.Where(c => c.owner == this && c.routine == routine).ToArray()) c.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (var c in Engine.Coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray()) c.Stop(); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         /// <summary>Calls methodName after time seconds of scaled time (frozen while timeScale is 0).</summary>
         public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, frame = Time.frameCount }); }
-        public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Engine.Invokes.Any(i => i.owner == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal string methodName;
         internal bool done, endOfFrame;
         internal object wait;           // the last yielded value
         internal int readyFrame;        // earliest frame it may resume in

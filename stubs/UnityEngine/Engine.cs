@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
-        internal static readonly List<(Object obj, float time)> DelayedDestroy = new List<(Object, float)>();
         internal static readonly Queue<(string name, AsyncOperation op)> PendingLoads = new Queue<(string, AsyncOperation)>();
         static readonly List<WeakReference<Object>> all = new List<WeakReference<Object>>();
         static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
@@ -169,8 +168,6 @@ namespace UnityEngine
         }
         static void FlushDestroys()
         {
-            for (int i = DelayedDestroy.Count - 1; i >= 0; i--)
-                if (DelayedDestroy[i].time <= Time.time) { PendingDestroy.Add(DelayedDestroy[i].obj); DelayedDestroy.RemoveAt(i); }
             while (PendingDestroy.Count > 0)
             {
                 Object o = PendingDestroy[0];
@@ -254,7 +251,6 @@ namespace UnityEngine
                 FlushDestroys();
                 while (PendingLoads.Count > 0) { var load = PendingLoads.Dequeue(); LoadNow(load.name); if (load.op != null) load.op.isDone = true; }
                 Time.frameCount++;
-                Time.unscaledDeltaTime = dt;
                 Time.realtimeSinceStartup += dt;
                 Time.deltaTime = dt * Time.timeScale;
                 Time.time += Time.deltaTime;
@@ -328,7 +324,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in AllObjects().OfType<GameObject>().Where(g => ReferenceEquals(g.tr.parentTr, null)).ToArray()) DestroyNow(go);
             foreach (Object o in AllObjects().ToArray()) o.destroyed = true;
-            Live.Clear(); Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear(); DelayedDestroy.Clear(); PendingLoads.Clear();
+            Live.Clear(); Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear(); PendingLoads.Clear();
             all.Clear(); Scenes.Clear(); LoadedScenes.Clear();
             CurrentScene = "";
             fixedAccum = 0;

@@ -15,13 +15,10 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return touchList.Length; } }
         public static Vector3 acceleration { get; set; }
-        public static Vector3 mousePosition { get; set; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         internal static void BeginFrame()
@@ -37,14 +34,13 @@ namespace UnityEngine
             held.Clear(); pendingDown.Clear(); pendingUp.Clear(); down.Clear(); up.Clear(); axes.Clear();
             touchList = new Touch[0];
             multiTouchEnabled = true;
-            acceleration = mousePosition = new Vector3(0, 0, 0);
+            acceleration = Vector3.zero;
         }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }

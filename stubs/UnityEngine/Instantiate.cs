@@ -15,7 +15,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, bool> structsWithRefs = new Dictionary<Type, bool>();
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldPositionStays = false)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -36,10 +36,7 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             Transform st = src.transform, rt = root.transform;
             if (!ReferenceEquals(parent, null))
-            {
                 rt.SetParentRaw(parent);
-                if (worldPositionStays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
             else { rt.localPosition = st.position; rt.localRotation = st.rotation; }
             if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
             Engine.SetInScene(root, ReferenceEquals(parent, null) || parent.gameObject.inScene);

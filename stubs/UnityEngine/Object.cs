@@ -32,18 +32,14 @@ namespace UnityEngine
         // other objects (assets such as TerrainData or Material) are copied field by field.
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, null, null, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, position, rotation); }
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation); }
 
         /// <summary>Destroys the object at the end of the frame (OnDisable/OnDestroy then).</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.PendingDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.DelayedDestroy.Add((obj, Time.time + t)); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
         /// <summary>Keeps a root object (and its tree) alive across scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -56,9 +52,8 @@ namespace UnityEngine
 
         /// <summary>First object of type T on an active object of the live scene (disabled behaviours count).</summary>
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type)
+        static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
             foreach (GameObject go in Engine.Live.ToArray())

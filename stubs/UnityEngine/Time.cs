@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         /// <summary>Scale of time; 0 freezes time, deltaTime, WaitForSeconds and Invoke.</summary>
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; internal set; }
@@ -16,7 +15,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0;
+            time = deltaTime = realtimeSinceStartup = levelLoadTime = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;

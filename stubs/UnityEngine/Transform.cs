@@ -13,7 +13,6 @@ namespace UnityEngine
         Quaternion lr = Quaternion.identity;
 
         public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (!ReferenceEquals(t.parentTr, null)) t = t.parentTr; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         /// <summary>A descendant by a path of direct-child names ("a/b"); inactive ones included.</summary>
@@ -29,7 +28,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) { return Find(n); }
         internal bool IsChildOf(Transform p) { for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTr) if (ReferenceEquals(t, p)) return true; return false; }
         public void SetParent(Transform p) { SetParent(p, true); }
         /// <summary>Reparents; keeps the world placement when worldPositionStays, else the local one.
@@ -72,17 +70,6 @@ namespace UnityEngine
             gameObject.tr = t;
             destroyed = true;
         }
-        List<Transform> Siblings { get { return ReferenceEquals(parentTr, null) ? null : parentTr.children; } }
-        public int GetSiblingIndex() { return Siblings == null ? 0 : Engine.IndexOfRef(Siblings, this); }
-        public void SetSiblingIndex(int index)
-        {
-            var s = Siblings;
-            if (s == null) return;
-            Engine.RemoveRef(s, this);
-            s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
-        }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value.normalized; } }
@@ -98,9 +85,8 @@ namespace UnityEngine
             set { localRotation = ReferenceEquals(parentTr, null) ? value : Quaternion.Inverse(parentTr.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return ReferenceEquals(parentTr, null) ? ls : Vector3.Scale(parentTr.lossyScale, ls); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        internal Vector3 lossyScale { get { return ReferenceEquals(parentTr, null) ? ls : Vector3.Scale(parentTr.lossyScale, ls); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -131,32 +117,21 @@ namespace UnityEngine
             Vector3 v = lp + lr * Vector3.Scale(ls, p);
             return ReferenceEquals(parentTr, null) ? v : parentTr.TransformPoint(v);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = ReferenceEquals(parentTr, null) ? p : parentTr.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(lr) * (q - lp);
             return new Vector3(ls.x != 0 ? v.x / ls.x : 0, ls.y != 0 ? v.y / ls.y : 0, ls.z != 0 ? v.z / ls.z : 0);
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
     }
 
     public enum Space { World, Self }
 
     public partial class RectTransform : Transform
     {
-        /// <summary>The local x/y position (anchors and pivot are taken as meeting at one point).</summary>
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
         public Vector2 pivot { get; set; }
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
         public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
     }
 }

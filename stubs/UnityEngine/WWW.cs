@@ -24,9 +24,8 @@ namespace UnityEngine
         public bool isDone { get { return task.IsCompleted; } }
         /// <summary>Null on success; "&lt;status&gt; &lt;reason&gt;" for an HTTP error; the failure's message otherwise.</summary>
         public string error { get { return isDone ? err : null; } }
-        public byte[] bytes { get { return isDone ? data : new byte[0]; } }
         /// <summary>A new texture decoded from the downloaded bytes.</summary>
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(data); return t; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(data) : ""; } }
 
         /// <summary>URL-encodes a string (spaces as '+').</summary>
