@@ -1,7 +1,8 @@
 // Part of the Unity stand-in (not a Unity API): Object.Instantiate's copier. A GameObject tree is
 // copied with every component field (auto-property backing fields included): references to Objects
 // inside the copied tree point at the copies, other Objects (assets) are shared, arrays, lists and
-// [Serializable] classes of the game are copied. Other assets are copied field by field.
+// [Serializable] classes of the game are copied; [NonSerialized] fields are not copied (the copy keeps
+// its own initial value), as in Unity. Other assets are copied field by field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,13 +76,13 @@ namespace UnityEngine
             return c is Behaviour ? typeof(Behaviour) : typeof(Component);
         }
 
-        /// <summary>Copies the fields of the classes between the object's type and stop (exclusive).</summary>
+        /// <summary>Copies the fields of the classes between the object's type and stop (exclusive), [NonSerialized] ones excepted.</summary>
         static void CopyFields(object from, object to, Type stop, Dictionary<object, object> map)
         {
             if (from is Transform ft) ((Transform)to).CopyLocal(ft);
             for (Type t = from.GetType(); t != null && t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (!f.IsLiteral) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsLiteral && !f.IsNotSerialized) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map)
