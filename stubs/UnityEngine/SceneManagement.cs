@@ -7,19 +7,15 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
-        public bool isLoaded { get { return name != null; } }
+        internal bool IsValid() { return name != null; }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static partial class SceneManager
     {
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, null); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        /// <summary>Everything not kept with DontDestroyOnLoad is destroyed and the scene is built, at the next frame.</summary>
+        public static void LoadScene(string sceneName) { Queue(sceneName, null); }
         /// <summary>The load happens at the next frame; the operation is done then (null for an unknown scene).</summary>
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
             return Queue(sceneName, op) ? op : null;
