@@ -82,7 +82,7 @@ namespace UnityEngine
             if (from is Transform ft) ((Transform)to).CopyLocal(ft);
             for (Type t = from.GetType(); t != null && t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (!f.IsLiteral && !f.IsNotSerialized) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map)
