@@ -19,7 +19,6 @@ namespace UnityEngine
         List<bool> m_Enabled = new List<bool>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
             m_Names.Add(newName); m_Clips.Add(clip); m_Times.Add(0f); m_Speeds.Add(1f); m_Enabled.Add(false);
             if (this.clip == null) this.clip = clip;
         }
-        public int GetClipCount() { return m_Names.Count; }
 
         // The state of the named clip, or null when there is no such clip.
         public AnimationState this[string name] { get { int i = m_Names.IndexOf(name); return i < 0 ? null : new AnimationState(this, i); } }
@@ -68,7 +66,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_Owner.ClipAt(m_Index); } }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { get { return m_Owner.GetTime(m_Index); } set { m_Owner.SetTime(m_Index, value); } }
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
         public float speed { get { return m_Owner.GetSpeed(m_Index); } set { m_Owner.SetSpeed(m_Index, value); } }
         public bool enabled { get { return m_Owner.GetEnabled(m_Index); } set { m_Owner.SetEnabled(m_Index, value); } }
     }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { SetParam(name, value); }
         public float GetFloat(string name) { return GetParam(name); }
         public void SetInteger(string name, int value) { SetParam(name, value); }
-        public int GetInteger(string name) { return (int)GetParam(name); }
         public void Play(string stateName) { played.Add(stateName); }
         public void Play(string stateName, int layer) { played.Add(stateName); }
         public void Play(string stateName, int layer, float normalizedTime) { played.Add(stateName); }

@@ -4,9 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
 
         // The first enabled camera tagged "MainCamera" on an active object, or null.
         public static Camera main

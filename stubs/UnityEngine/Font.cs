@@ -4,6 +4,5 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public Font() { name = ""; }
-        public Font(string name) { this.name = name; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader: named shader, shader properties and keywords kept as data.
+// Stand-in for Unity's Material and Shader: the shader by name, material properties as data, global shader keywords.
 using System;
 using System.Collections.Generic;
 
@@ -8,20 +8,16 @@ namespace UnityEngine
     {
         // Properties as (kind + name, value) pairs in a list so a copy gets its own list.
         List<KeyValuePair<string, object>> m_Props = new List<KeyValuePair<string, object>>();
-        List<string> m_Keywords = new List<string>();
 
         internal Renderer instanceOwner;
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = -1;
 
         public Material(Shader shader) { this.shader = shader; name = ""; }
         public Material(Material source)
         {
             shader = source.shader;
             name = source.name;
-            renderQueue = source.renderQueue;
             m_Props = new List<KeyValuePair<string, object>>(source.m_Props);
-            m_Keywords = new List<string>(source.m_Keywords);
         }
 
         object Get(string key)
@@ -45,8 +41,6 @@ namespace UnityEngine
         public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetColor(string name, Color value) { Set("c:" + name, value); }
         public Color GetColor(string name) { return Get("c:" + name) is Color c ? c : new Color(0f, 0f, 0f, 0f); }
-        public void SetVector(string name, Vector4 value) { Set("v:" + name, value); }
-        public Vector4 GetVector(string name) { return Get("v:" + name) is Vector4 v ? v : Vector4.zero; }
         public void SetTexture(string name, Texture value) { Set("t:" + name, value); }
         public Texture GetTexture(string name) { return Get("t:" + name) as Texture; }
         public void SetTextureOffset(string name, Vector2 value) { Set("o:" + name, value); }
@@ -57,12 +51,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-
-        public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-        public string[] shaderKeywords { get { return m_Keywords.ToArray(); } set { m_Keywords = new List<string>(value ?? new string[0]); } }
     }
 
     public sealed class Shader : Object

@@ -27,7 +27,6 @@ namespace UnityEngine
             Vector3 p = worldPosition - transform.position, s = terrainData.size;
             return terrainData.GetInterpolatedHeight(p.x / s.x, p.z / s.z);
         }
-
     }
 
     public sealed class TerrainData : Object
@@ -110,13 +109,11 @@ namespace UnityEngine
     public sealed class TreePrototype
     {
         public GameObject prefab;
-        public float bendFactor;
     }
 
     public sealed class SplatPrototype
     {
         public Texture2D texture;
-        public Texture2D normalMap;
         public Vector2 tileSize = new Vector2(15f, 15f);
         public Vector2 tileOffset = Vector2.zero;
     }

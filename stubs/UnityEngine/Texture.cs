@@ -1,4 +1,4 @@
-// Stand-in for Unity's Texture, Texture2D and Cubemap: sizes and raw image bytes, no decoding of pixels.
+// Stand-in for Unity's Texture, Texture2D and Cubemap: sizes only; LoadImage reads a PNG or JPEG header, no pixels.
 using System;
 
 namespace UnityEngine
@@ -13,20 +13,15 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        byte[] m_Image;
-
         public Texture2D(int width, int height) { name = ""; this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-
-        // The encoded file last loaded (PNG or JPEG), kept as given.
-        public byte[] imageBytes { get { return m_Image; } }
 
         // Takes the size from a PNG or JPEG header; other data is refused and leaves the texture as it was.
         public bool LoadImage(byte[] data)
         {
             int w, h;
             if (data == null || !(PngSize(data, out w, out h) || JpegSize(data, out w, out h))) return false;
-            width = w; height = h; m_Image = (byte[])data.Clone();
+            width = w; height = h;
             return true;
         }
 

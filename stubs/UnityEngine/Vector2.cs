@@ -26,7 +26,6 @@ namespace UnityEngine
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
         public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
         public void Normalize() { float m = magnitude; if (m > 1E-05f) this /= m; else this = zero; }
-        public void Set(float newX, float newY) { x = newX; y = newY; }
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
