@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEvent, UnityEvent<T0>, UnityAction and UnityAction<T0>: runtime listeners
 // (AddListener/RemoveListener/RemoveAllListeners) and persistent calls (what an inspector wires up:
 // a target object, a method name and an optional fixed argument) that Invoke runs, persistent first.
-// Runtime listeners are [NonSerialized]: like Unity, a copy made by Instantiate does not carry them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -55,7 +54,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] List<UnityAction> calls;
+        List<UnityAction> calls;
         List<UnityAction> Calls { get { return calls ?? (calls = new List<UnityAction>()); } }
         public void AddListener(UnityAction call) { Calls.Add(call); }
         public void RemoveListener(UnityAction call) { Calls.Remove(call); }
@@ -70,7 +69,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> calls;
+        List<UnityAction<T0>> calls;
         List<UnityAction<T0>> Calls { get { return calls ?? (calls = new List<UnityAction<T0>>()); } }
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
