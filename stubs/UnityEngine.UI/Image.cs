@@ -3,6 +3,6 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        // sprite: waits for UnityEngine.Sprite (math)
+        public Sprite sprite;
     }
 }

@@ -3,6 +3,6 @@ namespace UnityEngine.UI
 {
     public class RawImage : MaskableGraphic
     {
-        // texture: waits for UnityEngine.Texture (math)
+        public Texture texture;
     }
 }
