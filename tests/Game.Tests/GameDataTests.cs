@@ -104,19 +104,18 @@ public class GameDataTests
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("LoadingScene", () => new GameObject("loading").AddComponent<LoadingScene>());
-		EngineHost.RegisterScene("MenuScene", () => new GameObject("menu scene"));
-		EngineHost.RegisterScene("SandDunes", () => new GameObject("sand dunes scene"));
+		EngineHost.RegisterScene("MenuScene", () => { });
+		EngineHost.RegisterScene("SandDunes", () => { });
 
 		GameSettings.Instance.loadmenu = true;
 		SceneManager.LoadScene("LoadingScene");
 		EngineHost.Run(0.2f);
-		Assert.NotNull(GameObject.Find("menu scene"));
+		Assert.Equal("MenuScene", EngineHost.CurrentScene);
 		Assert.False(GameSettings.Instance.loadmenu);
 
 		GameSettings.Instance.mapPath = "SandDunes";
 		SceneManager.LoadScene("LoadingScene");
 		EngineHost.Run(0.2f);
-		Assert.NotNull(GameObject.Find("sand dunes scene"));
-		Assert.Null(GameObject.Find("menu scene"));
+		Assert.Equal(new[] { "LoadingScene", "MenuScene", "LoadingScene", "SandDunes" }, EngineHost.LoadedScenes);
 	}
 }

@@ -14,6 +14,8 @@ public class ProfileTests
 	public void ProfileKeepsCoinsUnlocksStarsAndPaintsAcrossSaveAndLoad()
 	{
 		EngineHost.Reset();
+		// The intro scene stamps the first launch, which the purchase analytics read.
+		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
 		PlayerProfile p = new PlayerProfile();
 		p.Load();
 		p.Coins = 20000;
