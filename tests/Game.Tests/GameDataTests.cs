@@ -5,35 +5,32 @@ using Xunit;
 
 public class GameDataTests
 {
-	// A career menu as the stage buttons see it: the chooser, the menu logic and the next menu.
-	static CareerEventSelection CareerMenu()
+	// The example's menu scene, on the career stage list.
+	static MenuLogic CareerMenu(int stageUnlocked)
 	{
-		GameObject menu = new GameObject("menu");
-		menu.SetActive(false);
-		CareerEventSelection chooser = menu.AddComponent<CareerEventSelection>();
-		chooser.m = menu.AddComponent<MenuLogic>();
-		chooser.m.Header = new GameObject("header");
-		chooser.g = new GameObject("garage");
-		chooser.g.SetActive(false);
-		return chooser;
+		EngineHost.Reset();
+		PlayerProfile.Instance.CareerStageUnlocked = stageUnlocked;
+		Scenes.RegisterAll();
+		SceneManager.LoadScene("MenuScene");
+		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
+		Scenes.Tap("Canvas/MainMenu/Career");
+		return Object.FindObjectOfType<MenuLogic>();
 	}
 
 	[Fact]
 	public void ChosenCareerEventSetsUpWhatTheRaceReads()
 	{
-		EngineHost.Reset();
-		PlayerProfile.Instance.CareerStageUnlocked = 49;
-		CareerEventSelection chooser = CareerMenu();
+		MenuLogic m = CareerMenu(49);
 		GameSettings s = GameSettings.Instance;
 
-		chooser.OnSelectEvent(3);
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage3");
 		CareerSettings.sCareerEvent jam = CareerSettings.Instance.Career[2];
 		Assert.Equal(GameMode.Jam, s.GameMode);
 		Assert.Equal(jam._CheckPointAmmount, s.checkpointAmmount);
-		Assert.True(chooser.g.activeSelf);
-		Assert.Same(chooser.g, chooser.m.CurrentMenu);
+		Assert.Same(m.GarageMenu, m.CurrentMenu);
 
-		chooser.OnSelectEvent(15);
+		m.OnBackMenu();
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage15");
 		CareerSettings.sCareerEvent race = CareerSettings.Instance.Career[14];
 		Assert.Equal(GameType.Career, s.GameType);
 		Assert.Equal(GameSettings.LastEvent.Career, s.lastEventForGA);
@@ -53,15 +50,14 @@ public class GameDataTests
 	[Fact]
 	public void LockedCareerStageIsIgnored()
 	{
-		EngineHost.Reset();
-		PlayerProfile.Instance.CareerStageUnlocked = 4;
-		CareerEventSelection chooser = CareerMenu();
+		MenuLogic m = CareerMenu(4);
 
-		chooser.OnSelectEvent(6);
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage6");
 		Assert.Equal(GameType.Undefined, GameSettings.Instance.GameType);
-		Assert.False(chooser.g.activeSelf);
-		chooser.OnSelectEvent(5);
+		Assert.Same(m.CarrerMenu, m.CurrentMenu);
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage5");
 		Assert.Equal(4, GameSettings.Instance.currentCareerEvent);
+		Assert.Same(m.GarageMenu, m.CurrentMenu);
 	}
 
 	[Fact]
