@@ -193,25 +193,39 @@ public static partial class Scenes
 		g.DRPrefab = DailyRewardPrefab();
 	}
 
+	/// <summary>A standings row: Text children Name and Value, and a Stars holder of three.</summary>
 	static PositionLabel PositionRow(string name, GameObject parent)
 	{
 		GameObject row = UI(name, parent);
-		PositionLabel p = row.AddComponent<PositionLabel>();
-		return p;
+		Label("Name", row);
+		Label("Value", row);
+		Stars(row);
+		return row.AddComponent<PositionLabel>();
 	}
 
+	/// <summary>A results row: Place, Name, Value (time or score), Car, and a Stars holder.</summary>
 	static ResultsPositionLabel ResultsRow(string name, GameObject parent)
 	{
 		GameObject row = UI(name, parent);
-		ResultsPositionLabel r = row.AddComponent<ResultsPositionLabel>();
-		return r;
+		foreach (string column in new[] { "Place", "Name", "Value", "Car" }) Label(column, row);
+		Stars(row);
+		return row.AddComponent<ResultsPositionLabel>();
+	}
+
+	static void Stars(GameObject row)
+	{
+		GameObject stars = UI("Stars", row);
+		for (int i = 1; i <= 3; i++) Img("Star" + i, stars);
 	}
 
 	/// <summary>The daily-reward panel prefab GameLogic instantiates into its container.</summary>
 	static Transform DailyRewardPrefab()
 	{
 		GameObject dr = UI("DailyReward", null);
-		dr.AddComponent<G2WDR>();
+		G2WDR d = dr.AddComponent<G2WDR>();
+		d.dayLabel = Label("Day", dr);
+		d.rewardLabel = Label("Reward", dr);
+		Btn("Claim", dr, C(d, "OnClaim"));
 		EngineHost.RegisterPrefab("UI/DailyReward", dr);
 		return dr.transform;
 	}

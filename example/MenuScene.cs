@@ -102,6 +102,10 @@ public static partial class Scenes
 		BuildShop(m);
 		BuildPopups(m);
 		BuildDialog(canvas);
+		PermissionScript permission = Root("PermissionScript").AddComponent<PermissionScript>();
+		permission.popup = UI("PermissionPopup", canvas, false);
+		Label("Text", permission.popup, "THE GAME NEEDS YOUR PERMISSION");
+		Btn("OK", permission.popup, C(permission, "OnPermissionOK"));
 		End();
 	}
 
