@@ -117,7 +117,7 @@ public static partial class Scenes
 		h.GCButton = Btn("GCButton", m.Header, C(h, "OnSocialButton"));
 		h.Shop = m.shopMenu.AddComponent<Image>();
 		h.MainMenu = m.MainMenu;
-		Btn("ShopButton", m.Header, C(m, "OnShowMenu", m.shopMenu));
+		Btn("ShopButton", m.Header, C(h, "OnShop"));
 		Btn("Back", m.Header, C(m, "OnBackMenu"));
 	}
 
@@ -356,7 +356,7 @@ public static partial class Scenes
 		GameObject free = UI("FreeCoins", sm);
 		Btn("Get", free, C(s, "GetFreeCoins"));
 		s.Items = new[] { new ShopItem { PrizeLabel = Label("Prize", free), Prize = 2500 } };
-		Btn("Back", sm, C(s, "OnBack"), C(m, "OnBackMenu"));
+		Btn("Back", sm, C(s, "OnBack"));
 	}
 
 	static void BuildPopups(MenuLogic m)
@@ -372,7 +372,8 @@ public static partial class Scenes
 		Btn("PrivacyPolicy", m.GDPR_Popup, C(m, "OnGDPRPP"));
 	}
 
-	/// <summary>The shared dialog (menu and race scenes).</summary>
+	/// <summary>The shared dialog (menu and race scenes). The buttons sit beside the panel, not in it:
+	/// ShowDialog looks up their captions (GetComponentInChildren) before it shows the panel.</summary>
 	static Dialog BuildDialog(GameObject canvas)
 	{
 		GameObject dObj = UI("Dialog", canvas);
@@ -381,8 +382,10 @@ public static partial class Scenes
 		GameObject panel = d.DialogPanel.gameObject;
 		d.Title = Label("Title", panel);
 		d.Message = Label("Message", panel);
-		d.buttonOK = Btn("OK", panel, C(d, "OnOK"));
-		d.buttonCancel = Btn("Cancel", panel, C(d, "OnCancel"));
+		d.buttonOK = Btn("OK", dObj, C(d, "OnOK"));
+		d.buttonCancel = Btn("Cancel", dObj, C(d, "OnCancel"));
+		d.buttonOK.gameObject.SetActive(false);
+		d.buttonCancel.gameObject.SetActive(false);
 		return d;
 	}
 }
