@@ -20,7 +20,7 @@ public static partial class Scenes
 
 	static GameObject Car(string name, float maxSpeed)
 	{
-		var car = new GameObject(name);
+		GameObject car = EngineHost.CreatePrefab(name);
 		car.AddComponent<Rigidbody>();
 		CapsuleCollider hull = car.AddComponent<CapsuleCollider>();
 		hull.radius = 1f;

@@ -221,7 +221,7 @@ public static partial class Scenes
 	/// <summary>The daily-reward panel prefab GameLogic instantiates into its container.</summary>
 	static Transform DailyRewardPrefab()
 	{
-		GameObject dr = UI("DailyReward", null);
+		GameObject dr = EngineHost.CreatePrefab("DailyReward");
 		G2WDR d = dr.AddComponent<G2WDR>();
 		d.dayLabel = Label("Day", dr);
 		d.rewardLabel = Label("Reward", dr);

@@ -30,6 +30,8 @@ public static partial class Scenes
 	/// <summary>The first scene: the object that starts the game, and the push service's object.</summary>
 	public static LoadDynamicData Boot()
 	{
+		// The build's version (player settings), the one PNS reports to the push server
+		Application.version = PNS.pnsAppVersion;
 		Begin();
 		Root("PNS").AddComponent<PNS>();
 		LoadDynamicData boot = Root("LoadDynamicData").AddComponent<LoadDynamicData>();
