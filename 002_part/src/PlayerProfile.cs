@@ -359,8 +359,6 @@ public class PlayerProfile
 
         InputType = (InputType)Prime31.P31Prefs.getInt("InputType", 0);
 
-        // Read as an int here while Save writes this key with setFloat, so both sides must agree
-        // on the stored type for the value to round-trip.
         BrakeOnSteer = Prime31.P31Prefs.getInt("BrakeOnSteer", 1);
 
         PlayerVehicleIndex = Prime31.P31Prefs.getInt("PlayerVehicleIndex", 0);
@@ -438,7 +436,7 @@ public class PlayerProfile
         Prime31.P31Prefs.setString("Locale", Locale, true);
 
         Prime31.P31Prefs.setInt("InputType", (int)InputType);
-        Prime31.P31Prefs.setFloat("BrakeOnSteer", BrakeOnSteer);
+        Prime31.P31Prefs.setInt("BrakeOnSteer", BrakeOnSteer);
 
         Prime31.P31Prefs.setInt("PlayerVehicleIndex", PlayerVehicleIndex);
 
