@@ -306,6 +306,7 @@ namespace UnityEngine
             CurrentScene = name;
             LoadedScenes.Add(name);
             Time.levelLoadTime = Time.time;
+            LightmapSettings.ResetGlobals();
             Build(Scenes[name]);
         }
 
@@ -328,6 +329,10 @@ namespace UnityEngine
             all.Clear(); Scenes.Clear(); LoadedScenes.Clear();
             CurrentScene = "";
             fixedAccum = 0;
+            Shader.ResetGlobals();
+            LightmapSettings.ResetGlobals();
+            LayerMask.ResetGlobals();
+            SdkHost.Reset();
         }
     }
 }
