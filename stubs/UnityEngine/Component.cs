@@ -52,12 +52,12 @@ namespace UnityEngine
             Engine.Advance(c);
             return c;
         }
+        /// <summary>Starts the parameterless IEnumerator method of that name (any access level).</summary>
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.FindMessage(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[1] : null);
-            return StartCoroutine(routine);
+            if (m == null || m.GetParameters().Length > 0 || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
