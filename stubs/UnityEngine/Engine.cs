@@ -331,7 +331,6 @@ namespace UnityEngine
             fixedAccum = 0;
             Shader.ResetGlobals();
             LightmapSettings.ResetGlobals();
-            LayerMask.ResetGlobals();
             SdkHost.Reset();
         }
     }

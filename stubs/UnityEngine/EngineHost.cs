@@ -77,7 +77,7 @@ namespace UnityEngine
 
         /// <summary>Destroys every object (scene, kept ones, prefabs), clears prefs in memory (the
         /// file is not read again), scenes, prefabs, input, time (0, timeScale 1), the records above,
-        /// the application settings, shader keywords, lightmaps, layer names and the SDK stand-ins (SdkHost.Reset).</summary>
+        /// the application settings, shader keywords, lightmaps and the SDK stand-ins (SdkHost.Reset).</summary>
         public static void Reset()
         {
             Engine.Reset();
