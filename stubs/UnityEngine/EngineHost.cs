@@ -4,7 +4,6 @@
 // and reset everything between tests.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -35,8 +34,6 @@ namespace UnityEngine
         /// <summary>Registers the builder that makes a scene's objects when it is loaded. The objects
         /// it makes get Awake/OnEnable after it returns (so it can set their fields first), Start in the frame.</summary>
         public static void RegisterScene(string name, Action build) { Engine.Scenes[name] = build; }
-        /// <summary>Queues a scene load for the next Step, like SceneManager.LoadScene.</summary>
-        public static void LoadScene(string name) { SceneManager.LoadScene(name); }
         /// <summary>Makes objects like a scene's (Awake/OnEnable after build returns) without a scene load.</summary>
         public static void Build(Action build) { Engine.Build(build); }
 
@@ -61,19 +58,6 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
         /// <summary>The touches on screen from now on (none to lift every finger).</summary>
         public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
-
-        /// <summary>Sends a message (e.g. OnApplicationPause) to every active MonoBehaviour that has it, as the player does.</summary>
-        public static void SendMessageToAll(string methodName, object value = null)
-        {
-            foreach (GameObject go in Engine.Live.ToArray())
-                if (go.activeInHierarchy && !go.destroyed)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour b && !b.destroyed)
-                        {
-                            var m = Engine.FindMessage(b.GetType(), methodName, value);
-                            if (m != null) Engine.Call(b, m, m.GetParameters().Length == 1 ? new[] { value } : null);
-                        }
-        }
 
         /// <summary>Destroys every object (scene, kept ones, prefabs), clears prefs in memory (the
         /// file is not read again), scenes, prefabs, input, time (0, timeScale 1), the records above,
