@@ -17,7 +17,6 @@ public static class GoogleIAB
     public const int RESPONSE_ITEM_NOT_OWNED = 8;
 
     static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
-    static int orderCount;
 
     /// <summary>Test hook: when true a purchase of an item not owned succeeds. Never set by the game or the host.</summary>
     public static bool TestPaid { get; set; }
@@ -55,7 +54,7 @@ public static class GoogleIAB
             GoogleIABManager.RaisePurchaseFailed("Item already owned", RESPONSE_ITEM_ALREADY_OWNED);
         else
         {
-            var purchase = new GooglePurchase { productId = sku, orderId = "TEST." + (++orderCount) };
+            var purchase = new GooglePurchase { productId = sku };
             owned.Add(purchase);
             GoogleIABManager.RaisePurchaseSucceeded(purchase);
         }
@@ -79,6 +78,5 @@ public static class GoogleIAB
         TestPaid = false;
         TestSkus = null;
         owned.Clear();
-        orderCount = 0;
     }
 }

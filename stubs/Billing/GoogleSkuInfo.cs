@@ -12,5 +12,4 @@ public class GoogleSkuInfo
 public class GooglePurchase
 {
     public string productId { get; set; }
-    public string orderId { get; set; }
 }

@@ -18,18 +18,10 @@ namespace DG.Tweening
         }
     }
 
-    public class Tween
-    {
-        internal bool killed, complete;
-
-        public bool IsComplete() { return complete; }
-        public bool IsActive() { return !killed && !complete; }
-        public void Kill() { killed = true; }
-    }
-
     /// <summary>A tween of a transform's localScale.</summary>
-    public class Tweener : Tween
+    public class Tweener
     {
+        bool killed, complete;
         readonly Transform target;
         readonly Vector3 to;
         readonly float duration;

@@ -48,8 +48,6 @@ namespace FMOD.Studio
         /// <summary>Once release has been called (stand-in's own).</summary>
         public bool IsReleased { get; private set; }
 
-        public bool isValid() { return !IsReleased; }
-
         public RESULT start()
         {
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
@@ -114,12 +112,6 @@ namespace FMOD.Studio
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
             Attributes = attributes;
             return RESULT.OK;
-        }
-
-        public RESULT get3DAttributes(out ATTRIBUTES_3D attributes)
-        {
-            attributes = Attributes;
-            return IsReleased ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
     }
 

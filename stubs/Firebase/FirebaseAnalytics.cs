@@ -17,10 +17,6 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name) { Write("event " + name); }
 
-        public static void LogEvent(string name, string parameterName, string parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-        public static void LogEvent(string name, string parameterName, long parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-        public static void LogEvent(string name, string parameterName, double parameterValue) { LogEvent(name, new Parameter(parameterName, parameterValue)); }
-
         public static void LogEvent(string name, params Parameter[] parameters)
         {
             Write("event " + name + string.Concat(parameters.Select(p => " " + p)));

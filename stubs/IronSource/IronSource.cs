@@ -23,10 +23,9 @@ public class IronSource
 
     public bool isRewardedVideoAvailable() { return videoAvailable; }
 
-    public void showRewardedVideo() { showRewardedVideo("DefaultRewardedVideo"); }
-
-    public void showRewardedVideo(string placementName)
+    public void showRewardedVideo()
     {
+        const string placementName = "DefaultRewardedVideo";
         Debug.Log("[IronSource] showRewardedVideo " + placementName);
         if (!videoAvailable)
         {

@@ -32,11 +32,8 @@ public class MoPubAndroid : MoPubBase
     static readonly Dictionary<string, bool> banners = new Dictionary<string, bool>();
 
     public static Consent.Status CurrentConsentStatus { get; private set; }
-    public static bool IsConsentDialogReady { get { return false; } }
     /// <summary>Ad unit id → shown, for each banner created and not destroyed (stand-in's own).</summary>
     public static IReadOnlyDictionary<string, bool> Banners { get { return banners; } }
-
-    public static void InitializeSdk(string anyAdUnitId) { Debug.Log("[MoPub] InitializeSdk " + anyAdUnitId); }
 
     public static void LoadConsentDialog()
     {
@@ -74,8 +71,6 @@ public class MoPubAndroid : MoPubBase
     public static bool IsInterstitialReady(string adUnitId) { return false; }
 
     public static void ShowInterstitialAd(string adUnitId) { Debug.Log("[MoPub] ShowInterstitialAd " + adUnitId + ": none loaded"); }
-
-    public static void DestroyInterstitialAd(string adUnitId) { Debug.Log("[MoPub] DestroyInterstitialAd " + adUnitId); }
 
     internal static void Reset()
     {

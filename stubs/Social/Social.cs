@@ -44,8 +44,6 @@ namespace UnityEngine
         sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get; internal set; }
-            public string userName { get { return authenticated ? "Player" : ""; } }
-            public string id { get { return authenticated ? "local" : "0"; } }
 
             public void Authenticate(Action<bool> callback)
             {
@@ -62,8 +60,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
-        string id { get; }
         void Authenticate(Action<bool> callback);
     }
 }
