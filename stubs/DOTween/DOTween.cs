@@ -21,7 +21,7 @@ namespace DG.Tweening
     /// <summary>A tween of a transform's localScale.</summary>
     public class Tweener
     {
-        bool killed, complete;
+        bool complete;
         readonly Transform target;
         readonly Vector3 to;
         readonly float duration;
@@ -39,8 +39,7 @@ namespace DG.Tweening
         /// <summary>Advances by dt seconds; false once the tween is over.</summary>
         internal bool Advance(float dt)
         {
-            if (killed || complete) return false;
-            if (target == null) { killed = true; return false; }
+            if (complete || target == null) return false;
             if (!started) { from = target.localScale; started = true; }
             elapsed += dt;
             float t = duration <= 0f || elapsed >= duration ? 1f : elapsed / duration;
