@@ -1,7 +1,8 @@
 // Part of the Unity stand-in (not a Unity API): Object.Instantiate's copier. A GameObject tree is
 // copied with every component field (auto-property backing fields included): references to Objects
 // inside the copied tree point at the copies, other Objects (assets) are shared, arrays, lists and
-// [Serializable] classes of the game are copied. Other assets are copied field by field.
+// [Serializable] classes of the game are copied; [NonSerialized] fields are not copied (the copy keeps
+// its own initial value), as in Unity. Other assets are copied field by field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +16,7 @@ namespace UnityEngine
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, bool> structsWithRefs = new Dictionary<Type, bool>();
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldPositionStays = false)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -36,10 +37,7 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             Transform st = src.transform, rt = root.transform;
             if (!ReferenceEquals(parent, null))
-            {
                 rt.SetParentRaw(parent);
-                if (worldPositionStays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
             else { rt.localPosition = st.position; rt.localRotation = st.rotation; }
             if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
             Engine.SetInScene(root, ReferenceEquals(parent, null) || parent.gameObject.inScene);
@@ -78,13 +76,13 @@ namespace UnityEngine
             return c is Behaviour ? typeof(Behaviour) : typeof(Component);
         }
 
-        /// <summary>Copies the fields of the classes between the object's type and stop (exclusive).</summary>
+        /// <summary>Copies the fields of the classes between the object's type and stop (exclusive), [NonSerialized] ones excepted.</summary>
         static void CopyFields(object from, object to, Type stop, Dictionary<object, object> map)
         {
             if (from is Transform ft) ((Transform)to).CopyLocal(ft);
             for (Type t = from.GetType(); t != null && t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if (!f.IsLiteral) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map)
