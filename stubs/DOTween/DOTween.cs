@@ -18,18 +18,10 @@ namespace DG.Tweening
         }
     }
 
-    public class Tween
-    {
-        internal bool killed, complete;
-
-        public bool IsComplete() { return complete; }
-        public bool IsActive() { return !killed && !complete; }
-        public void Kill() { killed = true; }
-    }
-
     /// <summary>A tween of a transform's localScale.</summary>
-    public class Tweener : Tween
+    public class Tweener
     {
+        bool complete;
         readonly Transform target;
         readonly Vector3 to;
         readonly float duration;
@@ -47,8 +39,7 @@ namespace DG.Tweening
         /// <summary>Advances by dt seconds; false once the tween is over.</summary>
         internal bool Advance(float dt)
         {
-            if (killed || complete) return false;
-            if (target == null) { killed = true; return false; }
+            if (complete || target == null) return false;
             if (!started) { from = target.localScale; started = true; }
             elapsed += dt;
             float t = duration <= 0f || elapsed >= duration ? 1f : elapsed / duration;
