@@ -20,7 +20,7 @@ public class GameDataTests
 	[Fact]
 	public void ChosenCareerEventSetsUpWhatTheRaceReads()
 	{
-		MenuLogic m = CareerMenu(49);
+		MenuLogic m = CareerMenu(14);
 		GameSettings s = GameSettings.Instance;
 
 		Scenes.Tap("Canvas/CareerMenu/Stages/Stage3");
