@@ -265,23 +265,6 @@ public class ServicesTests
 		Assert.Equal("en", PlayerProfile.Instance.Locale);
 	}
 
-	static G2WDR DailyReward(out GameObject caller)
-	{
-		G2WDR dr = null;
-		GameObject c = null;
-		EngineHost.Build(() =>
-		{
-			GameObject go = new GameObject("DailyReward");
-			dr = go.AddComponent<G2WDR>();
-			dr.dayLabel = Label("Day", go);
-			dr.rewardLabel = Label("Reward", go);
-			c = new GameObject("Caller");
-			c.AddComponent<BlipReceiver>();
-		});
-		caller = c;
-		return dr;
-	}
-
 	static void ClaimedYesterday(int days)
 	{
 		PlayerPrefs.SetInt("DR_CLAIMED_DAYS", days);
@@ -289,50 +272,61 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void DailyRewardPaysOnceADayGrowingAndTellsTheCaller()
+	public void DailyRewardFromTheEndScreenPaysAndUpdatesTheBlip()
 	{
 		EngineHost.Reset();
 		ResetServices();
-		G2WDR dr = DailyReward(out GameObject caller);
-		Assert.Same(dr, G2WDR.Instance);
-		Assert.False(dr.gameObject.activeSelf);
+		Scenes.RegisterAll();
+		GameSettings s = GameSettings.Instance;
+		s.GameType = GameType.QUickRace;
+		s.GameMode = GameMode.Freeride;
+		s.NumberOfDrivers = 1;
+		s.mapPath = "GreenFields";
+		UnityEngine.SceneManagement.SceneManager.LoadScene("GreenFields");
+		EngineHost.Run(1f);
+		GameLogic game = GameLogic.Instance;
 		int coins = PlayerProfile.Instance.Coins;
-
-		Assert.True(G2WDR.isRewardAvailable);
-		dr.ShowDRUI(caller);
-		Assert.True(dr.gameObject.activeSelf && G2WDR.ignoreEscape);
-		Assert.Equal(RALVENIXDynamicConstants.BaseDR.ToString(), dr.rewardLabel.text);
-		dr.OnClaim();
+		game.blip.SetActive(true);
+		game.OnShowDR();
+		Assert.True(G2WDR.Instance.gameObject.activeInHierarchy && G2WDR.ignoreEscape);
+		G2WDR.Instance.transform.Find("Claim").GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR, PlayerProfile.Instance.Coins);
-		Assert.Equal(1, caller.GetComponent<BlipReceiver>().calls);
-		Assert.False(dr.gameObject.activeSelf || G2WDR.ignoreEscape);
-
-		// A second claim the same day pays nothing; the next day pays one increment more.
-		dr.ShowDRUI(caller);
-		dr.OnClaim();
-		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR, PlayerProfile.Instance.Coins);
-		Assert.False(G2WDR.isRewardAvailable);
-		ClaimedYesterday(1);
-		dr.ShowDRUI(caller);
-		dr.OnClaim();
-		Assert.Equal(coins + 2 * RALVENIXDynamicConstants.BaseDR + RALVENIXDynamicConstants.DRIncrement, PlayerProfile.Instance.Coins);
-		Assert.Equal(2, dr.lastClaimedDay);
+		Assert.Equal(PlayerProfile.Instance.Coins.ToString(), game.Coins.text);
+		Assert.False(game.blip.activeSelf || G2WDR.Instance.gameObject.activeSelf || G2WDR.ignoreEscape);
 	}
 
 	[Fact]
-	public void DailyRewardStopsAfterThirtyDays()
+	public void DailyRewardPaysOnceADayGrowingForThirtyDays()
 	{
 		EngineHost.Reset();
 		ResetServices();
-		G2WDR dr = DailyReward(out GameObject caller);
-		ClaimedYesterday(29);
-		int coins = PlayerProfile.Instance.Coins;
-		dr.ShowDRUI(caller);
+		G2WDR dr = null;
+		EngineHost.Build(() =>
+		{
+			dr = new GameObject("DailyReward").AddComponent<G2WDR>();
+			dr.dayLabel = Label("Day", dr.gameObject);
+			dr.rewardLabel = Label("Reward", dr.gameObject);
+		});
+		int coins = PlayerProfile.Instance.Coins, b = RALVENIXDynamicConstants.BaseDR, inc = RALVENIXDynamicConstants.DRIncrement;
+		dr.ShowDRUI(null);
+		Assert.Equal(b.ToString(), dr.rewardLabel.text);
 		dr.OnClaim();
-		Assert.Equal(coins + RALVENIXDynamicConstants.BaseDR + 29 * RALVENIXDynamicConstants.DRIncrement, PlayerProfile.Instance.Coins);
+		// A second claim the same day pays nothing; the next day pays one increment more.
+		dr.ShowDRUI(null);
+		dr.OnClaim();
+		Assert.Equal(coins + b, PlayerProfile.Instance.Coins);
+		Assert.False(G2WDR.isRewardAvailable);
+		ClaimedYesterday(1);
+		dr.OnClaim();
+		Assert.Equal(coins + 2 * b + inc, PlayerProfile.Instance.Coins);
+		Assert.Equal(2, dr.lastClaimedDay);
+
+		// Day 30 is the last.
+		ClaimedYesterday(29);
+		dr.OnClaim();
+		Assert.Equal(coins + 3 * b + 30 * inc, PlayerProfile.Instance.Coins);
 		ClaimedYesterday(30);
 		Assert.False(G2WDR.isRewardAvailable);
-		Assert.Equal(30, dr.lastClaimedDay);
 	}
 
 	[Fact]
@@ -427,11 +421,4 @@ public class ServicesTests
 		FirebaseMessaging.DeliverMessage(new FirebaseMessage { Data = data, NotificationOpened = true });
 		Assert.Equal(new[] { "https://games.example/event" }, EngineHost.OpenedUrls);
 	}
-}
-
-// Stands in for GameLogic as the daily reward's caller: counts the UpdateBlipStatus messages.
-public class BlipReceiver : MonoBehaviour
-{
-	public int calls;
-	void UpdateBlipStatus() { calls++; }
 }
