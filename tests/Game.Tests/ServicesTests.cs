@@ -225,7 +225,7 @@ public class ServicesTests
 			.SelectMany(f => Regex.Matches(File.ReadAllText(f), "Locale\\.Get *\\(\"([^\"]+)\"\\)").Select(x => x.Groups[1].Value))
 			.Concat(Enumerable.Range(0, 7).Select(n => "format." + n)).Distinct().ToList();
 		Assert.True(keys.Count > 20);
-		Assert.Empty(keys.Where(k => Locale.Get(k) == k && k != "YES" && k != "NO"));
+		Assert.DoesNotContain(keys, k => Locale.Get(k) == k && k != "YES" && k != "NO");
 		Assert.Equal("missing.key", Locale.Get("missing.key"));
 	}
 
