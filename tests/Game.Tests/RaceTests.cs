@@ -40,14 +40,12 @@ public class RaceTests
 		Pass(cps[0], player);
 		Assert.Equal(1, player.currentLap);
 		Assert.Equal(cps[1].transform, player.Target);
-		Pass(cps[1], player); Pass(cps[2], player); Pass(cps[3], player);
-		Pass(cps[0], player);
+		Lap(cps, player);
 		Assert.Equal(2, player.currentLap);
 		EngineHost.Step();
 		Assert.Equal("Laps: 2/2", game.TopInfoLabel.text);
 		Assert.Equal(GameState.Racing, game.GameState);
-		Pass(cps[1], player); Pass(cps[2], player); Pass(cps[3], player);
-		Pass(cps[0], player);
+		Lap(cps, player);
 
 		FinishRace(game);
 		Assert.Equal(player, game.finished[0]);
