@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
-        internal static readonly List<(Object obj, float time)> DelayedDestroy = new List<(Object, float)>();
         internal static readonly Queue<(string name, AsyncOperation op)> PendingLoads = new Queue<(string, AsyncOperation)>();
         static readonly List<WeakReference<Object>> all = new List<WeakReference<Object>>();
         static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
@@ -34,6 +33,10 @@ namespace UnityEngine
         {
             foreach (var w in all.ToArray()) if (w.TryGetTarget(out Object o) && !o.destroyed) yield return o;
         }
+
+        /// <summary>List search by reference (Object's == treats all destroyed objects as equal).</summary>
+        internal static int IndexOfRef<T>(List<T> list, T item) where T : class { return list.FindIndex(x => ReferenceEquals(x, item)); }
+        internal static void RemoveRef<T>(List<T> list, T item) where T : class { int i = IndexOfRef(list, item); if (i >= 0) list.RemoveAt(i); }
 
         internal static bool IsLive(GameObject go) { return !ReferenceEquals(go, null) && go.inScene && !go.destroyed && go.activeInHierarchy; }
 
@@ -117,7 +120,7 @@ namespace UnityEngine
         }
         internal static void Mark(GameObject go, bool inScene)
         {
-            if (go.inScene != inScene) { go.inScene = inScene; if (inScene) Live.Add(go); else Live.Remove(go); }
+            if (go.inScene != inScene) { go.inScene = inScene; if (inScene) Live.Add(go); else RemoveRef(Live, go); }
             foreach (Transform child in go.tr.children) Mark(child.gameObject, inScene);
         }
         internal static void StopCoroutines(MonoBehaviour b)
@@ -132,16 +135,16 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (IsLive(go)) Deactivate(go);
+                if (go.destroyed) return;
+                go.tr.SetParentRaw(null);
                 SendDestroy(go);
-                Transform parent = go.tr.parentTr;
-                if (!ReferenceEquals(parent, null)) parent.children.Remove(go.tr);
                 Live.RemoveAll(g => g.destroyed);
             }
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour b) { if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); } EndBehaviour(b); }
-                c.gameObject.components.Remove(c);
+                RemoveRef(c.gameObject.components, c);
                 c.destroyed = true;
             }
             else obj.destroyed = true;
@@ -165,7 +168,6 @@ namespace UnityEngine
         }
         static void FlushDestroys()
         {
-            foreach (var d in DelayedDestroy.Where(d => d.time <= Time.time).ToArray()) { DelayedDestroy.Remove(d); PendingDestroy.Add(d.obj); }
             while (PendingDestroy.Count > 0)
             {
                 Object o = PendingDestroy[0];
@@ -249,7 +251,6 @@ namespace UnityEngine
                 FlushDestroys();
                 while (PendingLoads.Count > 0) { var load = PendingLoads.Dequeue(); LoadNow(load.name); if (load.op != null) load.op.isDone = true; }
                 Time.frameCount++;
-                Time.unscaledDeltaTime = dt;
                 Time.realtimeSinceStartup += dt;
                 Time.deltaTime = dt * Time.timeScale;
                 Time.time += Time.deltaTime;
@@ -323,7 +324,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in AllObjects().OfType<GameObject>().Where(g => ReferenceEquals(g.tr.parentTr, null)).ToArray()) DestroyNow(go);
             foreach (Object o in AllObjects().ToArray()) o.destroyed = true;
-            Live.Clear(); Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear(); DelayedDestroy.Clear(); PendingLoads.Clear();
+            Live.Clear(); Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear(); PendingLoads.Clear();
             all.Clear(); Scenes.Clear(); LoadedScenes.Clear();
             CurrentScene = "";
             fixedAccum = 0;
