@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -283,139 +282,13 @@ public class RaceTests
 		s.currentCareerEvent = careerEvent;
 		s.opponents = OpponentsType.Random;
 		s.difficulty = 0;
-		s.raceTrack = 1;
-		s.mapPath = TestMap;
-		EngineHost.RegisterScene(TestMap, BuildMapScene);
-		UnityEngine.SceneManagement.SceneManager.LoadScene(TestMap);
+		s.raceTrack = 0;
+		s.mapPath = "GreenFields";
+		Scenes.RegisterAll();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(s.mapPath);
 		EngineHost.Run(4.5f);
 		GameLogic game = GameLogic.Instance;
 		Assert.Equal(GameState.Racing, game.GameState);
 		return game;
-	}
-
-	// ---- a small map scene: what a map scene must hold for a race ----
-
-	const string TestMap = "RaceTestMap";
-
-	static void BuildMapScene()
-	{
-		foreach (VehicleInfo v in GameSettings.Instance.AllVehicle)
-			EngineHost.RegisterPrefab(v.Id, CarPrefab(v.Id));
-
-		GameObject cam = new GameObject("Main Camera", typeof(Camera));
-		cam.tag = "MainCamera";
-		new GameObject("soundmanager").AddComponent<SoundManager>();
-		GameObject inputHolder = new GameObject("InputHolder");
-		new GameObject("InputManager").AddComponent<InputManager>().InputHolder = inputHolder;
-
-		GameObject holder = new GameObject("GameLogic");
-		holder.SetActive(false);
-		GameLogic game = holder.AddComponent<GameLogic>();
-		game.referenceTerrain = Terrain();
-		Fill(game);
-		holder.SetActive(true);
-	}
-
-	/// <summary>Gives every UI and object field of GameLogic a placeholder, each under a parent.</summary>
-	static void Fill(GameLogic game)
-	{
-		foreach (FieldInfo f in typeof(GameLogic).GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if (f.GetValue(game) != null)
-				continue;
-			Type t = f.FieldType;
-			if (t == typeof(GameObject))
-				f.SetValue(game, Node(f.Name));
-			else if (typeof(Component).IsAssignableFrom(t))
-				f.SetValue(game, Add(Node(f.Name), t));
-			else if (t.IsArray && typeof(Component).IsAssignableFrom(t.GetElementType()))
-			{
-				Array a = Array.CreateInstance(t.GetElementType(), 6);
-				for (int i = 0; i < a.Length; ++i)
-					a.SetValue(Add(Node(f.Name + i), t.GetElementType()), i);
-				f.SetValue(game, a);
-			}
-		}
-		game.CountDownPanel.gameObject.AddComponent<Animator>();
-		game.CountDownLabel.gameObject.AddComponent<Animator>();
-		game.GUIArrowTarget.AddComponent<SpriteRenderer>();
-		game.PreResultsPanelStateLabel.transform.parent.gameObject.AddComponent<Image>();
-		Node("Results").transform.SetParent(game.ResultsPanel.transform);
-		foreach (Component row in game.positionLabels.Cast<Component>().Concat(game.resultsPositionLabels))
-			foreach (string n in new[] { "Name", "Value", "Car", "Place" })
-				Node(n).AddComponent<Text>().transform.SetParent(row.transform);
-	}
-
-	static GameObject Node(string name)
-	{
-		GameObject parent = new GameObject(name + "Parent");
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform);
-		return go;
-	}
-
-	static object Add(GameObject go, Type t)
-	{
-		return t == typeof(Transform) ? go.transform : (object)go.AddComponent(t);
-	}
-
-	static GameObject CarPrefab(string id)
-	{
-		GameObject car = new GameObject(id, typeof(Rigidbody), typeof(CapsuleCollider), typeof(CarControl));
-		Child(car.transform, "Body", Vector3.zero).AddComponent<MeshRenderer>().gameObject.AddComponent<TextureChanger>();
-		GameObject cam = Child(car.transform, "CarCamera", Vector3.zero);
-		cam.AddComponent<CarCamera>();
-		cam.SetActive(false);
-		return car;
-	}
-
-	static GameObject Child(Transform parent, string name, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent);
-		go.transform.position = position;
-		return go;
-	}
-
-	/// <summary>
-	/// A flat 1000 m terrain centred on the origin, with a node per game mode holding its spawn
-	/// points, checkpoints (a square track), gates or items, and objects.
-	/// </summary>
-	static GameObject Terrain()
-	{
-		GameObject terrain = new GameObject("Terrain", typeof(Terrain));
-		terrain.transform.position = new Vector3(-500, 0, -500);
-		TerrainData data = new TerrainData();
-		data.heightmapResolution = 33;
-		data.size = new Vector3(1000, 10, 1000);
-		terrain.GetComponent<Terrain>().terrainData = data;
-		Vector3[] square = { new Vector3(0, 0, 50), new Vector3(100, 0, 50), new Vector3(100, 0, 150), new Vector3(0, 0, 150) };
-
-		foreach (string mode in new[] { "Race", "ABRace" })
-			Track(Child(Child(terrain.transform, mode, Vector3.zero).transform, "1", Vector3.zero).transform, square, typeof(CheckPoint));
-		Track(Child(terrain.transform, "Jam", Vector3.zero).transform, square, typeof(Gate));
-		Track(Child(terrain.transform, "Collector", Vector3.zero).transform, square, typeof(Collectible));
-		Track(Child(terrain.transform, "Freeride", Vector3.zero).transform, square, null);
-		return terrain;
-	}
-
-	static Transform Track(Transform node, Vector3[] points, Type kind)
-	{
-		Transform spawns = Child(Child(node, "SpawnPoints", Vector3.zero).transform, "0", Vector3.zero).transform;
-		for (int i = 0; i < 6; ++i)
-			Child(spawns, "p" + i, new Vector3(-4 * i, 0, 20));
-		Transform cps = Child(node, "Checkpoints", Vector3.zero).transform;
-		for (int i = 0; i < points.Length; ++i)
-		{
-			GameObject cp = Child(cps, "c" + i, points[i]);
-			if (kind == typeof(Gate))
-				cp.AddComponent<Gate>().particles = new ParticleSystem[0];
-			else if (kind == typeof(Collectible))
-				cp.AddComponent<Collectible>().token = Child(cp.transform, "token", points[i]);
-			else if (kind != null)
-				cp.AddComponent(kind);
-		}
-		Child(node, "Objects", Vector3.zero);
-		return node;
 	}
 }
