@@ -182,6 +182,15 @@ public class RaceTests
 		FinishRace(game);
 		Assert.Equal(new[] { player.identifier, ai1.identifier, ai0.identifier }, game.resultsPositionLabels.Take(3).Select(l => RowText(l, "Name")));
 		Assert.Equal(pins + 2, PlayerProfile.Instance.PinsCollected);
+
+		// A replay puts every item back and starts from nothing.
+		game.OnRestartFromInterim();
+		EngineHost.Run(5);
+		Assert.Equal(GameState.Racing, game.GameState);
+		Assert.All(items, i => Assert.True(i.gameObject.activeSelf));
+		Assert.Equal(0, player.Score);
+		Pass(items[0], player);
+		Assert.Equal(1, player.Score);
 	}
 
 	[Fact]
