@@ -22,6 +22,9 @@ public class RaceTests
 		List<CheckPoint> cps = game.GetComponent<GameModeCircuitRace>().Checkpoints;
 		float aiToStart = Vector3.Distance(ai.transform.position, cps[0].transform.position);
 
+		DriverAI late = (DriverAI)game.vehicles[1];
+		late.timeDelay = 60;
+
 		// The player's gas comes from the input manager; the car rolls forward.
 		Vector3 start = player.transform.position;
 		EngineHost.SetAxis("Vertical", 1);
@@ -30,6 +33,8 @@ public class RaceTests
 		Assert.True(Vector3.Distance(start, player.transform.position) > 1);
 		// The computer car drives toward its target, the start line.
 		Assert.True(Vector3.Distance(ai.transform.position, cps[0].transform.position) < aiToStart);
+		// One waits out its start delay.
+		Assert.Equal(0f, late.GetComponent<CarControl>().Gas);
 
 		// A checkpoint out of order does not count and shows the wrong-checkpoint sign.
 		Pass(cps[1], player);
@@ -43,6 +48,8 @@ public class RaceTests
 		Assert.Equal(2, player.currentLap);
 		EngineHost.Step();
 		Assert.Equal("Laps: 2/2", game.TopInfoLabel.text);
+		// A lap behind the player, the computer car speeds up (level 0 alone gives 0.75).
+		Assert.True(ai.GetComponent<CarControl>().SpeedFactor > 0.8f);
 		Assert.Equal(GameState.Racing, game.GameState);
 		Lap(cps, player);
 
