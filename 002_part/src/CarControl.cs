@@ -31,14 +31,13 @@ public class CarControl : MonoBehaviour {
 	public float SpeedFactor = 1.0f;
 
 	/// <summary>
-	/// Brake on steer, from Driver.SetBoS: at full steering the top speed drops by a third of it.
+	/// Brake on steer, from Driver.SetBoS: at full steering the top speed is lowered by
+	/// BrakeOnSteer / 3 of itself (the player's strongest, 3 × 0.66, leaves 34%).
 	/// </summary>
 	public float BrakeOnSteer;
 
 	bool menuMode;
 	float speed;
-
-	public float Speed { get { return speed; } }
 
 	/// <summary>
 	/// In the menu (garage) the car is only shown: it takes no input and does not move.

@@ -245,6 +245,23 @@ public class RaceTests
 		PlayerProfile.Instance.InputType = InputType.TouchAll;
 	}
 
+	[Fact]
+	public void BrakeOnSteerLowersTheTopSpeedWhileSteering()
+	{
+		EngineHost.Reset();
+		CarControl[] cars = new[] { 0f, 3 * 0.66f }.Select(bos =>
+		{
+			CarControl car = new GameObject("car", typeof(Rigidbody)).AddComponent<CarControl>();
+			car.BrakeOnSteer = bos;
+			car.Gas = car.Steering = 1;
+			return car;
+		}).ToArray();
+		EngineHost.Run(10);
+		float free = cars[0].GetComponent<Rigidbody>().velocity.magnitude, braked = cars[1].GetComponent<Rigidbody>().velocity.magnitude;
+		Assert.Equal(cars[0].maxSpeed, free, 1);
+		Assert.Equal(free * (1 - 0.66f), braked, 1);
+	}
+
 	static Touch Touch(float x)
 	{
 		return new Touch { position = new Vector2(x, 100), phase = TouchPhase.Stationary };
