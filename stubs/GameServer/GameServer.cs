@@ -24,6 +24,9 @@ public sealed class GameServer
 	/// <summary>Base address, e.g. http://127.0.0.1:5099 (set by Start).</summary>
 	public string Url { get; private set; }
 
+	/// <summary>Paths answered 404, for runs where one document is missing.</summary>
+	public readonly HashSet<string> Missing = new HashSet<string>();
+
 	/// <summary>Every request served so far, oldest first.</summary>
 	public List<Request> Requests { get { lock (requests) return new List<Request>(requests); } }
 
@@ -92,7 +95,9 @@ public sealed class GameServer
 					Body = Encoding.UTF8.GetString(body)
 				};
 				lock (requests) requests.Add(request);
-				byte[] answer = Answer(request, out int status, out string type);
+				int status = 404;
+				string type = "text/plain";
+				byte[] answer = Missing.Contains(request.Path) ? Encoding.UTF8.GetBytes("not found") : Answer(request, out status, out type);
 				string header = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Type: " + type
 					+ "\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n";
 				stream.Write(Encoding.ASCII.GetBytes(header));

@@ -8,13 +8,14 @@ using Xunit;
 // Job 1 (boot through the game server to the menu) and job 2's exit alert, in the example's scenes.
 public class BootTests
 {
-	static GameServer BootWith(bool serverUp)
+	static GameServer BootWith(bool serverUp, string missing = null)
 	{
 		EngineHost.Reset();
 		YoyoCaching.yoyoImages.Clear();
 		YoyoCaching.clickURLs.Clear();
 		YoyoCaching.campaigns.Clear();
 		var server = new GameServer();
+		if (missing != null) server.Missing.Add(missing);
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT_URL", serverUp ? server.Url : GameServer.UnreachableUrl());
 		Scenes.RegisterAll();
@@ -58,6 +59,20 @@ public class BootTests
 		Assert.Equal(15, RALVENIXDynamicConstants.CareerWinsToUnlockQR);
 		Assert.Equal(new[] { 0, 5000, 15000, 15000, 30000, 30000 }, RALVENIXDynamicConstants.CarCoinCosts);
 		Assert.Equal(500, RALVENIXDynamicConstants.CareerRewardCoins1stPlace[0]);
+		Assert.Empty(YoyoCaching.yoyoImages);
+	}
+
+	[Fact]
+	public void MissingEconomyKeepsEconomyDefaultsAfterRemoteSettings()
+	{
+		GameServer server = BootWith(true, "/games/level-data");
+		Assert.True(Scenes.StepUntil(() => server.Requests.Any(r => r.Path == "/games/level-data"), 120f));
+		Scenes.StepUntil(() => false, 2f);
+		server.Stop();
+
+		Assert.Equal(10, RALVENIXDynamicConstants.CareerWinsToUnlockQR);
+		Assert.Equal(5000, RALVENIXDynamicConstants.CarCoinCosts[1]);
+		Assert.Equal(1000, RALVENIXDynamicConstants.QRBLRewardCoins1stPlace[0]);
 		Assert.Empty(YoyoCaching.yoyoImages);
 	}
 
