@@ -125,15 +125,12 @@ public static partial class Scenes
 	static void BuildCareerMenu(MenuLogic m)
 	{
 		GameObject stages = UI("Stages", m.CarrerMenu);
-		ScrollSnap snap = stages.AddComponent<ScrollSnap>();
 		LastUnlockedScrollPage page = m.CarrerMenu.AddComponent<LastUnlockedScrollPage>();
-		page.scrollSnap = snap;
 		page.type = GameType.Career;
 		CareerEventSelection select = m.CarrerMenu.AddComponent<CareerEventSelection>();
 		select.m = m;
 		select.g = m.GarageMenu;
-		for (int n = 1; n <= 50; n++)
-			Btn("Stage" + n, stages, C(select, "OnSelectEvent", n));
+		page.scrollSnap = Paged(stages, 50, n => Btn("Stage" + n, null, C(select, "OnSelectEvent", n)));
 		Btn("Back", m.CarrerMenu, C(m, "OnBackMenu"));
 	}
 
@@ -173,20 +170,39 @@ public static partial class Scenes
 	static GameObject LeagueRaces(string name, RALVENIXQuickRaceSelection q, RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague league, int count)
 	{
 		GameObject list = UI(name, q.raceSelection);
-		ScrollSnap snap = list.AddComponent<ScrollSnap>();
 		LastUnlockedScrollPage page = list.AddComponent<LastUnlockedScrollPage>();
-		page.scrollSnap = snap;
 		page.type = GameType.QUickRace;
 		page.league = league;
-		for (int n = 1; n <= count; n++)
+		page.scrollSnap = Paged(list, count, n =>
 		{
-			Button b = Btn("Race" + n, list);
+			Button b = Btn("Race" + n, null);
 			string map = Maps[(n - 1) % 4];
-			int race = n;
-			b.onClick.AddListener(() => q.OnSelectScene(map, race));
-		}
+			b.onClick.AddListener(() => q.OnSelectScene(map, n));
+			return b;
+		});
 		return list;
 	}
+
+	/// <summary>A horizontally paged list of six buttons a page: a ScrollRect whose content "Pages"
+	/// holds Page0, Page1...; the ScrollSnap turns its pages.</summary>
+	static ScrollSnap Paged(GameObject list, int count, System.Func<int, Button> button)
+	{
+		int pages = (count + 5) / 6;
+		Size(list, 800, 480);
+		GameObject content = UI("Pages", list);
+		Size(content, 800 * pages, 480);
+		ScrollRect rect = list.AddComponent<ScrollRect>();
+		rect.content = (RectTransform)content.transform;
+		for (int p = 0; p < pages; p++)
+		{
+			GameObject page = UI("Page" + p, content);
+			Size(page, 800, 480);
+			for (int n = p * 6 + 1; n <= System.Math.Min(count, p * 6 + 6); n++)
+				button(n).transform.SetParent(page.transform, false);
+		}
+		return list.AddComponent<ScrollSnap>();
+	}
+
 
 	static void BuildGarage(MenuLogic m)
 	{
@@ -292,12 +308,19 @@ public static partial class Scenes
 	{
 		GameObject cm = m.CreditsMenu;
 		Credits c = cm.AddComponent<Credits>();
+		// The credits panel (3000 high) scrolls up through a 600 high view; it starts top-aligned.
 		GameObject view = UI("ScrollView", cm);
+		Size(view, 800, 600);
 		c.scrollrect = view.AddComponent<ScrollRect>();
 		c.panel = Img("CreditsPanel", view);
+		Size(c.panel.gameObject, 800, 3000);
+		Label("Text", c.panel.gameObject, "CREDITS");
 		c.startPosition = (RectTransform)UI("StartPosition", view).transform;
+		c.startPosition.localPosition = new Vector3(0, -1200, 0);
 		c.scrollbar = UI<Scrollbar>("Scrollbar", view);
 		c.scrollbar.value = 1f;
+		c.scrollrect.content = c.panel.rectTransform;
+		c.scrollrect.verticalScrollbar = c.scrollbar;
 		c.GameOver = UI("GameOver", cm, false);
 		Btn("Continue", c.GameOver, C(c, "OnContinue"));
 		c.Header = m.Header;

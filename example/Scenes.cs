@@ -59,12 +59,27 @@ public static partial class Scenes
 		return false;
 	}
 
-	/// <summary>Invokes the button at path ("Root/child/...") as a tap would.</summary>
+	/// <summary>Invokes the button at path ("Root/child/...") as a tap would; a name not found right
+	/// under the one before it is looked for deeper (e.g. on a list's page).</summary>
 	public static void Tap(string path)
 	{
-		int slash = path.IndexOf('/');
-		Transform t = GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1));
+		string[] parts = path.Split('/');
+		Transform t = GameObject.Find(parts[0]).transform;
+		for (int i = 1; i < parts.Length; i++)
+			t = t.Find(parts[i]) ?? Deep(t, parts[i]);
 		t.GetComponent<Button>().onClick.Invoke();
+	}
+
+	static Transform Deep(Transform t, string name)
+	{
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Transform c = t.GetChild(i);
+			if (c.name == name) return c;
+			Transform d = Deep(c, name);
+			if (d != null) return d;
+		}
+		return null;
 	}
 
 	// ---- building helpers ----
@@ -167,6 +182,14 @@ public static partial class Scenes
 		s.maxValue = max;
 		if (changed != null) s.onValueChanged.AddListener(changed);
 		return s;
+	}
+
+	/// <summary>Gives a UI object its size, pivot in the middle (as Unity's default).</summary>
+	static void Size(GameObject go, float w, float h)
+	{
+		var r = (RectTransform)go.transform;
+		r.sizeDelta = new Vector2(w, h);
+		r.pivot = new Vector2(0.5f, 0.5f);
 	}
 
 	/// <summary>A blank 2x2 placeholder sprite for art the scene would show.</summary>
