@@ -32,6 +32,7 @@ public static partial class Scenes
 		g.referenceTerrain = reference;
 		g.evSys = sys.GetComponent<EventSystem>();
 		g.StartCamera = Root("StartCamera");
+		g.activeColor = new Color(1f, 0.5411765f, 0f);
 		g.WorldArrow = Obj("WorldArrow", cam.gameObject);
 		GameObject rt = Root("CompassRig");
 		g.RTCam = Obj("RTCam", rt);
