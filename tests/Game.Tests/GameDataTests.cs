@@ -8,7 +8,7 @@ public class GameDataTests
 	// The example's menu scene, on the career stage list.
 	static MenuLogic CareerMenu(int stageUnlocked)
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		PlayerProfile.Instance.CareerStageUnlocked = stageUnlocked;
 		Scenes.RegisterAll();
 		SceneManager.LoadScene("MenuScene");
@@ -63,7 +63,7 @@ public class GameDataTests
 	[Fact]
 	public void GameDataMatchesTheEconomyTables()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameSettings s = GameSettings.Instance;
 		CareerSettings.sCareerEvent[] career = CareerSettings.Instance.Career;
 		int[] costs = RALVENIXDynamicConstants.CarCoinCosts;
@@ -87,7 +87,7 @@ public class GameDataTests
 	[Fact]
 	public void CareerPodiumsUnlockTheMaps()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		PlayerProfile p = new PlayerProfile();
 		p.Load();
 		Assert.Empty(p.UnlockItemsForCareerEvent(8));
@@ -98,7 +98,7 @@ public class GameDataTests
 	[Fact]
 	public void LoadingSceneGoesToTheMenuOrTheMap()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		EngineHost.RegisterScene("LoadingScene", () => new GameObject("loading").AddComponent<LoadingScene>());
 		EngineHost.RegisterScene("MenuScene", () => { });
 		EngineHost.RegisterScene("SandDunes", () => { });

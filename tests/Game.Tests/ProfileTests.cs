@@ -13,7 +13,7 @@ public class ProfileTests
 	[Fact]
 	public void ProfileKeepsCoinsUnlocksStarsAndPaintsAcrossSaveAndLoad()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		// The intro scene stamps the first launch, which the purchase analytics read.
 		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
 		PlayerProfile p = new PlayerProfile();
@@ -40,7 +40,7 @@ public class ProfileTests
 	[Fact]
 	public void NewProfileOwnsOnlyTheFirstCarPaintAndMap()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		PlayerProfile p = new PlayerProfile();
 		p.Load();
 		Assert.True(p.IsCarUnlocked(0));
@@ -73,7 +73,7 @@ public class ProfileTests
 	[Fact]
 	public void DynamicDataAppliesPresentKeysAndKeepsDefaultsForMissingOnes()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		EngineHost.RegisterScene("IntroScene", () => { });
 		HttpListener server = new HttpListener();
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -121,5 +121,14 @@ public class ProfileTests
 		Assert.Equal(60, RALVENIXDynamicConstants.InterstitialTimerSeconds);
 		Assert.Equal(15, RALVENIXDynamicConstants.CareerWinsToUnlockQR);
 		Assert.True(RALVENIXDynamicConstants.InGameBannerEnabled);
+	}
+
+	[Fact]
+	public void EncryptHidesTheTextAndDecryptGivesItBackButRejectsOtherText()
+	{
+		string secret = PlayerProfile.Encrypt("coins=12345");
+		Assert.DoesNotContain("12345", secret);
+		Assert.Equal("coins=12345", PlayerProfile.Decrypt(secret));
+		Assert.Throws<FormatException>(() => PlayerProfile.Decrypt("not base64!"));
 	}
 }

@@ -14,7 +14,7 @@ public class RaceTests
 	[Fact]
 	public void QuickRaceCircuit_PlayerWinsAfterItsLapsThroughCheckpointsInOrder()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameLogic game = StartQuickRace(GameMode.Race, drivers: 3, laps: 2);
 		int coins = PlayerProfile.Instance.Coins;
 		Driver player = game.PlayerVehicle;
@@ -69,7 +69,7 @@ public class RaceTests
 	[Fact]
 	public void QuickRaceAB_OpponentFinishingFirstPutsThePlayerSecond()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameLogic game = StartQuickRace(GameMode.ABRace, drivers: 3, laps: 1);
 		int coins = PlayerProfile.Instance.Coins;
 		Driver player = game.PlayerVehicle;
@@ -101,7 +101,7 @@ public class RaceTests
 	[Fact]
 	public void CareerKnockout_LastDriverOfEachLapIsOutAndThePlayerWins()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		int ev = Array.FindIndex(CareerSettings.Instance.Career, e => e._Opponents.Length >= 2);
 		PlayerProfile.Instance.CareerStageUnlocked = ev;
 		GameLogic game = StartRace(GameType.Career, GameMode.Knockout, 3, 0, 0, ev);
@@ -139,7 +139,7 @@ public class RaceTests
 	[Fact]
 	public void QuickRaceJam_GatesScoreButNotTheSameTwiceInARow()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameLogic game = StartQuickRace(GameMode.Jam, drivers: 2, laps: 3);
 		int gates = PlayerProfile.Instance.GatesCollected;
 		Driver player = game.PlayerVehicle, ai = game.vehicles[0];
@@ -166,7 +166,7 @@ public class RaceTests
 	[Fact]
 	public void QuickRaceCollector_ItemsCountOnceAndEqualScoresRankByWhoGotThereFirst()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameLogic game = StartQuickRace(GameMode.Collector, drivers: 3, laps: 2);
 		int pins = PlayerProfile.Instance.PinsCollected;
 		Driver player = game.PlayerVehicle, ai0 = game.vehicles[0], ai1 = game.vehicles[1];
@@ -203,7 +203,7 @@ public class RaceTests
 	[Fact]
 	public void CameraChangeCyclesTheTypesAndIsRemembered()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		GameLogic game = StartQuickRace(GameMode.Freeride, drivers: 1, laps: 1);
 		CarCamera cam = game.PlayerVehicle.GetComponentInChildren<CarCamera>();
 		cam.Type = CarCamera.CameraType.RearAerial;
@@ -219,7 +219,7 @@ public class RaceTests
 	[Fact]
 	public void InputFollowsTheControlSchemeAndFlip()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		InputManager input = new GameObject("InputManager").AddComponent<InputManager>();
 		PlayerProfile.Instance.InputType = InputType.TouchAll;
 		PlayerProfile.Instance.FlipControls = false;
@@ -248,7 +248,7 @@ public class RaceTests
 	[Fact]
 	public void BrakeOnSteerLowersTheTopSpeedWhileSteering()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		CarControl[] cars = new[] { 0f, 3 * 0.66f }.Select(bos =>
 		{
 			CarControl car = new GameObject("car", typeof(Rigidbody)).AddComponent<CarControl>();

@@ -13,11 +13,9 @@ using Xunit;
 
 public class ServicesTests
 {
-	// The SDK stand-ins and the profile singleton back to their first state as well.
+	// The intro scene stamps the first launch, which the purchase analytics read.
 	static void ResetServices()
 	{
-		SdkHost.Reset();
-		typeof(PlayerProfile).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
 	}
 
@@ -38,7 +36,7 @@ public class ServicesTests
 	[Fact]
 	public void AnalyticsSendsKeyValuePairsUserPropertiesAndFtueOnce()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		MenuLogic m = Inactive<MenuLogic>("MenuLogic");
 		m.FireBaseSelectCareer();
@@ -60,7 +58,7 @@ public class ServicesTests
 	[Fact]
 	public void BannersAndInterstitialsStopOnceAdsAreRemoved()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		RALVENIXAdHelper.DestroyAds();
 		string banner = RALVENIXHelper.mopubBannerPhoneID;
@@ -87,7 +85,7 @@ public class ServicesTests
 	[Fact]
 	public void RewardVideoReportsWhatTheAdServiceAnswers()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		Assert.False(AdvertManager.Instance.isGDPRConsentLoaded);
 		bool? loaded = null, watched = null;
@@ -120,7 +118,7 @@ public class ServicesTests
 	[Fact]
 	public void UnpaidPurchasesShowTheErrorAlertAndUnlockNothing()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		InAppManager.Instance.Init(ref Shop.SkusAndroid);
 		Assert.Null(InAppManager.Instance.Skus);
@@ -142,7 +140,7 @@ public class ServicesTests
 	[Fact]
 	public void PaidPurchasesUnlockWhatTheHandlersSay()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		GoogleIAB.TestPaid = true;
 		GoogleIAB.TestSkus = new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "com.ralnovan.rhcc.combo", price = "$7.99", priceCurrencyCode = "USD" } };
@@ -169,7 +167,7 @@ public class ServicesTests
 	[Fact]
 	public void AchievementsSignInThenShowAndReport()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		Inactive<Options>("Options").OnSocialButton();
 		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
@@ -181,7 +179,7 @@ public class ServicesTests
 	[Fact]
 	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		SoundManager sm = null;
 		MenuSound menuSound = null;
@@ -216,7 +214,7 @@ public class ServicesTests
 	[Fact]
 	public void StringsFileHasEveryKeyTheCodeAsksFor()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		Locale.Load("en");
 		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
 		while (!Directory.Exists(Path.Combine(dir.FullName, "002_part")))
@@ -232,7 +230,7 @@ public class ServicesTests
 	[Fact]
 	public void LanguageChoiceRedrawsTextsNamedByTheirKeys()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		LanguageSelector selector = null;
 		Text units = null, other = null;
@@ -274,7 +272,7 @@ public class ServicesTests
 	[Fact]
 	public void DailyRewardFromTheEndScreenPaysAndUpdatesTheBlip()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		Scenes.RegisterAll();
 		GameSettings s = GameSettings.Instance;
@@ -298,7 +296,7 @@ public class ServicesTests
 	[Fact]
 	public void DailyRewardPaysOnceADayGrowingForThirtyDays()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		G2WDR dr = null;
 		EngineHost.Build(() =>
@@ -332,7 +330,7 @@ public class ServicesTests
 	[Fact]
 	public void BackKeyClicksTheButtonUnlessAPopupIsUp()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		int clicks = 0;
 		ClickButtonOnBack back = null;
@@ -362,7 +360,7 @@ public class ServicesTests
 	[Fact]
 	public void PermissionPopupShowsOnlyUntilAnswered()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		GameObject popup = null;
 		EngineHost.Build(() =>
@@ -382,7 +380,7 @@ public class ServicesTests
 	[Fact]
 	public void PushRegistrationReachesTheServerAndANotificationOpensItsUrlOnce()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		typeof(RALVENIXHelper).GetField("isURLOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameServer server = new GameServer();
@@ -412,7 +410,7 @@ public class ServicesTests
 	[Fact]
 	public void FirebaseNotificationOpensItsUrlOnlyWhenTapped()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		ResetServices();
 		EngineHost.Build(() => new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>());
 		var data = new Dictionary<string, string> { { "open_url", "https://games.example/event" } };
