@@ -23,7 +23,8 @@ public static partial class Scenes
 		MusicEmitter music = cam.gameObject.AddComponent<MusicEmitter>();
 		music.FMOD_event = new[] { "event:/Music/Race1", "event:/Music/Race2" };
 		music.FMOD_event_parameter = "Intensity";
-		SoundManagerObject();
+		// The race music is the camera's emitter's; the sound manager here has no pool of its own.
+		SoundManagerObject().musicPool = new string[0];
 		GameObject reference = ReferenceTerrain(map);
 		GameObject sys = Root("EventSystem");
 		sys.AddComponent<EventSystem>();
@@ -80,6 +81,7 @@ public static partial class Scenes
 		g.IngameMessageText = Label("Text", g.IngameMessage.gameObject);
 		g.WrongCheckpoint = Img("WrongCheckpoint", hud, false);
 		g.lblOpponentEliminated = Label("OpponentEliminated", hud);
+		g.lblOpponentEliminated.gameObject.AddComponent<KnockedOutLabel>();
 		g.lblOpponentEliminated.gameObject.SetActive(false);
 		g.PauseButton = Btn("Pause", hud, C(g, "OnPause", true));
 		g.CameraChangedButton = Btn("CameraChange", hud, C(g, "OnCameraChange")).gameObject;

@@ -4,12 +4,12 @@ using UnityEngine;
 [Serializable]
 public partial class FreeCamera : MonoBehaviour {
     /// <summary>
-    /// Defaults; accelerationRatio of 1 leaves Shift with no effect until set to another value.
+    /// Defaults; Shift multiplies the fly speed by accelerationRatio, Ctrl by slowDownRatio.
     /// </summary>
     public FreeCamera() {
         this.flySpeed = (float) 0.5;
         this.accelerationAmount = 3;
-        this.accelerationRatio = 1;
+        this.accelerationRatio = 3;
         this.slowDownRatio = (float) 0.5;
     }
 

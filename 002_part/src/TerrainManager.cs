@@ -167,9 +167,7 @@ public class TerrainManager : MonoBehaviour {
                 // x and y are swapped on purpose: GetHeights returns [row(z), column(x)], so the
                 // grid's y index goes to world x and x to world z.
                 pos[(y * samplesX) + x] = Vector3.Scale(terrainScale, new Vector3(y, heights[x * deltaSample, y * deltaSample], x));
-                // Normals are sampled at y/samplesY rather than y/(samplesY-1), so the last vertex
-                // samples slightly inside the edge.
-                norm[(y * samplesX) + x] = terrain.GetInterpolatedNormal((float)y / (float)samplesY, (float)x / (float)samplesX);
+                norm[(y * samplesX) + x] = terrain.GetInterpolatedNormal((float)y / (float)(samplesY - 1), (float)x / (float)(samplesX - 1));
                 // UVs use the original sample indices so they span 0..1 across the full heightmap,
                 // matching the control texture.
                 uv[(y * samplesX) + x] = Vector2.Scale(new Vector2(y * deltaSample, x * deltaSample), oneDelta);
