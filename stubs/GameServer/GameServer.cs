@@ -137,13 +137,10 @@ public sealed class GameServer
 		return Encoding.UTF8.GetBytes("not found");
 	}
 
-	/// <summary>Reads a document from GameServer/ beside the program, or from stubs/GameServer/ above it.</summary>
+	/// <summary>Reads a document from GameServer/ beside the program.</summary>
 	static byte[] Document(string name)
 	{
-		string path = Path.Combine(AppContext.BaseDirectory, "GameServer", name);
-		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); !File.Exists(path) && dir != null; dir = dir.Parent)
-			path = Path.Combine(dir.FullName, "stubs", "GameServer", name);
-		return File.ReadAllBytes(path);
+		return File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "GameServer", name));
 	}
 
 	/// <summary>A blank (white, opaque) RGB PNG of the given size, made here so no art file is needed.</summary>
