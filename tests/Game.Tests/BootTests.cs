@@ -10,7 +10,7 @@ public class BootTests
 {
 	static GameServer BootWith(bool serverUp, string missing = null)
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		YoyoCaching.yoyoImages.Clear();
 		YoyoCaching.clickURLs.Clear();
 		YoyoCaching.campaigns.Clear();
@@ -79,7 +79,7 @@ public class BootTests
 	[Fact]
 	public void IntroExitAlertNoRearmsTheTimer()
 	{
-		EngineHost.Reset();
+		TestGame.Reset();
 		Scenes.RegisterAll();
 		SceneManager.LoadScene("IntroScene");
 		EngineHost.Step(0.1f);
