@@ -221,9 +221,7 @@ public class PlayerProfile
 
     public bool ScreenTilt
     {
-        // Always reports false, so Save always writes ScreenTilt as 0 even after it was set to
-        // true.
-        get { return false; }
+        get { return _screenTilt; }
         set { _screenTilt = value; }
     }
 
