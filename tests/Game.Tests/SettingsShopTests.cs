@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Prime31;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Jobs 5 (settings: Options, PausePanel), 6 (garage) and 7 (shop), run from the example's scenes.
+public class SettingsShopTests
+{
+	/// <summary>The menu scene on a fresh game; the first-launch stamp is the intro's.</summary>
+	static MenuLogic Menu()
+	{
+		TestGame.Reset();
+		SdkHost.Reset();
+		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
+		Scenes.RegisterAll();
+		SceneManager.LoadScene("MenuScene");
+		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
+		return UnityEngine.Object.FindObjectOfType<MenuLogic>();
+	}
+
+	static PlayerProfile P { get { return PlayerProfile.Instance; } }
+
+	static void Frames() { Scenes.StepUntil(() => false, 0.2f); }
+
+	static string AnswerAlert()
+	{
+		string title = EtceteraAndroid.CurrentAlert?.title;
+		EtceteraAndroidManager.AnswerAlert("OK");
+		return title;
+	}
+
+	static void StoreSkus(params string[] idAndPrice)
+	{
+		GoogleIAB.TestSkus = idAndPrice.Select(s => s.Split(' ')).Select(s => new GoogleSkuInfo { productId = "com.ralnovan.rhcc." + s[0], price = s[1], priceCurrencyCode = "USD" }).ToList();
+		InAppManager.Instance.Init(ref Shop.SkusAndroid);
+	}
+
+	[Fact]
+	public void SettingsHandlersWriteTheProfileAndResetRestoresIt()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/MainMenu/Settings");
+		EngineHost.Step();
+		Options o = m.OptionsMenu.GetComponent<Options>();
+		var seen = new List<string>();
+		for (int i = 0; i < 4; i++)
+		{
+			Scenes.Tap("Canvas/OptionsMenu/ControlsTab/ControlScheme");
+			seen.Add(P.InputType + ":" + o.CtrlDescription.text);
+		}
+		Assert.Equal(new[] { "TouchAutoGas:" + Locale.Get("TouchAutoGas"), "GyroTouchGas:" + Locale.Get("GyroTouchGas"),
+			"GyroAutoGas:" + Locale.Get("GyroAutoGas"), "TouchAll:" + Locale.Get("TouchAll") }, seen);
+		Assert.True(o.ControlScheme.transform.Find("TouchManual").gameObject.activeSelf);
+		Assert.False(o.ControlScheme.transform.Find("TiltAuto").gameObject.activeSelf);
+
+		// The metric switch is inverted (1 = km/h); tilt, brake assist and volumes go straight in.
+		o.MetricSystemSwitch.value = 1;
+		o.TiltScreenSwitch.value = 1;
+		o.TiltScreenSensitivitySlider.value = 3;
+		o.MusicSlider.value = 0.25f;
+		Assert.Equal(Locale.Get("kmh"), o.RMSliderButtonText.text);
+		Assert.Equal(Locale.Get("YES"), o.TSSliderButtonText.text);
+		Scenes.Tap("Canvas/OptionsMenu/Back");
+		Assert.Equal(m.MainMenu, m.CurrentMenu);
+
+		// Back saved them: a fresh profile loads what the handlers wrote.
+		typeof(PlayerProfile).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		Assert.False(P.MetricSystem);
+		Assert.True(P.ScreenTilt);
+		Assert.Equal(3, P.BrakeOnSteer);
+		Assert.Equal(0.25f, P.MusicVolume);
+		Assert.Equal("23 km/h", P.GetSpeed(6.5f));
+
+		Scenes.Tap("Canvas/MainMenu/Settings");
+		EngineHost.Step();
+		Scenes.Tap("Canvas/OptionsMenu/ControlsTab/ControlScheme");
+		Scenes.Tap("Canvas/OptionsMenu/Reset");
+		Assert.Equal(InputType.TouchAll, P.InputType);
+		Assert.True(P.MetricSystem && !P.ScreenTilt);
+		Assert.Equal(Locale.Get("mph"), o.RMSliderButtonText.text);
+		Assert.Equal(Locale.Get("NO"), o.TSSliderButtonText.text);
+		Assert.Equal(new[] { 1f, 0.8f }, new[] { o.TiltScreenSensitivitySlider.value, o.MusicSlider.value });
+		Assert.Equal(1, P.BrakeOnSteer);
+	}
+
+	[Fact]
+	public void SteeringAndGasButtonsChangeOnlyTheirHalfOfTheScheme()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/MainMenu/Settings");
+		EngineHost.Step();
+		var seen = new List<InputType>();
+		foreach (string b in new[] { "Wheel", "AutoGas", "Tilt", "ManualGas", "Tilt", "Arrows", "AutoGas", "ManualGas" })
+		{
+			Scenes.Tap("Canvas/OptionsMenu/ControlsTab/" + b);
+			seen.Add(P.InputType);
+		}
+		Assert.Equal(new[] { InputType.WheelTouchGas, InputType.WheelAutoGas, InputType.GyroAutoGas, InputType.GyroTouchGas,
+			InputType.GyroTouchGas, InputType.TouchAll, InputType.TouchAutoGas, InputType.TouchAll }, seen);
+
+		// Flip is a toggle the profile keeps.
+		Options o = m.OptionsMenu.GetComponent<Options>();
+		o.chkFlip.isOn = true;
+		Assert.True(P.FlipControls);
+		Assert.Equal(InputType.TouchAll, (InputType)P31Prefs.getInt("InputType", -1));
+	}
+
+	[Fact]
+	public void OptionsTabsPrivacyPolicyAndAchievements()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/MainMenu/Settings");
+		EngineHost.Step();
+		Options o = m.OptionsMenu.GetComponent<Options>();
+		Scenes.Tap("Canvas/OptionsMenu/HelpTabButton");
+		Assert.True(o.helpTab.activeSelf && !o.controlsTab.activeSelf);
+		Scenes.Tap("Canvas/OptionsMenu/ControlsTabButton");
+		Assert.True(!o.helpTab.activeSelf && o.controlsTab.activeSelf);
+
+		// The policy opens only online; offline it is the no-network alert.
+		Scenes.Tap("Canvas/OptionsMenu/PrivacyPolicy");
+		Assert.Single(EngineHost.OpenedUrls);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Scenes.Tap("Canvas/OptionsMenu/PrivacyPolicy");
+		Assert.Single(EngineHost.OpenedUrls);
+		Assert.Equal("No Internet connection", AnswerAlert());
+
+		// Back from the achievements screen closes the options too, and only then.
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.True(m.OptionsMenu.activeSelf);
+		Scenes.Tap("Canvas/OptionsMenu/PlayServices");
+		Assert.Equal(1, Social.AchievementsUIShown);
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.False(m.OptionsMenu.activeSelf);
+	}
+
+	[Fact]
+	public void PausePanelSlidersSetVolumesAndTheCarsBrakeAssist()
+	{
+		TestGame.Reset();
+		SdkHost.Reset();
+		Scenes.RegisterAll();
+		GameSettings s = GameSettings.Instance;
+		s.GameType = GameType.QUickRace;
+		s.GameMode = GameMode.Freeride;
+		s.NumberOfDrivers = 1;
+		s.mapPath = "GreenFields";
+		P.BrakeOnSteer = 2;
+		SceneManager.LoadScene("GreenFields");
+		EngineHost.Run(1f);
+		GameLogic g = GameLogic.Instance;
+		Scenes.Tap("Canvas/HUD/Pause");
+		PausePanel p = g.PausePanel.GetComponent<PausePanel>();
+		Assert.Equal(2f, p.steeringBrake.value);
+		p.steeringBrake.value = 3;
+		p.sfxSlider.value = 0.3f;
+		p.MusicSlider.value = 0.6f;
+		Assert.Equal(3, P.BrakeOnSteer);
+		Assert.Equal(3 * 0.66f, g.PlayerVehicle.GetComponent<CarControl>().BrakeOnSteer, 3);
+		Assert.Equal(new[] { 0.3f, 0.6f }, new[] { P.SFXVolume, P.MusicVolume });
+
+		// The race's options panel shares the setting: turned off there, the pause slider shows it.
+		Scenes.Tap("Canvas/PausePanel/Settings");
+		g.optionsPanel.GetComponent<Options>().TiltScreenSensitivitySlider.value = 0;
+		Assert.Equal(0f, g.PlayerVehicle.GetComponent<CarControl>().BrakeOnSteer);
+		Scenes.Tap("Canvas/OptionsCanvas/OptionsMenu/Back");
+		Assert.True(g.PausePanel.gameObject.activeInHierarchy);
+		Assert.Equal(0f, p.steeringBrake.value);
+	}
+
+	[Fact]
+	public void GarageBuysACarAndAPaintWithCoinsAndSendsTheShortToTheShop()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/MainMenu/Garage");
+		Frames();
+		Garage g = m.GarageMenu.GetComponent<Garage>();
+		Scenes.Tap("Canvas/GarageMenu/NextCar");
+		Frames();
+		int cost = RALVENIXDynamicConstants.CarCoinCosts[1];
+		VehiclePaintInfo[] paints = GameSettings.Instance.AllVehicle[1].paints;
+		Assert.Equal("2/6", g.carNum.text);
+		Assert.Equal(cost.ToString(), g.LockText.text);
+		Assert.True(g.BuyWithCoins.gameObject.activeSelf && g.Paint.Skip(1).All(b => b.Locked));
+
+		// Short of coins: the dialog's Buy Coins opens the shop.
+		P.Coins = cost - 1;
+		Scenes.Tap("Canvas/GarageMenu/BuyWithCoins");
+		Assert.True(Dialog.Instance.DialogPanel.gameObject.activeSelf);
+		Scenes.Tap("Canvas/Dialog/OK");
+		Assert.Equal(m.shopMenu, m.CurrentMenu);
+		Assert.True(m.shopMenu.activeInHierarchy);
+		Assert.False(P.IsCarUnlocked(1));
+		m.OnBackMenu();
+
+		P.Coins = cost + paints[1].UnlockPrice + 1;
+		Scenes.Tap("Canvas/GarageMenu/BuyWithCoins");
+		Assert.True(P.IsCarUnlocked(1));
+		Assert.False(g.BuyWithCoins.gameObject.activeSelf);
+		Assert.True(g.BuyButtons[1].gameObject.activeSelf && g.Paint[1].Locked);
+		Scenes.Tap("Canvas/GarageMenu/Paint1/BuyPaint1");
+		Assert.Equal(1, P.Coins);
+		Assert.False(g.Paint[1].Locked || g.BuyButtons[1].gameObject.activeSelf);
+		Frames();
+		Assert.Equal("1", g.Coins.text);
+
+		// A paint the coins do not cover: a notice, nothing bought.
+		Scenes.Tap("Canvas/GarageMenu/Paint2/BuyPaint2");
+		Assert.Equal(Locale.Get("dialog.message.nomoney").ToUpper(), Dialog.Instance.Message.text);
+		Assert.True(g.Paint[2].Locked);
+		Assert.Equal(1, P.Coins);
+	}
+
+	[Fact]
+	public void GaragePaintsPreviewLockedAndKeepOnlyOwned()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/MainMenu/Garage");
+		Frames();
+		Garage g = m.GarageMenu.GetComponent<Garage>();
+		Scenes.Tap("Canvas/GarageMenu/Paint0");
+		Scenes.Tap("Canvas/GarageMenu/Paint2");
+		Assert.Equal(0, P.LastPainted[0]);
+		Assert.True(g.Paint[2].Locked);
+		Assert.DoesNotContain(g.Paint, b => b.Painted);
+		P.Coins = 100000;
+		Scenes.Tap("Canvas/GarageMenu/Paint2/BuyPaint2");
+		Scenes.Tap("Canvas/GarageMenu/Paint2");
+		Assert.Equal(2, P.LastPainted[0]);
+		Assert.Equal(new[] { false, false, true, false }, g.Paint.Select(b => b.Painted));
+	}
+
+	[Fact]
+	public void GarageWrapsAndPricesCarsFromSettingsOrTheStore()
+	{
+		MenuLogic m = Menu();
+		RALVENIXDynamicConstants.CarDollarCosts = new[] { 0f, 1.49f, 1.99f, 1.99f, 2.99f, 3.49f };
+		Scenes.Tap("Canvas/MainMenu/Garage");
+		Frames();
+		Garage g = m.GarageMenu.GetComponent<Garage>();
+		Scenes.Tap("Canvas/GarageMenu/PrevCar");
+		Frames();
+		Assert.Equal("6/6", g.carNum.text);
+		Assert.Equal(5, P.PlayerVehicleIndex);
+		Assert.Equal("$ 3.49", g.DollarPrice.text);
+		Assert.Equal(GameSettings.Instance.AllVehicle[5].Name.ToUpper(), g.TopLabel.text);
+
+		// With the store's list its price wins; a car it does not list keeps the settings' price.
+		StoreSkus("car1 $0.10", "car2 $1.29");
+		Scenes.Tap("Canvas/GarageMenu/NextCar");
+		Frames();
+		Assert.Equal("1/6", g.carNum.text);
+		Assert.Equal("$ 0", g.DollarPrice.text);
+		Scenes.Tap("Canvas/GarageMenu/NextCar");
+		Frames();
+		Assert.Equal("USD $1.29", g.DollarPrice.text);
+		Scenes.Tap("Canvas/GarageMenu/NextCar");
+		Frames();
+		Assert.Equal("$ 1.99", g.DollarPrice.text);
+	}
+
+	[Fact]
+	public void GarageBillingUnlocksOnlyAPaidCarAndNeedsANetwork()
+	{
+		MenuLogic m = Menu();
+		P.PlayerVehicleIndex = 2;
+		Scenes.Tap("Canvas/MainMenu/Garage");
+		Frames();
+		Scenes.Tap("Canvas/GarageMenu/Unlock");
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Scenes.Tap("Canvas/GarageMenu/Combo");
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.False(P.IsCarUnlocked(2) || P.ComboPurchased);
+
+		Application.internetReachability = NetworkReachability.NotReachable;
+		GoogleIAB.TestPaid = true;
+		Scenes.Tap("Canvas/GarageMenu/Unlock");
+		Assert.Equal("No Internet connection", AnswerAlert());
+		Assert.Empty(GoogleIAB.Owned);
+
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Scenes.Tap("Canvas/GarageMenu/Unlock");
+		Assert.Null(EtceteraAndroid.CurrentAlert);
+		Assert.Equal("com.ralnovan.rhcc.car3", GoogleIAB.Owned.Single().productId);
+		Assert.True(P.IsCarUnlocked(2));
+		Assert.False(P.IsCarUnlocked(3));
+		Assert.False(m.GarageMenu.GetComponent<Garage>().Unlock.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ShopShowsPricesAndItemsInTheStoreOrder()
+	{
+		MenuLogic m = Menu();
+		RALVENIXDynamicConstants.Coinpack2Value = 12000;
+		RALVENIXDynamicConstants.StoreOrderJSON = "{\"coinpack3\": 1, \"coinpack1\": 3, \"combo\": 2}";
+		Scenes.Tap("Canvas/Header/ShopButton");
+		Shop s = m.shopMenu.GetComponent<Shop>();
+		Assert.Equal("12000\nCOINS", s.coinPack2Value.text);
+		Assert.Equal("$ " + RALVENIXDynamicConstants.Coinpack3DollarCost, s.coinPack3DollarCost.text);
+		Assert.Equal("$ " + RALVENIXDynamicConstants.ComboDollarCost, s.comboDollarCost.text);
+		Assert.False(s.CurrencyPanel.gameObject.activeSelf);
+		Transform panel = s.storeItemsPanel.transform;
+		Assert.Equal(new[] { "storeItem_coinpack3", "storeItem_combo", "storeItem_coinpack1" },
+			Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i).name));
+		Assert.Null(s.storeItems[3].transform.parent);
+
+		// Reopened with the store's list: its prices.
+		s.OnBack();
+		StoreSkus("coinpack3 $4.99", "removeads $2.49");
+		Scenes.Tap("Canvas/Header/ShopButton");
+		Assert.Equal("USD $4.99", s.coinPack3DollarCost.text);
+		Assert.Equal("USD $2.49", s.removeAdsDollarCost.text);
+	}
+
+	[Fact]
+	public void ShopRemovesAdsOnlyWhenPaidNeedsANetworkAndGivesFreeCoins()
+	{
+		MenuLogic m = Menu();
+		Scenes.Tap("Canvas/Header/ShopButton");
+		Shop s = m.shopMenu.GetComponent<Shop>();
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(1, P.ShowAds);
+
+		// Offline nothing reaches the store, whatever the item.
+		GoogleIAB.TestPaid = true;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		foreach (string item in new[] { "coinpack1", "removeads", "combo" })
+		{
+			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
+			Assert.Equal("No Internet connection", AnswerAlert());
+		}
+		Assert.Empty(GoogleIAB.Owned);
+		Assert.Equal(1, P.ShowAds);
+
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
+		Assert.Equal(0, P.ShowAds);
+		Assert.Equal("Purchased", s.removeAdsDollarCost.text);
+		Assert.False(s.raButton.interactable);
+		Assert.True(s.comboButton.interactable);
+
+		int coins = P.Coins;
+		Scenes.Tap("Canvas/Shop/FreeCoins/Get");
+		Assert.Equal(coins + 2500, P.Coins);
+		Assert.Equal("2500", s.Items[0].PrizeLabel.text);
+	}
+}
