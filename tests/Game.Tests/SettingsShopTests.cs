@@ -265,7 +265,7 @@ public class SettingsShopTests
 	}
 
 	[Fact]
-	public void GarageBillingUnlocksOnlyAPaidCarAndNeedsANetwork()
+	public void GarageBillingUnlocksOnlyWhatIsPaidAndNeedsANetwork()
 	{
 		MenuLogic m = Menu();
 		P.PlayerVehicleIndex = 2;
@@ -289,7 +289,13 @@ public class SettingsShopTests
 		Assert.Equal("com.ralnovan.rhcc.car3", GoogleIAB.Owned.Single().productId);
 		Assert.True(P.IsCarUnlocked(2));
 		Assert.False(P.IsCarUnlocked(3));
-		Assert.False(m.GarageMenu.GetComponent<Garage>().Unlock.gameObject.activeSelf);
+		Garage g = m.GarageMenu.GetComponent<Garage>();
+		Assert.False(g.Unlock.gameObject.activeSelf);
+
+		// The paid combo unlocks every car and hides its button.
+		Scenes.Tap("Canvas/GarageMenu/Combo");
+		Assert.True(P.ComboPurchased && P.IsCarUnlocked(5));
+		Assert.False(g.comboButton.activeSelf);
 	}
 
 	[Fact]
