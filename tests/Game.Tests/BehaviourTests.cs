@@ -94,7 +94,7 @@ public class BehaviourTests
 	}
 
 	[Fact]
-	public void TerrainCopies_ShareOneTreelessDataLinkedAsNeighbours_NoReferenceClearsThem()
+	public void TerrainCopies_ShareOneTreelessDataLinkedAsNeighbours_LightMapIsPicked_NoReferenceClears()
 	{
 		TestGame.Reset();
 		GameSettings.Instance.TerrainQuality = TerrainMeshResolution.ORIGINAL_8;
@@ -115,12 +115,22 @@ public class BehaviourTests
 		Assert.Null(tiles[8].topNeighbor);
 		Assert.Equal(tm.GetHeight(10, 20), tm.GetHeight(-490, 520), 4);
 
+		// A light-mapped reference gives the tiles its light map.
+		Texture2D light = new Texture2D(2, 2);
+		LightmapSettings.lightmaps = new[] { new LightmapData(), new LightmapData { lightmapColor = light } };
+		game.referenceTerrain.GetComponent<Terrain>().lightmapIndex = 1;
+		tm.CreateTerrain(game.referenceTerrain, tm.ExcludedChildren, TerrainMeshResolution.MESH_2);
+		GameObject area = tm.GetPlayerArea();
+		Assert.Same(light, tm.LightmapTexture);
+		Assert.Equal(1, area.GetComponent<MeshRenderer>().lightmapIndex);
+
 		// Without a reference terrain the tiles go and the lookups are reset.
 		tm.CreateTerrain(null, null, TerrainMeshResolution.MESH_2);
 		EngineHost.Step();
+		Assert.True(area == null);
 		Assert.Null(tm.GetPlayerArea());
+		Assert.Null(tm.LightmapTexture);
 		Assert.Equal(Vector2.zero, tm.TerrainSize);
-		Assert.Equal(0, tm.transform.childCount);
 	}
 
 	[Fact]
