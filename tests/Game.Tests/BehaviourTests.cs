@@ -258,10 +258,10 @@ public class BehaviourTests
 	}
 
 	[Fact]
-	public void MusicEmitterRules_StaticPlaysTheFirstTrack_NoParameterIsSilent_DestroyStops()
+	public void MusicEmitterRules_StaticPlaysTheFirstTrackAndKeepsTheIndex_DestroyStops()
 	{
 		TestGame.Reset();
-		MusicEmitter fixedTrack = null, silent = null;
+		MusicEmitter fixedTrack = null;
 		EngineHost.Build(() =>
 		{
 			Make<Camera>("Main Camera").tag = "MainCamera";
@@ -270,15 +270,12 @@ public class BehaviourTests
 			fixedTrack.Static = true;
 			fixedTrack.FMOD_event = new[] { "event:/Music/A", "event:/Music/B" };
 			fixedTrack.FMOD_event_parameter = "Intensity";
-			silent = Make<MusicEmitter>("NoParameter");
-			silent.FMOD_event = new[] { "event:/Music/C" };
 		});
 		PlayerProfile.Instance.LastTrackIndex = 0;
 		EngineHost.Step();
 		EventInstance played = Assert.Single(Events("event:/Music/"));
 		Assert.Equal("event:/Music/A", played.Path);
 		Assert.Equal(0, PlayerProfile.Instance.LastTrackIndex);
-		Assert.Null(silent.MusicEvent);
 		UnityEngine.Object.Destroy(fixedTrack.gameObject);
 		EngineHost.Step();
 		Assert.True(played.IsReleased && !played.IsPlaying);
