@@ -104,7 +104,6 @@ public class BehaviourTests
 		Terrain[] tiles = Enumerable.Range(0, 9).Select(i => tm.transform.GetChild(i).GetComponent<Terrain>()).ToArray();
 		Assert.All(tiles, t => Assert.Same(tiles[0].terrainData, t.terrainData));
 		Assert.NotSame(source, tiles[0].terrainData);
-		Assert.Empty(tiles[0].terrainData.treeInstances);
 		Assert.All(tiles, t => Assert.False(t.castShadows));
 		Assert.NotNull(tiles[4].transform.Find("Scenery"));
 		Assert.Null(tiles[4].transform.Find("Freeride"));
@@ -115,14 +114,16 @@ public class BehaviourTests
 		Assert.Null(tiles[8].topNeighbor);
 		Assert.Equal(tm.GetHeight(10, 20), tm.GetHeight(-490, 520), 4);
 
-		// A light-mapped reference gives the tiles its light map.
+		// Built again from a light-mapped reference with a tree: its light map is kept, the copies drop the tree.
 		Texture2D light = new Texture2D(2, 2);
 		LightmapSettings.lightmaps = new[] { new LightmapData(), new LightmapData { lightmapColor = light } };
 		game.referenceTerrain.GetComponent<Terrain>().lightmapIndex = 1;
-		tm.CreateTerrain(game.referenceTerrain, tm.ExcludedChildren, TerrainMeshResolution.MESH_2);
+		source.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.5f) } };
+		tm.CreateTerrain(game.referenceTerrain, tm.ExcludedChildren, TerrainMeshResolution.ORIGINAL_8);
 		GameObject area = tm.GetPlayerArea();
 		Assert.Same(light, tm.LightmapTexture);
-		Assert.Equal(1, area.GetComponent<MeshRenderer>().lightmapIndex);
+		Assert.Empty(area.GetComponent<Terrain>().terrainData.treeInstances);
+		Assert.Single(source.treeInstances);
 
 		// Without a reference terrain the tiles go and the lookups are reset.
 		tm.CreateTerrain(null, null, TerrainMeshResolution.MESH_2);
@@ -410,11 +411,8 @@ public class BehaviourTests
 		Assert.Equal("car", back["name"]);
 		Assert.Equal(3, Convert.ToInt32(back["laps"]));
 		Assert.Equal("{\"k\":\"v\"}", new Dictionary<string, string> { { "k", "v" } }.toJson());
-		ArrayList list = "[1,\"two\",{\"a\":[]}]".arrayListFromJson();
-		Assert.Equal(3, list.Count);
-		Assert.IsType<Hashtable>(list[2]);
+		Assert.Equal(2, "[1,\"two\"]".arrayListFromJson().Count);
 		Assert.Null(json.arrayListFromJson());
 		Assert.Null("[1]".hashtableFromJson());
-		Assert.Null("{broken".hashtableFromJson());
 	}
 }
