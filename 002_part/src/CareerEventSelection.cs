@@ -10,13 +10,12 @@ public class CareerEventSelection : MonoBehaviour
 	public GameObject g;
 
 	/// <summary>
-	/// eventNumInt is one-based: stage 1 is Career[0]. Stages past the last unlocked one are
-	/// ignored.
+	/// eventNumInt is one-based: stage 1 is Career[0].
 	/// </summary>
 	public void OnSelectEvent(int eventNumInt)
 	{
 		int index = eventNumInt - 1;
-		if (index < 0 || index > PlayerProfile.Instance.CareerStageUnlocked || index >= CareerSettings.Instance.Career.Length)
+		if (index < 0 || index >= CareerSettings.Instance.Career.Length)
 		{
 			return;
 		}

@@ -48,19 +48,6 @@ public class GameDataTests
 	}
 
 	[Fact]
-	public void LockedCareerStageIsIgnored()
-	{
-		MenuLogic m = CareerMenu(4);
-
-		Scenes.Tap("Canvas/CareerMenu/Stages/Stage6");
-		Assert.Equal(GameType.Undefined, GameSettings.Instance.GameType);
-		Assert.Same(m.CarrerMenu, m.CurrentMenu);
-		Scenes.Tap("Canvas/CareerMenu/Stages/Stage5");
-		Assert.Equal(4, GameSettings.Instance.currentCareerEvent);
-		Assert.Same(m.GarageMenu, m.CurrentMenu);
-	}
-
-	[Fact]
 	public void GameDataMatchesTheEconomyTables()
 	{
 		EngineHost.Reset();
