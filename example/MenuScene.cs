@@ -134,6 +134,7 @@ public static partial class Scenes
 		Btn("Back", m.CarrerMenu, C(m, "OnBackMenu"));
 	}
 
+	/// <summary>The quick-race and free-drive menus hold Back (ignoreEscape) while open: their Back buttons take the key.</summary>
 	static void BuildQuickRaceMenus(MenuLogic m)
 	{
 		foreach (GameObject menu in new[] { m.QuickRaceMenu, m.FreeRideMenu })
@@ -150,7 +151,7 @@ public static partial class Scenes
 			{
 				foreach (string map in Maps)
 					Btn(map, q.leagueSelection, C(q, "OnGameModeFreeRide", map), C(m, "OnShowMenu", m.GarageMenu));
-				Btn("Back", menu, C(m, "OnBackMenu"));
+				Btn("Back", menu, C(m, "OnBackMenu")).gameObject.AddComponent<ClickButtonOnBack>();
 				continue;
 			}
 			Btn("BeginnerLeague", q.leagueSelection, C(q, "SelectBL"));
@@ -158,11 +159,11 @@ public static partial class Scenes
 			Img("Locked", q.mediumLeagueButton.gameObject);
 			q.proLeagueButton = Btn("ProLeague", q.leagueSelection, C(q, "SelectPL"));
 			Img("Locked", q.proLeagueButton.gameObject);
-			Btn("Back", q.leagueSelection, C(m, "OnBackMenu"));
+			Btn("Back", q.leagueSelection, C(m, "OnBackMenu")).gameObject.AddComponent<ClickButtonOnBack>();
 			q.BLRaces = LeagueRaces("BLRaces", q, RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.BeginnerLeague, 8);
 			q.MLRaces = LeagueRaces("MLRaces", q, RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.MediumLeague, 12);
 			q.PLRaces = LeagueRaces("PLRaces", q, RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.ProLeague, 11);
-			Btn("Back", q.raceSelection, C(q, "ShowLeagueSelection"));
+			Btn("Back", q.raceSelection, C(q, "ShowLeagueSelection")).gameObject.AddComponent<ClickButtonOnBack>();
 		}
 	}
 
