@@ -60,6 +60,11 @@ public class MenuTests
 		EngineHost.Step();
 		Assert.Equal("750", Find("Header/Coins").GetComponent<Text>().text);
 
+		Scenes.Tap("Canvas/Header/ShopButton");
+		Assert.True(m.shopMenu.activeSelf && !m.MainMenu.activeSelf);
+		Scenes.Tap("Canvas/Shop/Back");
+		Assert.True(Scenes.MenuReached());
+
 		// Back on the main menu goes back to the intro.
 		Back();
 		EngineHost.Step();
@@ -174,6 +179,32 @@ public class MenuTests
 		EngineHost.Run(1.5f);
 		Assert.Equal(new[] { "MenuScene", "LoadingScene", "SandDunes" }, EngineHost.LoadedScenes);
 		Assert.NotNull(Object.FindObjectOfType<GameLogic>());
+	}
+
+	[Fact]
+	public void NextQuickRaceFollowsTheLeagueToItsLastRace()
+	{
+		TestGame.Reset();
+		RALVENIXQuickRaceSelection.BLStageUnlocked = 1;
+		MenuLogic m = Menu();
+		GameSettings s = GameSettings.Instance;
+		Scenes.Tap("Canvas/MainMenu/QuickRace");
+		EngineHost.Step();
+		Scenes.Tap("Canvas/QuickRaceMenu/LeagueSelection/BeginnerLeague");
+		Scenes.Tap("Canvas/QuickRaceMenu/RaceSelection/BLRaces/Race7");
+		Scenes.Tap("Canvas/GarageMenu/Next");
+		EngineHost.Run(1.5f);
+		Assert.Equal(("SandDunes", GameMode.Race, 3, 5), (EngineHost.CurrentScene, s.GameMode, s.laps, s.NumberOfDrivers));
+
+		// Race 8, "Knockout 4 4", on the fourth map; after the last race, the league's list.
+		Object.FindObjectOfType<GameLogic>().OnNextLevel();
+		EngineHost.Run(1.5f);
+		Assert.Equal(("RedRock3", GameMode.Knockout, 4, 7), (EngineHost.CurrentScene, s.GameMode, s.laps, RALVENIXQuickRaceSelection.currentRace));
+		Object.FindObjectOfType<GameLogic>().OnNextLevel();
+		EngineHost.Run(2.5f);
+		Assert.Equal("MenuScene", EngineHost.CurrentScene);
+		m = Object.FindObjectOfType<MenuLogic>();
+		Assert.Same(m.QuickRaceMenu, m.CurrentMenu);
 	}
 
 	[Fact]
