@@ -3471,9 +3471,10 @@ public class GameLogic : MonoBehaviour {
 			if (RALVENIXHelper.HasExhaustedGracePlays ("career-" + (GameSettings.Instance.currentCareerEvent + 1))) {
 				return;
 			}
-			// On the final career event, Next goes to the menu.
+			// On the final career event, Next goes to the menu's credits with the game-over overlay.
 			if (GameSettings.Instance.currentCareerEvent == CareerSettings.Instance.Career.Length - 1) {
-				MenuFunction ();
+				GameSettings.Instance.lastEvent = GameSettings.LastEvent.Credits;
+				StartCoroutine (menuCoroutine ());
 				return;
 			}
 			GameSettings.Instance.GameType = GameType.Career;

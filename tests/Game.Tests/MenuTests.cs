@@ -352,8 +352,20 @@ public class MenuTests
 	public void GameOverOverlayHoldsTheCreditsUntilContinue()
 	{
 		TestGame.Reset();
-		GameSettings.Instance.lastEvent = GameSettings.LastEvent.Credits;
-		MenuLogic m = Menu();
+		// Next on the final career event's end screen.
+		GameSettings s = GameSettings.Instance;
+		s.GameType = GameType.Career;
+		s.GameMode = GameMode.Race;
+		s.NumberOfDrivers = 2;
+		s.laps = 1;
+		s.currentCareerEvent = CareerSettings.Instance.Career.Length - 1;
+		s.mapPath = "GreenFields";
+		Menu();
+		SceneManager.LoadScene(s.mapPath);
+		EngineHost.Run(4.5f);
+		GameLogic.Instance.OnNextLevel();
+		EngineHost.Run(1f);
+		MenuLogic m = Object.FindObjectOfType<MenuLogic>();
 		Credits c = m.CreditsMenu.GetComponent<Credits>();
 		Assert.Same(m.CreditsMenu, m.CurrentMenu);
 		Assert.True(c.GameOver.activeSelf);
