@@ -530,6 +530,8 @@ public class TerrainManager : MonoBehaviour {
                     }
                 }
             }
+
+            CreateTrees(ref_terrain.terrainData);
         }
         else {
             excludedChildren = null;

@@ -94,7 +94,7 @@ public class BehaviourTests
 	}
 
 	[Fact]
-	public void TerrainCopies_ShareOneTreelessDataLinkedAsNeighbours_LightMapIsPicked_NoReferenceClears()
+	public void TerrainCopies_ShareOneTreelessDataLinkedAsNeighbours_TreesGoIntoSlices_LightMapIsPicked_NoReferenceClears()
 	{
 		TestGame.Reset();
 		GameSettings.Instance.TerrainQuality = TerrainMeshResolution.ORIGINAL_8;
@@ -114,16 +114,26 @@ public class BehaviourTests
 		Assert.Null(tiles[8].topNeighbor);
 		Assert.Equal(tm.GetHeight(10, 20), tm.GetHeight(-490, 520), 4);
 
-		// Built again from a light-mapped reference with a tree: its light map is kept, the copies drop the tree.
+		// Built again from a light-mapped reference with a tree: its light map is kept, the copies drop the tree,
+		// and every tile gets the tree's slice (x and z at 0.5: slice 2 * 4 + 2) with its collider instead.
 		Texture2D light = new Texture2D(2, 2);
 		LightmapSettings.lightmaps = new[] { new LightmapData(), new LightmapData { lightmapColor = light } };
 		game.referenceTerrain.GetComponent<Terrain>().lightmapIndex = 1;
-		source.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.5f) } };
+		GameObject tree = EngineHost.CreatePrefab("Tree");
+		tree.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+		tree.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Nature/Tree Soft Occlusion Bark")) };
+		tree.AddComponent<CapsuleCollider>().radius = 0.5f;
+		source.treePrototypes = new[] { new TreePrototype { prefab = tree } };
+		source.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.5f), widthScale = 1, heightScale = 2 } };
 		tm.CreateTerrain(game.referenceTerrain, tm.ExcludedChildren, TerrainMeshResolution.ORIGINAL_8);
 		GameObject area = tm.GetPlayerArea();
 		Assert.Same(light, tm.LightmapTexture);
 		Assert.Empty(area.GetComponent<Terrain>().terrainData.treeInstances);
 		Assert.Single(source.treeInstances);
+		Transform slice = area.transform.Find("Tree_Slice_10");
+		Assert.Equal(new Vector3(250, 2, 250), slice.GetComponent<MeshFilter>().sharedMesh.vertices[1]);
+		Assert.Equal("Mobile/Diffuse", slice.GetComponent<MeshRenderer>().materials[0].shader.name);
+		Assert.Equal(0.5f, slice.Find("Tree Collider").GetComponent<CapsuleCollider>().radius);
 
 		// Without a reference terrain the tiles go and the lookups are reset.
 		tm.CreateTerrain(null, null, TerrainMeshResolution.MESH_2);
