@@ -329,7 +329,6 @@ namespace UnityEngine
             all.Clear(); Scenes.Clear(); LoadedScenes.Clear();
             CurrentScene = "";
             fixedAccum = 0;
-            Shader.ResetGlobals();
             LightmapSettings.ResetGlobals();
             SdkHost.Reset();
         }

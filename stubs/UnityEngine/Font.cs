@@ -3,6 +3,5 @@ namespace UnityEngine
 {
     public sealed class Font : Object
     {
-        public Font() { name = ""; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader: the shader by name, material properties as data, global shader keywords.
+// Stand-in for Unity's Material and Shader: the shader by name, material properties as data.
 using System;
 using System.Collections.Generic;
 
@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { Set("f:" + name, value); }
         public float GetFloat(string name) { return Get("f:" + name) is float f ? f : 0f; }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetColor(string name, Color value) { Set("c:" + name, value); }
         public Color GetColor(string name) { return Get("c:" + name) is Color c ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetTexture(string name, Texture value) { Set("t:" + name, value); }
@@ -48,7 +46,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) { Set("s:" + name, value); }
         public Vector2 GetTextureScale(string name) { return Get("s:" + name) is Vector2 v ? v : Vector2.one; }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
     }
@@ -56,7 +53,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-        static readonly HashSet<string> globalKeywords = new HashSet<string>();
 
         Shader(string name) { this.name = name; }
 
@@ -69,11 +65,7 @@ namespace UnityEngine
             return s;
         }
 
-        public static void EnableKeyword(string keyword) { globalKeywords.Add(keyword); }
-        public static void DisableKeyword(string keyword) { globalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return globalKeywords.Contains(keyword); }
-
-        // For EngineHost.Reset: clears the global keywords.
-        internal static void ResetGlobals() { globalKeywords.Clear(); }
+        public static void EnableKeyword(string keyword) { }
+        public static void DisableKeyword(string keyword) { }
     }
 }

@@ -9,9 +9,7 @@ namespace UnityEngine
         // (a copied renderer, e.g. from Instantiate, makes its own copies again).
         Material[] m_Materials = new Material[0];
 
-        public bool enabled { get; set; } = true;
         public int lightmapIndex { get; set; } = -1;
-        public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
         public bool castShadows { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
 

@@ -42,13 +42,11 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         /// <summary>Every object not destroyed, inactive ones and prefabs included.</summary>
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.AllObjects().OfType<T>().ToArray(); }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.AllObjects().Where(type.IsInstanceOfType).ToArray(); }
         public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public partial class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; }
     }

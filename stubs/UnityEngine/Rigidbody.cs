@@ -2,19 +2,15 @@
 // velocity at once (Force and Acceleration as over one fixed step), and the body moves only when placed.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public Vector3 centerOfMass { get; set; }
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -26,7 +22,5 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
     }
 }

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
@@ -14,7 +12,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { name = ""; this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
         // Takes the size from a PNG or JPEG header; other data is refused and leaves the texture as it was.
         public bool LoadImage(byte[] data)
@@ -61,6 +58,5 @@ namespace UnityEngine
 
     public sealed class Cubemap : Texture
     {
-        public Cubemap(int width, TextureFormat format, bool mipmap) { name = ""; this.width = width; height = width; }
     }
 }

@@ -84,26 +84,13 @@ namespace UnityEngine
             get { return ReferenceEquals(parentTr, null) ? lr : parentTr.rotation * lr; }
             set { localRotation = ReferenceEquals(parentTr, null) ? value : Quaternion.Inverse(parentTr.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         internal Vector3 lossyScale { get { return ReferenceEquals(parentTr, null) ? ls : Vector3.Scale(parentTr.lossyScale, ls); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = lr * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void LookAt(Transform target) { LookAt(target.position); }
+        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+        public void Rotate(Vector3 eulers) { localRotation = lr * Quaternion.Euler(eulers); }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         /// <summary>Turns forward towards worldPosition, keeping up as close to worldUp as possible.</summary>
@@ -125,8 +112,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
     }
-
-    public enum Space { World, Self }
 
     public partial class RectTransform : Transform
     {
