@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-
         // The first enabled camera tagged "MainCamera" on an active object, or null.
         public static Camera main
         {

@@ -4,22 +4,8 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        // World box of the shape's local box (see each shape).
-        public Bounds bounds
-        {
-            get
-            {
-                Bounds l = LocalBounds();
-                Vector3 c = l.center, e = l.extents;
-                Bounds b = new Bounds(transform.TransformPoint(c - e), Vector3.zero);
-                for (int i = 1; i < 8; i++)
-                    b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-                return b;
-            }
-        }
         internal virtual Bounds LocalBounds() { return new Bounds(); }
     }
 

@@ -82,12 +82,6 @@ namespace UnityEngine
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.tr.children.ToArray()) Collect(child.gameObject, includeInactive, found);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; !ReferenceEquals(t, null); t = t.parentTr)
-                if (t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         /// <summary>Calls methodName (any access level) on every MonoBehaviour of this object; an error is logged when none has it.</summary>

@@ -38,7 +38,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Set("f:" + name, value); }
         public float GetFloat(string name) { return Get("f:" + name) is float f ? f : 0f; }
         public void SetColor(string name, Color value) { Set("c:" + name, value); }
-        public Color GetColor(string name) { return Get("c:" + name) is Color c ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetTexture(string name, Texture value) { Set("t:" + name, value); }
         public Texture GetTexture(string name) { return Get("t:" + name) as Texture; }
         public void SetTextureOffset(string name, Vector2 value) { Set("o:" + name, value); }

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+    public enum MeshTopology { Triangles = 0 }
 
     public struct BoneWeight
     {
-        public float weight0, weight1, weight2, weight3;
-        public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
     }
 
     public sealed class Mesh : Object
@@ -22,7 +20,6 @@ namespace UnityEngine
         BoneWeight[] m_BoneWeights = new BoneWeight[0];
         Matrix4x4[] m_Bindposes = new Matrix4x4[0];
         List<int[]> m_Indices = new List<int[]> { new int[0] };
-        List<MeshTopology> m_Topology = new List<MeshTopology> { MeshTopology.Triangles };
         Bounds m_Bounds;
         internal MeshFilter instanceOwner;
 
@@ -53,15 +50,15 @@ namespace UnityEngine
             set
             {
                 if (value < 0) return;
-                while (m_Indices.Count > value) { m_Indices.RemoveAt(m_Indices.Count - 1); m_Topology.RemoveAt(m_Topology.Count - 1); }
-                while (m_Indices.Count < value) { m_Indices.Add(new int[0]); m_Topology.Add(MeshTopology.Triangles); }
+                while (m_Indices.Count > value) { m_Indices.RemoveAt(m_Indices.Count - 1); }
+                while (m_Indices.Count < value) { m_Indices.Add(new int[0]); }
             }
         }
 
         // All sub-meshes' triangles in one list; setting it makes a single sub-mesh.
         public int[] triangles
         {
-            get { List<int> all = new List<int>(); for (int i = 0; i < m_Indices.Count; i++) if (m_Topology[i] == MeshTopology.Triangles) all.AddRange(m_Indices[i]); return all.ToArray(); }
+            get { List<int> all = new List<int>(); foreach (int[] s in m_Indices) all.AddRange(s); return all.ToArray(); }
             set { subMeshCount = 1; SetTriangles(value, 0); }
         }
 
@@ -80,28 +77,17 @@ namespace UnityEngine
 
         public int[] GetTriangles(int submesh)
         {
-            if (!CheckSubMesh(submesh, "getting triangles")) return new int[0];
-            return m_Topology[submesh] == MeshTopology.Triangles ? Copy(m_Indices[submesh]) : new int[0];
+            return CheckSubMesh(submesh, "getting triangles") ? Copy(m_Indices[submesh]) : new int[0];
         }
         public int[] GetIndices(int submesh) { return CheckSubMesh(submesh, "getting indices") ? Copy(m_Indices[submesh]) : new int[0]; }
-        public MeshTopology GetTopology(int submesh) { return CheckSubMesh(submesh, "getting topology") ? m_Topology[submesh] : MeshTopology.Triangles; }
+        public MeshTopology GetTopology(int submesh) { CheckSubMesh(submesh, "getting topology"); return MeshTopology.Triangles; }
         public void SetTriangles(int[] triangles, int submesh) { SetIndices(triangles, MeshTopology.Triangles, submesh); }
-        public void SetTriangles(List<int> triangles, int submesh) { SetIndices(triangles.ToArray(), MeshTopology.Triangles, submesh); }
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
-            string what = topology == MeshTopology.Triangles ? "setting triangles" : "setting indices";
+            string what = "setting triangles";
             if (indices == null) indices = new int[0];
             if (!CheckSubMesh(submesh, what) || !CheckIndices(indices, what)) return;
             m_Indices[submesh] = Copy(indices);
-            m_Topology[submesh] = topology;
-        }
-
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0];
-            m_Uv = new Vector2[0]; m_Uv2 = new Vector2[0]; m_Colors = new Color[0]; m_BoneWeights = new BoneWeight[0];
-            for (int i = 0; i < m_Indices.Count; i++) m_Indices[i] = new int[0];
-            m_Bounds = new Bounds();
         }
 
         public void RecalculateBounds()
@@ -112,25 +98,6 @@ namespace UnityEngine
             m_Bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
         }
 
-        // Each vertex gets the sum of its triangles' area-weighted face normals, normalised.
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[m_Vertices.Length];
-            for (int s = 0; s < m_Indices.Count; s++)
-            {
-                if (m_Topology[s] != MeshTopology.Triangles) continue;
-                int[] t = m_Indices[s];
-                for (int i = 0; i + 2 < t.Length; i += 3)
-                {
-                    Vector3 a = m_Vertices[t[i]], b = m_Vertices[t[i + 1]], c = m_Vertices[t[i + 2]];
-                    Vector3 f = Vector3.Cross(b - a, c - a);
-                    n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
-                }
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
-
         // The copy a MeshFilter makes on its first .mesh read.
         internal Mesh Duplicate()
         {
@@ -139,7 +106,6 @@ namespace UnityEngine
             m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2;
             m.m_Colors = m_Colors; m.m_BoneWeights = m_BoneWeights; m.m_Bindposes = m_Bindposes; m.m_Bounds = m_Bounds;
             m.m_Indices = new List<int[]>(m_Indices);
-            m.m_Topology = new List<MeshTopology>(m_Topology);
             return m;
         }
     }

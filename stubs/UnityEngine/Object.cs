@@ -33,8 +33,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation); }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation); }
 
         /// <summary>Destroys the object at the end of the frame (OnDisable/OnDestroy then).</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.PendingDestroy.Add(obj); }

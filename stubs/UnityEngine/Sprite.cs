@@ -20,7 +20,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
 
         internal override bool LocalBounds(out Bounds b)
         {

@@ -20,13 +20,6 @@ namespace UnityEngine
         {
             leftNeighbor = left; topNeighbor = top; rightNeighbor = right; bottomNeighbor = bottom;
         }
-
-        // World height of the terrain surface under a world position.
-        public float SampleHeight(Vector3 worldPosition)
-        {
-            Vector3 p = worldPosition - transform.position, s = terrainData.size;
-            return terrainData.GetInterpolatedHeight(p.x / s.x, p.z / s.z);
-        }
     }
 
     public sealed class TerrainData : Object
@@ -67,13 +60,6 @@ namespace UnityEngine
             for (int y = 0; y < height; y++) for (int x = 0; x < width; x++) m_Heights[yBase + y, xBase + x] = Mathf.Clamp01(heights[y, x]);
         }
 
-        // World height (0..size.y) of one sample.
-        public float GetHeight(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, heightmapWidth - 1); y = Mathf.Clamp(y, 0, heightmapHeight - 1);
-            return m_Heights[y, x] * size.y;
-        }
-
         // World height at normalised coordinates (x along size.x, y along size.z), bilinear between samples.
         public float GetInterpolatedHeight(float x, float y)
         {
@@ -101,8 +87,7 @@ namespace UnityEngine
     {
         // position is normalised to the terrain (0..1 on each axis).
         public Vector3 position;
-        public float widthScale, heightScale, rotation;
-        public Color32 color, lightmapColor;
+        public float widthScale, heightScale;
         public int prototypeIndex;
     }
 
