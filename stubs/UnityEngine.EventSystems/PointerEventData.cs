@@ -1,19 +1,7 @@
-// Stand-in for Unity's BaseEventData, PointerEventData and IPointerClickHandler: the data a tap hands to
-// the control it reaches (Button/Toggle.OnPointerClick).
+// Stand-in for Unity's PointerEventData: only the type, for the fields the scripts declare with it.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-
-    public interface IPointerClickHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 }

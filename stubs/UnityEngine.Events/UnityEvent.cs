@@ -57,8 +57,6 @@ namespace UnityEngine.Events
         List<UnityAction> calls;
         List<UnityAction> Calls { get { return calls ?? (calls = new List<UnityAction>()); } }
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -72,8 +70,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> calls;
         List<UnityAction<T0>> Calls { get { return calls ?? (calls = new List<UnityAction<T0>>()); } }
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

@@ -1,7 +1,7 @@
-// Stand-in for Unity UI's ScrollRect: the scroll position of `content` inside the view (`viewport`, or
-// the ScrollRect's own RectTransform) as 0..1 per axis (vertical: 1 = top, 0 = bottom), worked out from
-// the content's local position, pivot and size; setting it moves the content. Each frame it updates the
-// scrollbars it names (value and size), as Unity does. No drag or inertia.
+// Stand-in for Unity UI's ScrollRect: the scroll position of `content` inside the view (the ScrollRect's
+// own RectTransform) as 0..1 per axis (vertical: 1 = top, 0 = bottom), worked out from the content's local
+// position, pivot and size; setting the horizontal one moves the content. Each frame it updates the
+// vertical scrollbar (value and size), as Unity does. No drag or inertia.
 using System;
 using UnityEngine;
 
@@ -10,13 +10,11 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
-        public RectTransform viewport;
-        public Scrollbar horizontalScrollbar, verticalScrollbar;
+        public Scrollbar verticalScrollbar;
 
         public float horizontalNormalizedPosition { get { return Get(0); } set { Set(0, value); } }
-        public float verticalNormalizedPosition { get { return Get(1); } set { Set(1, value); } }
 
-        RectTransform View { get { return viewport != null ? viewport : transform as RectTransform; } }
+        RectTransform View { get { return transform as RectTransform; } }
         static float Of(Vector2 v, int axis) { return axis == 0 ? v.x : v.y; }
         static float Size(RectTransform r, int axis) { return r == null ? 0f : (axis == 0 ? r.rect.width : r.rect.height); }
         // Lower edge of the content along an axis, in the view's space (content sits directly in the view).
@@ -49,7 +47,6 @@ namespace UnityEngine.UI
         void LateUpdate()
         {
             if (content == null) return;
-            if (horizontalScrollbar != null) Sync(horizontalScrollbar, 0);
             if (verticalScrollbar != null) Sync(verticalScrollbar, 1);
         }
 

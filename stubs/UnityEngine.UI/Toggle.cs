@@ -1,12 +1,10 @@
 // Stand-in for Unity UI's Toggle: isOn, with onValueChanged fired when it really changes.
-// OnPointerClick is a user's tap: it flips isOn while the toggle could be clicked (see Selectable).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
@@ -22,11 +20,6 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (CanBeClicked()) isOn = !isOn;
         }
     }
 }
