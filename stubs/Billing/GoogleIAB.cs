@@ -9,12 +9,8 @@ using UnityEngine;
 
 public static class GoogleIAB
 {
-    public const int RESPONSE_OK = 0;
-    public const int RESPONSE_USER_CANCELED = 1;
     public const int RESPONSE_BILLING_UNAVAILABLE = 3;
-    public const int RESPONSE_ERROR = 6;
     public const int RESPONSE_ITEM_ALREADY_OWNED = 7;
-    public const int RESPONSE_ITEM_NOT_OWNED = 8;
 
     static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 

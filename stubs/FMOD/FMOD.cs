@@ -5,7 +5,6 @@ namespace FMOD
     {
         OK,
         ERR_INVALID_HANDLE,
-        ERR_INVALID_PARAM,
     }
 
     public struct VECTOR

@@ -1,5 +1,5 @@
 // Stand-in for the FMOD Studio API (namespace FMOD.Studio) as MenuSound, MusicEmitter and VoiceEmitter use it:
-// EventInstance, ParameterInstance, ATTRIBUTES_3D, STOP_MODE, PLAYBACK_STATE and UnityUtil.to3DAttributes.
+// EventInstance, ParameterInstance, ATTRIBUTES_3D, STOP_MODE and UnityUtil.to3DAttributes.
 // No audio is played: an event instance keeps its path, parameters, volume, 3D attributes and playing state.
 // Instances are made by FMOD_StudioSystem.instance.GetEvent(path). Every parameter name exists on every
 // event (no banks are loaded); a released instance answers ERR_INVALID_HANDLE.
@@ -8,18 +8,16 @@ using UnityEngine;
 
 namespace FMOD.Studio
 {
-    public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
-
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum STOP_MODE { IMMEDIATE }
 
     public struct ATTRIBUTES_3D
     {
-        public VECTOR position, velocity, forward, up;
+        public VECTOR position, forward, up;
     }
 
     public static class UnityUtil
     {
-        /// <summary>Position, forward and up of the object's transform; zero velocity.</summary>
+        /// <summary>Position, forward and up of the object's transform.</summary>
         public static ATTRIBUTES_3D to3DAttributes(GameObject go)
         {
             Transform t = go.transform;
@@ -70,12 +68,6 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getPlaybackState(out PLAYBACK_STATE state)
-        {
-            state = IsPlaying ? PLAYBACK_STATE.PLAYING : PLAYBACK_STATE.STOPPED;
-            return IsReleased ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
         public RESULT setParameterValue(string name, float value)
         {
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
@@ -92,19 +84,11 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        internal float GetParameterValue(string name) { float v; parameters.TryGetValue(name, out v); return v; }
-
         public RESULT setVolume(float volume)
         {
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
             Volume = volume;
             return RESULT.OK;
-        }
-
-        public RESULT getVolume(out float volume)
-        {
-            volume = Volume;
-            return IsReleased ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
@@ -124,11 +108,5 @@ namespace FMOD.Studio
         internal ParameterInstance(EventInstance owner, string name) { this.owner = owner; this.name = name; }
 
         public RESULT setValue(float value) { return owner.setParameterValue(name, value); }
-
-        public RESULT getValue(out float value)
-        {
-            value = owner.GetParameterValue(name);
-            return owner.IsReleased ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
     }
 }

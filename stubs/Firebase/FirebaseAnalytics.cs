@@ -15,8 +15,6 @@ namespace Firebase.Analytics
         /// <summary>The lines written so far (stand-in's own).</summary>
         public static IReadOnlyList<string> Logged { get { return logged; } }
 
-        public static void LogEvent(string name) { Write("event " + name); }
-
         public static void LogEvent(string name, params Parameter[] parameters)
         {
             Write("event " + name + string.Concat(parameters.Select(p => " " + p)));

@@ -1,6 +1,5 @@
 // Stand-in for Firebase Cloud Messaging (namespace Firebase.Messaging) as G2WPNSAndroid uses it: no push service.
-// Host hooks (the stand-in's own): DeliverToken(token) raises TokenReceived; DeliverMessage(message) raises
-// MessageReceived.
+// Host hook (the stand-in's own): DeliverMessage(message) raises MessageReceived.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,12 +10,6 @@ namespace Firebase.Messaging
     {
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
-
-        public static void DeliverToken(string token)
-        {
-            Debug.Log("[FirebaseMessaging] token delivered");
-            TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
-        }
 
         public static void DeliverMessage(FirebaseMessage message)
         {

@@ -34,7 +34,7 @@ public class IronSource
         }
         videoAvailable = false;
         IronSourceEvents.RaiseOpened();
-        IronSourceEvents.RaiseRewarded(new IronSourcePlacement(placementName, "Virtual Item", 1));
+        IronSourceEvents.RaiseRewarded(new IronSourcePlacement());
         IronSourceEvents.RaiseClosed();
         IronSourceEvents.RaiseAvailabilityChanged(false);
     }
@@ -68,19 +68,6 @@ public static class IronSourceEvents
 
 public class IronSourcePlacement
 {
-    readonly string placementName, rewardName;
-    readonly int rewardAmount;
-
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        this.placementName = placementName;
-        this.rewardName = rewardName;
-        this.rewardAmount = rewardAmount;
-    }
-
-    public string getPlacementName() { return placementName; }
-    public string getRewardName() { return rewardName; }
-    public int getRewardAmount() { return rewardAmount; }
 }
 
 public class IronSourceError
@@ -90,7 +77,5 @@ public class IronSourceError
 
     public IronSourceError(int errorCode, string errorDescription) { code = errorCode; description = errorDescription; }
 
-    public int getCode() { return code; }
-    public string getDescription() { return description; }
     public override string ToString() { return code + " : " + description; }
 }

@@ -11,20 +11,16 @@ public class MoPubBase
 {
     public class Consent
     {
-        public enum Status { Unknown, Denied, DoNotTrack, PotentialWhitelist, Consented }
+        public enum Status { Unknown }
     }
 
     /// <summary>The consent values under the name MenuLogic compares with (MoPubAndroid.ConsentStatus.Unknown).</summary>
     public static class ConsentStatus
     {
         public const Consent.Status Unknown = Consent.Status.Unknown;
-        public const Consent.Status Denied = Consent.Status.Denied;
-        public const Consent.Status DoNotTrack = Consent.Status.DoNotTrack;
-        public const Consent.Status PotentialWhitelist = Consent.Status.PotentialWhitelist;
-        public const Consent.Status Consented = Consent.Status.Consented;
     }
 
-    public enum AdPosition { TopLeft, TopCenter, TopRight, Centered, BottomLeft, BottomCenter, BottomRight }
+    public enum AdPosition { BottomCenter }
 }
 
 public class MoPubAndroid : MoPubBase

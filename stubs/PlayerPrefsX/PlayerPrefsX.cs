@@ -23,14 +23,11 @@ public static class PlayerPrefsX
     public static bool SetFloatArray(string key, float[] floatArray) { return SetArray(key, floatArray); }
     public static bool SetStringArray(string key, string[] stringArray) { return SetArray(key, stringArray); }
 
-    public static int[] GetIntArray(string key) { return Read<int>(key) ?? new int[0]; }
     public static int[] GetIntArray(string key, int defaultValue, int defaultSize) { return Read<int>(key) ?? Filled(defaultValue, defaultSize); }
     public static int[] GetIntArray(string key, int[] defaultValue, int defaultSize) { return Read<int>(key) ?? Copied(defaultValue, defaultSize); }
 
-    public static float[] GetFloatArray(string key) { return Read<float>(key) ?? new float[0]; }
     public static float[] GetFloatArray(string key, float[] defaultValue, int defaultSize) { return Read<float>(key) ?? Copied(defaultValue, defaultSize); }
 
-    public static string[] GetStringArray(string key) { return Read<string>(key) ?? new string[0]; }
     public static string[] GetStringArray(string key, string defaultValue, int defaultSize) { return Read<string>(key) ?? Filled(defaultValue, defaultSize); }
 
     static bool SetArray<T>(string key, T[] values)

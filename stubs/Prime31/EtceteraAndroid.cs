@@ -1,6 +1,6 @@
 // Stand-in for Prime31's EtceteraAndroid (namespace Prime31): native Android alerts and the progress dialog.
 // Nothing is drawn; each call is logged and the open alert is kept in CurrentAlert until the host answers it
-// with EtceteraAndroidManager.AnswerAlert / CancelAlert (the stand-in's own host hooks).
+// with EtceteraAndroidManager.AnswerAlert (the stand-in's own host hook).
 using UnityEngine;
 
 namespace Prime31

@@ -1,5 +1,5 @@
 // Stand-in for Prime31's EtceteraAndroidManager (namespace Prime31): the events an Android alert answers with.
-// The host (or a test) answers the open alert with AnswerAlert(button) or CancelAlert() — the stand-in's own hooks.
+// The host (or a test) answers the open alert with AnswerAlert(button) — the stand-in's own hook.
 using System;
 using UnityEngine;
 
@@ -19,16 +19,6 @@ namespace Prime31
             EtceteraAndroid.CurrentAlert = null;
             Debug.Log("[Etcetera] alert answered: " + button);
             alertButtonClickedEvent?.Invoke(button);
-            return true;
-        }
-
-        /// <summary>Dismisses the open alert; false when no alert is open.</summary>
-        public static bool CancelAlert()
-        {
-            if (EtceteraAndroid.CurrentAlert == null) return false;
-            EtceteraAndroid.CurrentAlert = null;
-            Debug.Log("[Etcetera] alert cancelled");
-            alertCancelledEvent?.Invoke();
             return true;
         }
 

@@ -153,7 +153,6 @@ namespace SimpleJSON
         readonly string value;
         readonly bool isString;
 
-        public JSONData(string aData) : this(aData, true) { }
         internal JSONData(string aData, bool quoted) { value = aData ?? ""; isString = quoted; }
 
         public override string Value { get { return value; } }
