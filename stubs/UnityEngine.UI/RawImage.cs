@@ -1,7 +1,7 @@
 // Stand-in for Unity UI's RawImage: a texture shown as is.
 namespace UnityEngine.UI
 {
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
     }
 }

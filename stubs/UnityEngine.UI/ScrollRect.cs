@@ -1,7 +1,7 @@
 // Stand-in for Unity UI's ScrollRect: the scroll position of `content` inside the view (the ScrollRect's
 // own RectTransform) as 0..1 per axis (vertical: 1 = top, 0 = bottom), worked out from the content's local
 // position, pivot and size; setting the horizontal one moves the content. Each frame it updates the
-// vertical scrollbar (value and size), as Unity does. No drag or inertia.
+// vertical scrollbar's value, as Unity does. No drag or inertia.
 using System;
 using UnityEngine;
 
@@ -47,14 +47,7 @@ namespace UnityEngine.UI
         void LateUpdate()
         {
             if (content == null) return;
-            if (verticalScrollbar != null) Sync(verticalScrollbar, 1);
-        }
-
-        void Sync(Scrollbar bar, int axis)
-        {
-            float c = Size(content, axis);
-            bar.size = c > 0f ? Math.Clamp(Size(View, axis) / c, 0f, 1f) : 1f;
-            bar.value = Get(axis);
+            if (verticalScrollbar != null) verticalScrollbar.value = Get(1);
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity UI's Text: the string a label shows.
 namespace UnityEngine.UI
 {
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }

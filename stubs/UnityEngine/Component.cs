@@ -26,7 +26,6 @@ namespace UnityEngine
             get { return enabledFlag; }
             set { if (enabledFlag == value) return; enabledFlag = value; if (this is MonoBehaviour b) Engine.EnabledChanged(b); }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public partial class MonoBehaviour : Behaviour
