@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -95,9 +94,7 @@ public sealed class GameServer
 					Body = Encoding.UTF8.GetString(body)
 				};
 				lock (requests) requests.Add(request);
-				int status = 404;
-				string type = "text/plain";
-				byte[] answer = Missing.Contains(request.Path) ? Encoding.UTF8.GetBytes("not found") : Answer(request, out status, out type);
+				byte[] answer = Answer(request, out int status, out string type);
 				string header = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Type: " + type
 					+ "\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n";
 				stream.Write(Encoding.ASCII.GetBytes(header));
@@ -120,17 +117,20 @@ public sealed class GameServer
 	}
 
 	/// <summary>Routes on the path (WWW keeps it; only scheme, host and port are redirected).</summary>
-	static byte[] Answer(Request r, out int status, out string type)
+	byte[] Answer(Request r, out int status, out string type)
 	{
 		status = 200;
 		type = "application/json";
-		if (r.Path == "/games/init") return Document("games-init.json");
-		if (r.Path == "/games/level-data") return Document("level-data.json");
-		if (r.Path == "/android_devices/add" && r.Method == "POST") return Encoding.UTF8.GetBytes("{\"status\":\"registered\"}");
-		if (r.Path.StartsWith("/promo/") && r.Path.EndsWith(".png"))
+		if (!Missing.Contains(r.Path))
 		{
-			type = "image/png";
-			return BlankPng(4, 2);
+			if (r.Path == "/games/init") return Document("games-init.json");
+			if (r.Path == "/games/level-data") return Document("level-data.json");
+			if (r.Path == "/android_devices/add" && r.Method == "POST") return Encoding.UTF8.GetBytes("{\"status\":\"registered\"}");
+			if (r.Path.StartsWith("/promo/") && r.Path.EndsWith(".png"))
+			{
+				type = "image/png";
+				return BlankPng;
+			}
 		}
 		status = 404;
 		type = "text/plain";
@@ -143,57 +143,6 @@ public sealed class GameServer
 		return File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "GameServer", name));
 	}
 
-	/// <summary>A blank (white, opaque) RGB PNG of the given size, made here so no art file is needed.</summary>
-	public static byte[] BlankPng(int width, int height)
-	{
-		var raw = new MemoryStream();
-		for (int y = 0; y < height; y++)
-		{
-			raw.WriteByte(0);
-			for (int x = 0; x < width * 3; x++) raw.WriteByte(255);
-		}
-		var packed = new MemoryStream();
-		using (var z = new ZLibStream(packed, CompressionLevel.Optimal, true)) raw.WriteTo(z);
-		var png = new MemoryStream();
-		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-		var ihdr = new byte[13];
-		WriteInt(ihdr, 0, width);
-		WriteInt(ihdr, 4, height);
-		ihdr[8] = 8; // bit depth
-		ihdr[9] = 2; // truecolour
-		Chunk(png, "IHDR", ihdr);
-		Chunk(png, "IDAT", packed.ToArray());
-		Chunk(png, "IEND", new byte[0]);
-		return png.ToArray();
-	}
-
-	static void Chunk(Stream s, string kind, byte[] data)
-	{
-		var len = new byte[4];
-		WriteInt(len, 0, data.Length);
-		s.Write(len);
-		byte[] typed = new byte[4 + data.Length];
-		Encoding.ASCII.GetBytes(kind).CopyTo(typed, 0);
-		data.CopyTo(typed, 4);
-		s.Write(typed);
-		var crc = new byte[4];
-		WriteInt(crc, 0, (int)Crc32(typed));
-		s.Write(crc);
-	}
-
-	static void WriteInt(byte[] b, int at, int v)
-	{
-		b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-	}
-
-	static uint Crc32(byte[] data)
-	{
-		uint c = 0xFFFFFFFF;
-		foreach (byte d in data)
-		{
-			c ^= d;
-			for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-		}
-		return c ^ 0xFFFFFFFF;
-	}
+	/// <summary>A blank (white, opaque) 4x2 RGB PNG, so no art file is needed.</summary>
+	static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAADklEQVR42mP4jwQYkDkANvEX6T1/i7QAAAAASUVORK5CYII=");
 }

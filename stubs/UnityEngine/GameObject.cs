@@ -49,11 +49,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type == typeof(RectTransform) && !(tr is RectTransform)) tr.ReplaceWith(new RectTransform());
-                return tr;
-            }
+            if (typeof(Transform).IsAssignableFrom(type)) return tr;
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (Type t in req.types) if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(type, true);
@@ -99,21 +95,11 @@ namespace UnityEngine
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        /// <summary>An active object by name, or by a path "a/b" ("/a/b" starts at a root).</summary>
+        /// <summary>An active object by name.</summary>
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            bool fromRoot = name.StartsWith("/");
-            string first = fromRoot ? parts[1] : parts[0];
-            string rest = string.Join("/", parts.Skip(fromRoot ? 2 : 1));
             foreach (GameObject go in Engine.Live)
-            {
-                if (go.destroyed || go.name != first || !go.activeInHierarchy) continue;
-                if (fromRoot && !ReferenceEquals(go.tr.parentTr, null)) continue;
-                if (rest.Length == 0) return go;
-                Transform t = go.tr.Find(rest);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
+                if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
         }
     }

@@ -57,19 +57,6 @@ namespace UnityEngine
             if (!ReferenceEquals(p, null)) p.children.Add(this);
         }
         internal void CopyLocal(Transform t) { lp = t.lp; lr = t.lr; ls = t.ls; }
-        /// <summary>Puts another transform (a RectTransform) in this one's place, as AddComponent&lt;RectTransform&gt; does.</summary>
-        internal void ReplaceWith(Transform t)
-        {
-            t.gameObject = gameObject;
-            t.CopyLocal(this);
-            t.parentTr = parentTr;
-            if (!ReferenceEquals(parentTr, null)) parentTr.children[Engine.IndexOfRef(parentTr.children, this)] = t;
-            foreach (Transform c in children) { c.parentTr = t; t.children.Add(c); }
-            children.Clear();
-            gameObject.components[Engine.IndexOfRef(gameObject.components, this)] = t;
-            gameObject.tr = t;
-            destroyed = true;
-        }
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value.normalized; } }
