@@ -61,13 +61,13 @@ namespace UnityEngine
 
         /// <summary>Destroys every object (scene, kept ones, prefabs), clears prefs in memory (the
         /// file is not read again), scenes, prefabs, input, time (0, timeScale 1), the records above,
-        /// the application settings, shader keywords, lightmaps and the SDK stand-ins (SdkHost.Reset).</summary>
+        /// the application settings, lightmaps and the SDK stand-ins (SdkHost.Reset).</summary>
         public static void Reset()
         {
             Engine.Reset();
             Resources.Prefabs.Clear();
             Resources.Texts.Clear();
-            PlayerPrefs.Clear(false);
+            PlayerPrefs.Clear();
             Input.Reset();
             Time.Reset();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -51,7 +51,7 @@ namespace UnityEngine
                 entries[kv.Key] = kv.Value is int i ? new Entry { i = i } : kv.Value is float f ? new Entry { f = f } : new Entry { s = (string)kv.Value };
             File.WriteAllText(file, JsonConvert.SerializeObject(entries, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }));
         }
-        /// <summary>Forgets the prefs in memory; with reload, the file is read again on next use.</summary>
-        internal static void Clear(bool reload) { values = reload ? null : new Dictionary<string, object>(); }
+        /// <summary>Forgets the prefs in memory (the file is not read again).</summary>
+        internal static void Clear() { values = new Dictionary<string, object>(); }
     }
 }

@@ -11,29 +11,21 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
         internal static readonly Dictionary<string, TextAsset> Texts = new Dictionary<string, TextAsset>();
-        static readonly string[] preferred = { ".json", ".txt", ".xml" };
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        /// <summary>The registered prefab (or its component of that type), else a text file
+        /// <summary>The registered prefab, else a text file
         /// Resources/&lt;path&gt;.&lt;ext&gt; as a TextAsset, else null.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
-            if (Prefabs.TryGetValue(path, out GameObject prefab) && prefab)
-            {
-                if (systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
-                if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);
-                return null;
-            }
+            if (Prefabs.TryGetValue(path, out GameObject prefab) && prefab) return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (Texts.TryGetValue(path, out TextAsset cached)) return cached;
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             string dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*")
-                .Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full))
-                .OrderBy(f => { int i = Array.IndexOf(preferred, Path.GetExtension(f).ToLowerInvariant()); return i < 0 ? 99 : i; })
-                .FirstOrDefault();
+                .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full));
             if (file == null) return null;
             var asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(full) };
             Texts[path] = asset;
