@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's RawImage: a texture shown as is.
+// Stand-in for Unity UI's RawImage: a plain graphic (colour only); nothing is drawn.
 namespace UnityEngine.UI
 {
     public class RawImage : Graphic

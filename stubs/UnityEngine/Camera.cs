@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera: view settings as data; Camera.main finds the enabled "MainCamera".
+// Stand-in for Unity's Camera: Camera.main finds the enabled "MainCamera"; nothing is rendered.
 namespace UnityEngine
 {
     public class Camera : Behaviour

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Material and Shader: the shader by name, material properties as data.
+// Stand-in for Unity's Material and Shader: the shader by name, material properties as data; global shader
+// keywords are accepted and ignored.
 using System;
 using System.Collections.Generic;
 
