@@ -21,15 +21,4 @@ public static class GoogleIABManager
     internal static void RaisePurchaseFailed(string error, int response) { purchaseFailedEvent?.Invoke(error, response); }
     internal static void RaiseConsumeSucceeded(GooglePurchase purchase) { consumePurchaseSucceededEvent?.Invoke(purchase); }
     internal static void RaiseConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
-
-    internal static void Reset()
-    {
-        billingSupportedEvent = null;
-        queryInventorySucceededEvent = null;
-        queryInventoryFailedEvent = null;
-        purchaseSucceededEvent = null;
-        purchaseFailedEvent = null;
-        consumePurchaseSucceededEvent = null;
-        consumePurchaseFailedEvent = null;
-    }
 }

@@ -3,6 +3,7 @@
 // No audio is played: an event instance keeps its path, parameters, volume, 3D attributes and playing state.
 // Instances are made by FMOD_StudioSystem.instance.GetEvent(path). Every parameter name exists on every
 // event (no banks are loaded); a released instance answers ERR_INVALID_HANDLE.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -46,34 +47,20 @@ namespace FMOD.Studio
         /// <summary>Once release has been called (stand-in's own).</summary>
         public bool IsReleased { get; private set; }
 
-        public RESULT start()
+        // Every call on a released instance answers ERR_INVALID_HANDLE and changes nothing.
+        RESULT Do(Action change)
         {
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            IsPlaying = true;
+            change();
             return RESULT.OK;
         }
 
-        public RESULT stop(STOP_MODE mode)
-        {
-            if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            IsPlaying = false;
-            return RESULT.OK;
-        }
-
-        public RESULT release()
-        {
-            if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            IsReleased = true;
-            FMOD_StudioSystem.instance.Forget(this);
-            return RESULT.OK;
-        }
-
-        public RESULT setParameterValue(string name, float value)
-        {
-            if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            parameters[name] = value;
-            return RESULT.OK;
-        }
+        public RESULT start() { return Do(() => IsPlaying = true); }
+        public RESULT stop(STOP_MODE mode) { return Do(() => IsPlaying = false); }
+        public RESULT release() { return Do(() => { IsReleased = true; FMOD_StudioSystem.instance.Forget(this); }); }
+        public RESULT setParameterValue(string name, float value) { return Do(() => parameters[name] = value); }
+        public RESULT setVolume(float volume) { return Do(() => Volume = volume); }
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) { return Do(() => Attributes = attributes); }
 
         public RESULT getParameter(string name, out ParameterInstance instance)
         {
@@ -81,20 +68,6 @@ namespace FMOD.Studio
             if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
             if (!parameters.ContainsKey(name)) parameters[name] = 0f;
             instance = new ParameterInstance(this, name);
-            return RESULT.OK;
-        }
-
-        public RESULT setVolume(float volume)
-        {
-            if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            Volume = volume;
-            return RESULT.OK;
-        }
-
-        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
-        {
-            if (IsReleased) return RESULT.ERR_INVALID_HANDLE;
-            Attributes = attributes;
             return RESULT.OK;
         }
     }

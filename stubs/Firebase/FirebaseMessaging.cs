@@ -8,19 +8,14 @@ namespace Firebase.Messaging
 {
     public static class FirebaseMessaging
     {
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+        /// <summary>No token is ever issued here, so this is never raised.</summary>
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived { add { } remove { } }
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
         public static void DeliverMessage(FirebaseMessage message)
         {
             Debug.Log("[FirebaseMessaging] message delivered");
             MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
-        }
-
-        internal static void Reset()
-        {
-            TokenReceived = null;
-            MessageReceived = null;
         }
     }
 

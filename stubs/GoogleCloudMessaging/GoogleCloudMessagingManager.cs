@@ -31,12 +31,6 @@ namespace Prime31
                 registrationSucceededEvent?.Invoke(HostToken);
         }
 
-        internal static void Reset()
-        {
-            registrationSucceededEvent = null;
-            registrationFailedEvent = null;
-            notificationReceivedEvent = null;
-            HostToken = null;
-        }
+        internal static void Reset() { HostToken = null; }
     }
 }

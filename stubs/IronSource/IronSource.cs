@@ -55,15 +55,6 @@ public static class IronSourceEvents
     internal static void RaiseRewarded(IronSourcePlacement placement) { onRewardedVideoAdRewardedEvent?.Invoke(placement); }
     internal static void RaiseClosed() { onRewardedVideoAdClosedEvent?.Invoke(); }
     internal static void RaiseShowFailed(IronSourceError error) { onRewardedVideoAdShowFailedEvent?.Invoke(error); }
-
-    internal static void Reset()
-    {
-        onRewardedVideoAvailabilityChangedEvent = null;
-        onRewardedVideoAdOpenedEvent = null;
-        onRewardedVideoAdRewardedEvent = null;
-        onRewardedVideoAdClosedEvent = null;
-        onRewardedVideoAdShowFailedEvent = null;
-    }
 }
 
 public class IronSourcePlacement

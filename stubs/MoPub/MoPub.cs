@@ -77,9 +77,9 @@ public class MoPubAndroid : MoPubBase
 
 public static class MoPubManager
 {
-    /// <summary>Old status, new status, whether personal info may be collected.</summary>
-    public static event Action<MoPubBase.Consent.Status, MoPubBase.Consent.Status, bool> OnConsentStatusChangedEvent;
-    public static event Action OnConsentDialogLoadedEvent;
+    /// <summary>Never raised: the consent status never changes and no consent dialog loads.</summary>
+    public static event Action<MoPubBase.Consent.Status, MoPubBase.Consent.Status, bool> OnConsentStatusChangedEvent { add { } remove { } }
+    public static event Action OnConsentDialogLoadedEvent { add { } remove { } }
     public static event Action<string> OnConsentDialogFailedEvent;
     /// <summary>Ad unit id, error.</summary>
     public static event Action<string, string> OnAdFailedEvent;
@@ -89,13 +89,4 @@ public static class MoPubManager
     internal static void RaiseConsentDialogFailed(string error) { OnConsentDialogFailedEvent?.Invoke(error); }
     internal static void RaiseAdFailed(string adUnitId, string error) { OnAdFailedEvent?.Invoke(adUnitId, error); }
     internal static void RaiseInterstitialFailed(string adUnitId, string error) { OnInterstitialFailedEvent?.Invoke(adUnitId, error); }
-
-    internal static void Reset()
-    {
-        OnConsentStatusChangedEvent = null;
-        OnConsentDialogLoadedEvent = null;
-        OnConsentDialogFailedEvent = null;
-        OnAdFailedEvent = null;
-        OnInterstitialFailedEvent = null;
-    }
 }

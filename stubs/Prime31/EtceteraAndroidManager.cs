@@ -9,8 +9,8 @@ namespace Prime31
     {
         /// <summary>Raised with the text of the button pressed.</summary>
         public static event Action<string> alertButtonClickedEvent;
-        /// <summary>Raised when the alert is dismissed without a button (Back key or outside tap).</summary>
-        public static event Action alertCancelledEvent;
+        /// <summary>Dismissing an alert without a button is not offered here, so this is never raised.</summary>
+        public static event Action alertCancelledEvent { add { } remove { } }
 
         /// <summary>Presses a button of the open alert; false when no alert is open.</summary>
         public static bool AnswerAlert(string button)
@@ -24,8 +24,6 @@ namespace Prime31
 
         internal static void Reset()
         {
-            alertButtonClickedEvent = null;
-            alertCancelledEvent = null;
             EtceteraAndroid.CurrentAlert = null;
             EtceteraAndroid.IsProgressDialogShowing = false;
         }
