@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEvent, UnityEvent<T0>, UnityAction and UnityAction<T0>: runtime listeners
-// (AddListener/RemoveListener/RemoveAllListeners) and persistent calls (what an inspector wires up:
-// a target object, a method name and an optional fixed argument) that Invoke runs, persistent first.
+// (AddListener) and persistent calls (what an inspector wires up: a target object, a method name and an
+// optional fixed argument) that Invoke runs, persistent first.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -49,15 +49,14 @@ namespace UnityEngine
 
         /// <summary>First object of type T on an active object of the live scene (disabled behaviours count).</summary>
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var found = new List<Object>();
+            var found = new List<T>();
             foreach (GameObject go in Engine.Live.ToArray())
             {
                 if (go.destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
+                if (go is T g) found.Add(g);
+                found.AddRange(go.components.OfType<T>());
             }
             return found.ToArray();
         }
