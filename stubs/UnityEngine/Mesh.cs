@@ -18,7 +18,6 @@ namespace UnityEngine
         Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0];
         Color[] m_Colors = new Color[0];
         BoneWeight[] m_BoneWeights = new BoneWeight[0];
-        Matrix4x4[] m_Bindposes = new Matrix4x4[0];
         List<int[]> m_Indices = new List<int[]> { new int[0] };
         Bounds m_Bounds;
         internal MeshFilter instanceOwner;
@@ -40,9 +39,9 @@ namespace UnityEngine
             set { m_Colors = new Color[value == null ? 0 : value.Length]; for (int i = 0; i < m_Colors.Length; i++) m_Colors[i] = value[i]; }
         }
         public BoneWeight[] boneWeights { get { return Copy(m_BoneWeights); } set { m_BoneWeights = Copy(value); } }
-        public Matrix4x4[] bindposes { get { return Copy(m_Bindposes); } set { m_Bindposes = Copy(value); } }
+        public Matrix4x4[] bindposes { get { return new Matrix4x4[0]; } }
         public int vertexCount { get { return m_Vertices.Length; } }
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        public Bounds bounds { get { return m_Bounds; } }
 
         public int subMeshCount
         {
@@ -104,7 +103,7 @@ namespace UnityEngine
             Mesh m = new Mesh();
             m.name = name + " Instance";
             m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2;
-            m.m_Colors = m_Colors; m.m_BoneWeights = m_BoneWeights; m.m_Bindposes = m_Bindposes; m.m_Bounds = m_Bounds;
+            m.m_Colors = m_Colors; m.m_BoneWeights = m_BoneWeights; m.m_Bounds = m_Bounds;
             m.m_Indices = new List<int[]>(m_Indices);
             return m;
         }

@@ -33,7 +33,6 @@ namespace UnityEngine
                 else { ay = Mathf.Atan2(-m20, m00); az = 0f; }
                 return new Vector3(Wrap360(ax * Mathf.Rad2Deg), Wrap360(ay * Mathf.Rad2Deg), Wrap360(az * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
         static float Wrap360(float a) { a = a % 360f + 0f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a; }
 

@@ -9,13 +9,12 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
-        // Setting a minimum keeps the opposite edge where it is.
-        public float xMin { get { return Mathf.Min(x, x + width); } set { float m = xMax; x = value; width = m - x; } }
-        public float yMin { get { return Mathf.Min(y, y + height); } set { float m = yMax; y = value; height = m - y; } }
-        public float xMax { get { return Mathf.Max(x, x + width); } set { width = value - x; } }
-        public float yMax { get { return Mathf.Max(y, y + height); } set { height = value - y; } }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } }
+        public float xMin { get { return Mathf.Min(x, x + width); } }
+        public float yMin { get { return Mathf.Min(y, y + height); } }
+        public float xMax { get { return Mathf.Max(x, x + width); } }
+        public float yMax { get { return Mathf.Max(y, y + height); } }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }

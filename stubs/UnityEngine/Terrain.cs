@@ -32,7 +32,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = new Vector3(1000f, 600f, 1000f);
         public TreeInstance[] treeInstances { get; set; } = new TreeInstance[0];
         public TreePrototype[] treePrototypes { get; set; } = new TreePrototype[0];
-        public SplatPrototype[] splatPrototypes { get; set; } = new SplatPrototype[0];
+        public SplatPrototype[] splatPrototypes { get; } = new SplatPrototype[0];
 
         // Setting the resolution starts a flat grid of that many samples per side.
         public int heightmapResolution
