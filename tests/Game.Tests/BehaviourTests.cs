@@ -12,29 +12,6 @@ using Xunit;
 // Terrain tiles, sound and the small behaviours, run in the map scene or in small scenes built here.
 public class BehaviourTests
 {
-	/// <summary>Sets up a free ride on GreenFields as the quick-race menu does and runs the countdown.</summary>
-	static GameLogic StartFreeRide(float seconds = 4.5f)
-	{
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.QUickRace;
-		s.GameMode = GameMode.Freeride;
-		s.NumberOfDrivers = 1;
-		s.raceTrack = 0;
-		s.mapPath = "GreenFields";
-		Scenes.RegisterAll();
-		UnityEngine.SceneManagement.SceneManager.LoadScene(s.mapPath);
-		EngineHost.Run(seconds);
-		return GameLogic.Instance;
-	}
-
-	static T Make<T>(string name, GameObject parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
-	}
-
 	static IEnumerable<EventInstance> Events(string prefix)
 	{
 		return FMOD_StudioSystem.instance.Instances.Where(e => e.Path.StartsWith(prefix));
@@ -45,7 +22,7 @@ public class BehaviourTests
 	{
 		TestGame.Reset();
 		GameSettings.Instance.TerrainQuality = TerrainMeshResolution.MESH_2;
-		GameLogic game = StartFreeRide();
+		GameLogic game = TestGame.StartFreeRide();
 		TerrainManager tm = game.TerrainManager;
 		Assert.Equal(new Vector2(Scenes.MapSize, Scenes.MapSize), tm.TerrainSize);
 
@@ -98,7 +75,7 @@ public class BehaviourTests
 	{
 		TestGame.Reset();
 		GameSettings.Instance.TerrainQuality = TerrainMeshResolution.ORIGINAL_8;
-		GameLogic game = StartFreeRide();
+		GameLogic game = TestGame.StartFreeRide();
 		TerrainManager tm = game.TerrainManager;
 		TerrainData source = game.referenceTerrain.GetComponent<Terrain>().terrainData;
 		Terrain[] tiles = Enumerable.Range(0, 9).Select(i => tm.transform.GetChild(i).GetComponent<Terrain>()).ToArray();
@@ -153,10 +130,10 @@ public class BehaviourTests
 		GameObject player = null;
 		EngineHost.Build(() =>
 		{
-			main = Make<Camera>("Main Camera");
+			main = TestGame.Make<Camera>("Main Camera");
 			main.tag = "MainCamera";
 			main.transform.position = new Vector3(1, 2, 3);
-			fly = Make<FreeCamera>("FreeCamera");
+			fly = TestGame.Make<FreeCamera>("FreeCamera");
 			fly.gameObject.AddComponent<Camera>().enabled = false;
 			fly.defaultCam = main.gameObject;
 			fly.playerObject = player = new GameObject("Player");
@@ -200,14 +177,14 @@ public class BehaviourTests
 		ParticleSystem ps = null;
 		EngineHost.Build(() =>
 		{
-			anim = Make<ParticleAnimation>("Smoke");
-			ps = Make<ParticleSystem>("Particles", anim.gameObject);
+			anim = TestGame.Make<ParticleAnimation>("Smoke");
+			ps = TestGame.Make<ParticleSystem>("Particles", anim.gameObject);
 			ps.emissionRate = 20;
 			anim.StartTimeRange = new TimeRange { min = 1, max = 1 };
 			anim.RunTimeRange = new TimeRange { min = 2, max = 2 };
 			anim.StopTimeRange = new TimeRange { min = 1, max = 1 };
 			anim.PauseTimeRange = new TimeRange { min = 3, max = 3 };
-			empty = Make<ParticleAnimation>("NoParticles");
+			empty = TestGame.Make<ParticleAnimation>("NoParticles");
 		});
 		// Each frame is named by its emission: full (run), none (pause), rising (start), falling (stop).
 		var phases = new List<KeyValuePair<string, int>>();
@@ -238,7 +215,7 @@ public class BehaviourTests
 	public void RaceMusic_PlaysTheNextTrackAtTheMusicVolumeAndMovesOnWhenTheRaceRestarts()
 	{
 		TestGame.Reset();
-		GameLogic game = StartFreeRide();
+		GameLogic game = TestGame.StartFreeRide();
 		MusicEmitter music = Camera.main.GetComponent<MusicEmitter>();
 		EventInstance first = Assert.Single(Events("event:/Music/"));
 		Assert.Same(first, music.MusicEvent);
@@ -275,9 +252,9 @@ public class BehaviourTests
 		MusicEmitter fixedTrack = null;
 		EngineHost.Build(() =>
 		{
-			Make<Camera>("Main Camera").tag = "MainCamera";
-			Make<SoundManager>("soundmanager");
-			fixedTrack = Make<MusicEmitter>("Static");
+			TestGame.Make<Camera>("Main Camera").tag = "MainCamera";
+			TestGame.Make<SoundManager>("soundmanager");
+			fixedTrack = TestGame.Make<MusicEmitter>("Static");
 			fixedTrack.Static = true;
 			fixedTrack.FMOD_event = new[] { "event:/Music/A", "event:/Music/B" };
 			fixedTrack.FMOD_event_parameter = "Intensity";
@@ -299,7 +276,7 @@ public class BehaviourTests
 		PlayerProfile.Instance.VoiceVolume = 0.6f;
 		var heard = new List<float>();
 		EventInstance current = null;
-		StartFreeRide(0);
+		TestGame.StartFreeRide(0);
 		for (int f = 0; f < 150; f++)
 		{
 			EngineHost.Step();
@@ -324,7 +301,7 @@ public class BehaviourTests
 	public void KnockedOutLabel_PopsInOverHalfASecondEachTimeItShows()
 	{
 		TestGame.Reset();
-		GameLogic game = StartFreeRide();
+		GameLogic game = TestGame.StartFreeRide();
 		Text label = game.lblOpponentEliminated;
 		for (int round = 0; round < 2; round++)
 		{
@@ -355,7 +332,7 @@ public class BehaviourTests
 			YoyoCaching.clickURLs.Add("https://promo.example/" + i);
 			YoyoCaching.campaigns.Add("camp_" + i);
 		}
-		GameLogic game = StartFreeRide();
+		GameLogic game = TestGame.StartFreeRide();
 		game.OnShowLEScreen();
 		EngineHost.Step();
 		Assert.Contains(FirebaseAnalytics.Logged, l => l.StartsWith("event yoyo_endscreen slot=1 campaign=camp_1") && l.EndsWith("action=shown"));
@@ -391,13 +368,13 @@ public class BehaviourTests
 		MeshFilter filter = null;
 		EngineHost.Build(() =>
 		{
-			turbine = Make<Animation>("Turbine");
+			turbine = TestGame.Make<Animation>("Turbine");
 			turbine.AddClip(new AnimationClip(), "Take 001");
 			turbine.gameObject.AddComponent<WindTurbine>();
-			water = Make<MeshRenderer>("Water");
+			water = TestGame.Make<MeshRenderer>("Water");
 			water.sharedMaterial = shared;
 			water.gameObject.AddComponent<ScrollUV>().scrollSpeed_Y = 0.25f;
-			filter = Make<MeshFilter>("Instanced");
+			filter = TestGame.Make<MeshFilter>("Instanced");
 			filter.gameObject.AddComponent<MeshInstance>().InstancedMesh = source;
 		});
 		EngineHost.Run(2f);

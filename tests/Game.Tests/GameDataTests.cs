@@ -10,8 +10,7 @@ public class GameDataTests
 	{
 		TestGame.Reset();
 		PlayerProfile.Instance.CareerStageUnlocked = stageUnlocked;
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("MenuScene");
+		TestGame.Menu();
 		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
 		Scenes.Tap("Canvas/MainMenu/Career");
 		return Object.FindObjectOfType<MenuLogic>();

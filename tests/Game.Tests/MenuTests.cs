@@ -1,4 +1,3 @@
-using System;
 using Prime31;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,21 +8,6 @@ using Object = UnityEngine.Object;
 // Jobs 3 (menu), 4 (language), 8 (quick-race menu) and the menu's way into job 17, in the example's MenuScene.
 public class MenuTests
 {
-	/// <summary>The example's menu scene after its start; past the first run unless asked (GDPR and permission done).</summary>
-	static MenuLogic Menu(bool firstRun = false)
-	{
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-		if (!firstRun)
-		{
-			PlayerPrefs.SetInt("GDPR_SHOWN", 1);
-			PlayerPrefs.SetInt("PERMISSION_ASKED", 1);
-		}
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("MenuScene");
-		EngineHost.Run(0.3f);
-		return Object.FindObjectOfType<MenuLogic>();
-	}
-
 	static void Back()
 	{
 		EngineHost.TapKey(KeyCode.Escape);
@@ -38,7 +22,7 @@ public class MenuTests
 	public void MenuStackShowsAndGoesBackWithTheBackKey()
 	{
 		TestGame.Reset();
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Assert.True(Scenes.MenuReached());
 
 		Scenes.Tap("Canvas/MainMenu/Career");
@@ -79,7 +63,7 @@ public class MenuTests
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 1;
 		GameSettings s = GameSettings.Instance;
 		s.lastEvent = GameSettings.LastEvent.Career;
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Assert.Same(m.CarrerMenu, m.CurrentMenu);
 		// The only menu on the stack gives way to the main menu; the main menu stays.
 		Back();
@@ -89,7 +73,7 @@ public class MenuTests
 
 		s.lastEvent = GameSettings.LastEvent.QuickRace;
 		s.GameMode = GameMode.Freeride;
-		m = Menu();
+		m = TestGame.Menu();
 		Assert.Same(m.FreeRideMenu, m.CurrentMenu);
 		// The free-drive and quick-race menus hold the Back key; their Back buttons take it.
 		Back();
@@ -97,7 +81,7 @@ public class MenuTests
 
 		s.lastEvent = GameSettings.LastEvent.QuickRace;
 		s.GameMode = GameMode.Jam;
-		m = Menu();
+		m = TestGame.Menu();
 		Assert.Same(m.QuickRaceMenu, m.CurrentMenu);
 		Scenes.Tap("Canvas/QuickRaceMenu/LeagueSelection/BeginnerLeague");
 		Back();
@@ -111,7 +95,7 @@ public class MenuTests
 	{
 		TestGame.Reset();
 		PlayerProfile.Instance.CareerStageUnlocked = 14;
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 
 		Scenes.Tap("Canvas/MainMenu/QuickRace");
 		Assert.True(m.qrUnlockPopup.activeSelf);
@@ -132,7 +116,7 @@ public class MenuTests
 		// A quick race won before keeps it open whatever the career.
 		PlayerProfile.Instance.CareerStageUnlocked = 0;
 		RALVENIXQuickRaceSelection.PLStageUnlocked = 1;
-		m = Menu();
+		m = TestGame.Menu();
 		Scenes.Tap("Canvas/MainMenu/QuickRace");
 		Assert.Same(m.QuickRaceMenu, m.CurrentMenu);
 		Assert.False(m.qrUnlockPopup.activeSelf);
@@ -143,7 +127,7 @@ public class MenuTests
 	{
 		TestGame.Reset();
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 1;
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		GameSettings s = GameSettings.Instance;
 		Scenes.Tap("Canvas/MainMenu/QuickRace");
 
@@ -186,7 +170,7 @@ public class MenuTests
 	{
 		TestGame.Reset();
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 1;
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		GameSettings s = GameSettings.Instance;
 		Scenes.Tap("Canvas/MainMenu/QuickRace");
 		EngineHost.Step();
@@ -213,7 +197,7 @@ public class MenuTests
 		TestGame.Reset();
 		PlayerProfile.Instance.CareerStageUnlocked = 13;
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 7;
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Scenes.Tap("Canvas/MainMenu/Career");
 		EngineHost.Run(0.3f);
 		Assert.Equal(2, Page(m.CarrerMenu));
@@ -243,7 +227,7 @@ public class MenuTests
 	public void FirstRunShowsThePrivacyPopupThenThePermission()
 	{
 		TestGame.Reset();
-		MenuLogic m = Menu(true);
+		MenuLogic m = TestGame.Menu(true);
 		GameObject permission = Find("PermissionPopup");
 		Assert.True(m.GDPR_Popup.activeSelf);
 		Assert.False(permission.activeSelf);
@@ -255,7 +239,7 @@ public class MenuTests
 		Scenes.Tap("Canvas/PermissionPopup/OK");
 
 		// The next start shows neither.
-		m = Menu(true);
+		m = TestGame.Menu(true);
 		Assert.False(m.GDPR_Popup.activeSelf || Find("PermissionPopup").activeSelf);
 		Assert.True(Scenes.MenuReached());
 	}
@@ -265,7 +249,7 @@ public class MenuTests
 	{
 		TestGame.Reset();
 		RALVENIXHelper.LatestAppVersion = 1.3f; // the server's latest_version; this build is 1.0
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		EngineHost.Run(1f);
 		Assert.True(m.updatePopup.activeSelf && G2WDR.ignoreEscape);
 		Assert.False(m.MainMenu.activeSelf);
@@ -297,7 +281,7 @@ public class MenuTests
 	public void MoreGamesShowsThePanelAndTheSettingsLinkReopensOnAlsoPlay()
 	{
 		TestGame.Reset();
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Scenes.Tap("Canvas/MainMenu/MoreGames");
 		EngineHost.Run(0.2f);
 		Assert.True(ZalderexMoreGames.MoreGamesPanelController.Instance.IsShown);
@@ -320,7 +304,7 @@ public class MenuTests
 	public void CreditsScrollToTheEndAndLoop()
 	{
 		TestGame.Reset();
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Scenes.Tap("Canvas/MainMenu/Credits");
 		Credits c = m.CreditsMenu.GetComponent<Credits>();
 		Assert.False(m.Header.activeSelf);
@@ -353,17 +337,8 @@ public class MenuTests
 	{
 		TestGame.Reset();
 		// Next on the final career event's end screen.
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.Career;
-		s.GameMode = GameMode.Race;
-		s.NumberOfDrivers = 2;
-		s.laps = 1;
-		s.currentCareerEvent = CareerSettings.Instance.Career.Length - 1;
-		s.mapPath = "GreenFields";
-		Menu();
-		SceneManager.LoadScene(s.mapPath);
-		EngineHost.Run(4.5f);
-		GameLogic.Instance.OnNextLevel();
+		TestGame.Menu();
+		TestGame.StartRace(GameType.Career, GameMode.Race, 2, 1, 0, CareerSettings.Instance.Career.Length - 1).OnNextLevel();
 		EngineHost.Run(1f);
 		MenuLogic m = Object.FindObjectOfType<MenuLogic>();
 		Credits c = m.CreditsMenu.GetComponent<Credits>();
@@ -384,7 +359,7 @@ public class MenuTests
 	public void LanguageSelectorStoresTheLocaleAndRedrawsTheTexts()
 	{
 		TestGame.Reset();
-		MenuLogic m = Menu();
+		MenuLogic m = TestGame.Menu();
 		Assert.Equal("undefined", PlayerProfile.Instance.Locale);
 		Text label = new GameObject("TouchAll").AddComponent<Text>();
 		label.text = "?";
@@ -409,7 +384,7 @@ public class MenuTests
 	public void DialogRunsOnlyTheShownDialogsOk()
 	{
 		TestGame.Reset();
-		Menu();
+		TestGame.Menu();
 		Dialog d = Dialog.Instance;
 		int oks = 0;
 		d.ShowDialog("BUY", "Not enough coins", eDialogButton.Later_BuyCoins, () => oks++);

@@ -14,8 +14,7 @@ public class ProfileTests
 	public void ProfileKeepsCoinsUnlocksStarsAndPaintsAcrossSaveAndLoad()
 	{
 		TestGame.Reset();
-		// The intro scene stamps the first launch, which the purchase analytics read.
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
+		TestGame.StampFirstLaunch();
 		PlayerProfile p = new PlayerProfile();
 		p.Load();
 		p.Coins = 20000;

@@ -104,7 +104,7 @@ public class RaceTests
 		TestGame.Reset();
 		int ev = Array.FindIndex(CareerSettings.Instance.Career, e => e._Opponents.Length >= 2);
 		PlayerProfile.Instance.CareerStageUnlocked = ev;
-		GameLogic game = StartRace(GameType.Career, GameMode.Knockout, 3, 0, 0, ev);
+		GameLogic game = Racing(TestGame.StartRace(GameType.Career, GameMode.Knockout, 3, 0, 0, ev));
 		int coins = PlayerProfile.Instance.Coins;
 		Driver player = game.PlayerVehicle, ai0 = game.vehicles[0], ai1 = game.vehicles[1];
 		List<CheckPoint> cps = game.GetComponent<GameModeKnockout>().Checkpoints;
@@ -300,27 +300,11 @@ public class RaceTests
 		RALVENIXQuickRaceSelection.currentRace = 0;
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 0;
 		RALVENIXQuickRaceSelection.BeginnerLeagueRaces_ST = new QuickRaceInfo[8];
-		return StartRace(GameType.QUickRace, mode, drivers, laps, laps, 0);
+		return Racing(TestGame.StartRace(GameType.QUickRace, mode, drivers, laps, laps));
 	}
 
-	/// <summary>Sets up the race as the menus do, loads the map scene and runs the countdown.</summary>
-	static GameLogic StartRace(GameType type, GameMode mode, int drivers, int laps, int amount, int careerEvent)
+	static GameLogic Racing(GameLogic game)
 	{
-		GameSettings s = GameSettings.Instance;
-		s.GameType = type;
-		s.GameMode = mode;
-		s.NumberOfDrivers = drivers;
-		s.laps = laps;
-		s.checkpointAmmount = amount;
-		s.currentCareerEvent = careerEvent;
-		s.opponents = OpponentsType.Random;
-		s.difficulty = 0;
-		s.raceTrack = 0;
-		s.mapPath = "GreenFields";
-		Scenes.RegisterAll();
-		UnityEngine.SceneManagement.SceneManager.LoadScene(s.mapPath);
-		EngineHost.Run(4.5f);
-		GameLogic game = GameLogic.Instance;
 		Assert.Equal(GameState.Racing, game.GameState);
 		return game;
 	}

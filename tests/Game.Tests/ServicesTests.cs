@@ -13,12 +13,6 @@ using Xunit;
 
 public class ServicesTests
 {
-	// The intro scene stamps the first launch, which the purchase analytics read.
-	static void ResetServices()
-	{
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-	}
-
 	static T Inactive<T>(string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
@@ -26,18 +20,11 @@ public class ServicesTests
 		return go.AddComponent<T>();
 	}
 
-	static Text Label(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<Text>();
-	}
-
 	[Fact]
 	public void AnalyticsSendsKeyValuePairsUserPropertiesAndFtueOnce()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		MenuLogic m = Inactive<MenuLogic>("MenuLogic");
 		m.FireBaseSelectCareer();
 		RALVENIXHelper.SessionCount = 4;
@@ -59,7 +46,7 @@ public class ServicesTests
 	public void BannersAndInterstitialsStopOnceAdsAreRemoved()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		RALVENIXAdHelper.DestroyAds();
 		string banner = RALVENIXHelper.mopubBannerPhoneID;
 		RALVENIXAdHelper.CreateBanner();
@@ -86,7 +73,7 @@ public class ServicesTests
 	public void RewardVideoReportsWhatTheAdServiceAnswers()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		Assert.False(AdvertManager.Instance.isGDPRConsentLoaded);
 		bool? loaded = null, watched = null;
 		AdvertManager.Instance.LoadRewardVideo(ok => loaded = ok);
@@ -105,8 +92,8 @@ public class ServicesTests
 	static Shop ShopScreen()
 	{
 		Shop s = Inactive<Shop>("Shop");
-		s.removeAdsDollarCost = Label("RemoveAdsCost", s.gameObject);
-		s.comboDollarCost = Label("ComboCost", s.gameObject);
+		s.removeAdsDollarCost = TestGame.Make<Text>("RemoveAdsCost", s.gameObject);
+		s.comboDollarCost = TestGame.Make<Text>("ComboCost", s.gameObject);
 		s.comboButton = new GameObject("Combo").AddComponent<Button>();
 		s.raButton = new GameObject("RemoveAds").AddComponent<Button>();
 		s.storeItems = new GameObject[0];
@@ -119,15 +106,14 @@ public class ServicesTests
 	public void UnpaidPurchasesShowTheErrorAlertAndUnlockNothing()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		InAppManager.Instance.Init(ref Shop.SkusAndroid);
 		Assert.Null(InAppManager.Instance.Skus);
 		Shop shop = ShopScreen();
 		int coins = PlayerProfile.Instance.Coins;
 
 		shop.OnBuyCombo();
-		Assert.Equal("PURCHASE ERROR", EtceteraAndroid.CurrentAlert.title);
-		EtceteraAndroidManager.AnswerAlert("OK");
+		Assert.Equal("PURCHASE ERROR", TestGame.AnswerAlert());
 		shop.OnBuyPack(0);
 		Assert.NotNull(EtceteraAndroid.CurrentAlert);
 		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
@@ -141,7 +127,7 @@ public class ServicesTests
 	public void PaidPurchasesUnlockWhatTheHandlersSay()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		GoogleIAB.TestPaid = true;
 		GoogleIAB.TestSkus = new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "com.ralnovan.rhcc.combo", price = "$7.99", priceCurrencyCode = "USD" } };
 		InAppManager.Instance.Init(ref Shop.SkusAndroid);
@@ -168,7 +154,7 @@ public class ServicesTests
 	public void AchievementsSignInThenShowAndReport()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		Inactive<Options>("Options").OnSocialButton();
 		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
 		Assert.True(Social.localUser.authenticated);
@@ -180,7 +166,7 @@ public class ServicesTests
 	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		SoundManager sm = null;
 		MenuSound menuSound = null;
 		EngineHost.Build(() =>
@@ -231,7 +217,7 @@ public class ServicesTests
 	public void LanguageChoiceRedrawsTextsNamedByTheirKeys()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		LanguageSelector selector = null;
 		Text units = null, other = null;
 		EngineHost.Build(() =>
@@ -240,8 +226,8 @@ public class ServicesTests
 			menu.AddComponent<Localizer>();
 			GameObject hidden = new GameObject("Options");
 			hidden.SetActive(false);
-			units = Label("kmh", hidden);
-			other = Label("Title", menu);
+			units = TestGame.Make<Text>("kmh", hidden);
+			other = TestGame.Make<Text>("Title", menu);
 			units.text = other.text = "?";
 			GameObject lang = new GameObject("Language");
 			new GameObject("BottomLeftButton").transform.SetParent(lang.transform, false);
@@ -273,16 +259,7 @@ public class ServicesTests
 	public void DailyRewardFromTheEndScreenPaysAndUpdatesTheBlip()
 	{
 		TestGame.Reset();
-		ResetServices();
-		Scenes.RegisterAll();
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.QUickRace;
-		s.GameMode = GameMode.Freeride;
-		s.NumberOfDrivers = 1;
-		s.mapPath = "GreenFields";
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GreenFields");
-		EngineHost.Run(1f);
-		GameLogic game = GameLogic.Instance;
+		GameLogic game = TestGame.StartFreeRide(1f);
 		int coins = PlayerProfile.Instance.Coins;
 		game.blip.SetActive(true);
 		game.OnShowDR();
@@ -297,13 +274,13 @@ public class ServicesTests
 	public void DailyRewardPaysOnceADayGrowingForThirtyDays()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		G2WDR dr = null;
 		EngineHost.Build(() =>
 		{
 			dr = new GameObject("DailyReward").AddComponent<G2WDR>();
-			dr.dayLabel = Label("Day", dr.gameObject);
-			dr.rewardLabel = Label("Reward", dr.gameObject);
+			dr.dayLabel = TestGame.Make<Text>("Day", dr.gameObject);
+			dr.rewardLabel = TestGame.Make<Text>("Reward", dr.gameObject);
 		});
 		int coins = PlayerProfile.Instance.Coins, b = RALVENIXDynamicConstants.BaseDR, inc = RALVENIXDynamicConstants.DRIncrement;
 		dr.ShowDRUI(null);
@@ -331,7 +308,7 @@ public class ServicesTests
 	public void BackKeyClicksTheButtonUnlessAPopupIsUp()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		int clicks = 0;
 		ClickButtonOnBack back = null;
 		GameObject popup = null;
@@ -361,7 +338,7 @@ public class ServicesTests
 	public void PermissionPopupShowsOnlyUntilAnswered()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		GameObject popup = null;
 		EngineHost.Build(() =>
 		{
@@ -381,7 +358,7 @@ public class ServicesTests
 	public void PushRegistrationReachesTheServerAndANotificationOpensItsUrlOnce()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		typeof(RALVENIXHelper).GetField("isURLOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameServer server = new GameServer();
 		server.Start();
@@ -411,7 +388,7 @@ public class ServicesTests
 	public void FirebaseNotificationOpensItsUrlOnlyWhenTapped()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		EngineHost.Build(() => new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>());
 		var data = new Dictionary<string, string> { { "open_url", "https://games.example/event" } };
 		FirebaseMessaging.DeliverMessage(new FirebaseMessage { Data = data, NotificationOpened = false });

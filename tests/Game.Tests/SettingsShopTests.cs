@@ -9,28 +9,18 @@ using Xunit;
 // Jobs 5 (settings: Options, PausePanel), 6 (garage) and 7 (shop), run from the example's scenes.
 public class SettingsShopTests
 {
-	/// <summary>The menu scene on a fresh game; the first-launch stamp is the intro's.</summary>
+	/// <summary>The menu scene on a fresh game, on its main menu.</summary>
 	static MenuLogic Menu()
 	{
 		TestGame.Reset();
-		SdkHost.Reset();
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("MenuScene");
-		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
-		return UnityEngine.Object.FindObjectOfType<MenuLogic>();
+		MenuLogic m = TestGame.Menu();
+		Assert.True(Scenes.MenuReached());
+		return m;
 	}
 
 	static PlayerProfile P { get { return PlayerProfile.Instance; } }
 
 	static void Frames() { Scenes.StepUntil(() => false, 0.2f); }
-
-	static string AnswerAlert()
-	{
-		string title = EtceteraAndroid.CurrentAlert?.title;
-		EtceteraAndroidManager.AnswerAlert("OK");
-		return title;
-	}
 
 	static void StoreSkus(params string[] idAndPrice)
 	{
@@ -126,7 +116,7 @@ public class SettingsShopTests
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Scenes.Tap("Canvas/OptionsMenu/PrivacyPolicy");
 		Assert.Single(EngineHost.OpenedUrls);
-		Assert.Equal("No Internet connection", AnswerAlert());
+		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 
 		// Back from the achievements screen closes the options too, and only then.
 		EngineHost.TapKey(KeyCode.Escape);
@@ -143,17 +133,8 @@ public class SettingsShopTests
 	public void PausePanelSlidersSetVolumesAndTheCarsBrakeAssist()
 	{
 		TestGame.Reset();
-		SdkHost.Reset();
-		Scenes.RegisterAll();
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.QUickRace;
-		s.GameMode = GameMode.Freeride;
-		s.NumberOfDrivers = 1;
-		s.mapPath = "GreenFields";
 		P.BrakeOnSteer = 2;
-		SceneManager.LoadScene("GreenFields");
-		EngineHost.Run(1f);
-		GameLogic g = GameLogic.Instance;
+		GameLogic g = TestGame.StartFreeRide(1f);
 		Scenes.Tap("Canvas/HUD/Pause");
 		PausePanel p = g.PausePanel.GetComponent<PausePanel>();
 		Assert.Equal(2f, p.steeringBrake.value);
@@ -272,15 +253,15 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/MainMenu/Garage");
 		Frames();
 		Scenes.Tap("Canvas/GarageMenu/Unlock");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
 		Scenes.Tap("Canvas/GarageMenu/Combo");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
 		Assert.False(P.IsCarUnlocked(2) || P.ComboPurchased);
 
 		Application.internetReachability = NetworkReachability.NotReachable;
 		GoogleIAB.TestPaid = true;
 		Scenes.Tap("Canvas/GarageMenu/Unlock");
-		Assert.Equal("No Internet connection", AnswerAlert());
+		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 		Assert.Empty(GoogleIAB.Owned);
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -330,7 +311,7 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/Header/ShopButton");
 		Shop s = m.shopMenu.GetComponent<Shop>();
 		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
 		Assert.Equal(1, P.ShowAds);
 
 		// Offline nothing reaches the store, whatever the item.
@@ -339,7 +320,7 @@ public class SettingsShopTests
 		foreach (string item in new[] { "coinpack1", "removeads", "combo" })
 		{
 			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
-			Assert.Equal("No Internet connection", AnswerAlert());
+			Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 		}
 		Assert.Empty(GoogleIAB.Owned);
 		Assert.Equal(1, P.ShowAds);
