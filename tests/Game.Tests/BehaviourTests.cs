@@ -322,10 +322,6 @@ public class BehaviourTests
 	public void PromoOnTheEndScreen_OpensItsLinkLogsTheTapAndRotates_OfflineOpensNothing()
 	{
 		TestGame.Reset();
-		YoyoCaching.yoyoImages.Clear();
-		YoyoCaching.clickURLs.Clear();
-		YoyoCaching.campaigns.Clear();
-		typeof(YoyoCaching).GetField("currentYoYo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 		for (int i = 1; i <= 2; i++)
 		{
 			YoyoCaching.yoyoImages.Add(Scenes.Blank);
@@ -349,9 +345,6 @@ public class BehaviourTests
 		Scenes.Tap("Canvas/LevelEnd/YoYo/Promo");
 		Assert.Equal(2, EngineHost.OpenedUrls.Count);
 		Assert.Equal("No Internet connection", EtceteraAndroid.CurrentAlert.title);
-		YoyoCaching.yoyoImages.Clear();
-		YoyoCaching.clickURLs.Clear();
-		YoyoCaching.campaigns.Clear();
 	}
 
 	[Fact]

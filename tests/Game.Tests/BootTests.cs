@@ -11,9 +11,6 @@ public class BootTests
 	static GameServer BootWith(bool serverUp, string missing = null)
 	{
 		TestGame.Reset();
-		YoyoCaching.yoyoImages.Clear();
-		YoyoCaching.clickURLs.Clear();
-		YoyoCaching.campaigns.Clear();
 		var server = new GameServer();
 		if (missing != null) server.Missing.Add(missing);
 		server.Start();

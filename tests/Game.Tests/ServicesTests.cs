@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Firebase.Analytics;
 using Firebase.Messaging;
@@ -359,7 +358,6 @@ public class ServicesTests
 	{
 		TestGame.Reset();
 		TestGame.StampFirstLaunch();
-		typeof(RALVENIXHelper).GetField("isURLOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameServer server = new GameServer();
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT_URL", server.Url);

@@ -57,7 +57,7 @@ public class SettingsShopTests
 		Assert.Equal(m.MainMenu, m.CurrentMenu);
 
 		// Back saved them: a fresh profile loads what the handlers wrote.
-		typeof(PlayerProfile).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		TestGame.ForgetProfile();
 		Assert.False(P.MetricSystem);
 		Assert.True(P.ScreenTilt);
 		Assert.Equal(3, P.BrakeOnSteer);

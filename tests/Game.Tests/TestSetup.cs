@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Prime31;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,11 +11,29 @@ using Xunit;
 /// <summary>A fresh game for each test, and the ways into it the tests share.</summary>
 public static class TestGame
 {
-	/// <summary>The engine stand-in's reset, plus the profile singleton that outlives it.</summary>
+	/// <summary>The engine stand-in's reset, plus the game's statics that outlive it (profile, cached promos,
+	/// the push URL latch, the Back-key lock), so no test sees what an earlier one left.</summary>
 	public static void Reset()
 	{
 		UnityEngine.EngineHost.Reset();
-		typeof(PlayerProfile).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		ForgetProfile();
+		Static(typeof(YoyoCaching), "currentYoYo", 0);
+		Static(typeof(RALVENIXHelper), "isURLOpened", false);
+		YoyoCaching.yoyoImages.Clear();
+		YoyoCaching.clickURLs.Clear();
+		YoyoCaching.campaigns.Clear();
+		G2WDR.ignoreEscape = false;
+	}
+
+	/// <summary>Drops the profile singleton: the next use loads it from the prefs.</summary>
+	public static void ForgetProfile()
+	{
+		Static(typeof(PlayerProfile), "_instance", null);
+	}
+
+	static void Static(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 	}
 
 	/// <summary>The intro scene's first-launch stamp, which the purchase analytics read.</summary>
