@@ -235,8 +235,9 @@ public class MenuTests
 
 		Scenes.Tap("Canvas/GDPRPopup/Close");
 		Assert.False(m.GDPR_Popup.activeSelf);
-		Assert.True(m.MainMenu.activeSelf && permission.activeSelf);
+		Assert.True(m.MainMenu.activeSelf && permission.activeSelf && G2WDR.ignoreEscape);
 		Scenes.Tap("Canvas/PermissionPopup/OK");
+		Assert.False(permission.activeSelf || G2WDR.ignoreEscape);
 
 		// The next start shows neither.
 		m = TestGame.Menu(true);
@@ -361,8 +362,11 @@ public class MenuTests
 		TestGame.Reset();
 		MenuLogic m = TestGame.Menu();
 		Assert.Equal("undefined", PlayerProfile.Instance.Locale);
-		Text label = new GameObject("TouchAll").AddComponent<Text>();
-		label.text = "?";
+		// Texts named by a string id are redrawn, hidden ones too; others are left alone.
+		GameObject hidden = new GameObject("Hidden");
+		hidden.SetActive(false);
+		Text label = TestGame.Make<Text>("TouchAll", hidden), other = TestGame.Make<Text>("Title");
+		label.text = other.text = "?";
 
 		// No language chosen yet: no way back until one is.
 		Scenes.Tap("Canvas/MainMenu/Language");
@@ -374,7 +378,7 @@ public class MenuTests
 		Scenes.Tap("Canvas/LanguageMenu/en");
 		EngineHost.Run(0.1f);
 		Assert.True(back.activeSelf);
-		Assert.Equal("Touch steering, touch gas", label.text);
+		Assert.Equal(("Touch steering, touch gas", "?"), (label.text, other.text));
 		Assert.Equal("en", P31Prefs.getString("Locale", "", true));
 		Scenes.Tap("Canvas/LanguageMenu/BottomLeftButton");
 		Assert.True(Scenes.MenuReached());

@@ -125,6 +125,7 @@ public class ProfileTests
 	[Fact]
 	public void EncryptHidesTheTextAndDecryptGivesItBackButRejectsOtherText()
 	{
+		TestGame.Reset();
 		string secret = PlayerProfile.Encrypt("coins=12345");
 		Assert.DoesNotContain("12345", secret);
 		Assert.Equal("coins=12345", PlayerProfile.Decrypt(secret));

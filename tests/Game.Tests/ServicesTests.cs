@@ -150,18 +150,6 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void AchievementsSignInThenShowAndReport()
-	{
-		TestGame.Reset();
-		TestGame.StampFirstLaunch();
-		Inactive<Options>("Options").OnSocialButton();
-		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
-		Assert.True(Social.localUser.authenticated);
-		Assert.Equal(1, Social.AchievementsUIShown);
-		Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_ID_1"]);
-	}
-
-	[Fact]
 	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
 	{
 		TestGame.Reset();
@@ -210,42 +198,6 @@ public class ServicesTests
 		Assert.True(keys.Count > 20);
 		Assert.DoesNotContain(keys, k => Locale.Get(k) == k && k != "YES" && k != "NO");
 		Assert.Equal("missing.key", Locale.Get("missing.key"));
-	}
-
-	[Fact]
-	public void LanguageChoiceRedrawsTextsNamedByTheirKeys()
-	{
-		TestGame.Reset();
-		TestGame.StampFirstLaunch();
-		LanguageSelector selector = null;
-		Text units = null, other = null;
-		EngineHost.Build(() =>
-		{
-			GameObject menu = new GameObject("Menu");
-			menu.AddComponent<Localizer>();
-			GameObject hidden = new GameObject("Options");
-			hidden.SetActive(false);
-			units = TestGame.Make<Text>("kmh", hidden);
-			other = TestGame.Make<Text>("Title", menu);
-			units.text = other.text = "?";
-			GameObject lang = new GameObject("Language");
-			new GameObject("BottomLeftButton").transform.SetParent(lang.transform, false);
-			selector = lang.AddComponent<LanguageSelector>();
-			selector.selector = new GameObject("Selector", typeof(RectTransform)).AddComponent<Image>();
-			Button en = new GameObject("en", typeof(RectTransform)).AddComponent<Button>();
-			en.image = en.gameObject.AddComponent<Image>();
-			selector.languageButtons = new[] { en };
-		});
-		EngineHost.Step();
-		EngineHost.Step();
-		Assert.Equal("KM/H", units.text);
-		units.text = "?";
-		selector.SwitchLanguage((int)Locales.en);
-		EngineHost.Step();
-		EngineHost.Step();
-		Assert.Equal("KM/H", units.text);
-		Assert.Equal("?", other.text);
-		Assert.Equal("en", PlayerProfile.Instance.Locale);
 	}
 
 	static void ClaimedYesterday(int days)
@@ -331,26 +283,6 @@ public class ServicesTests
 		EngineHost.TapKey(KeyCode.Escape);
 		EngineHost.Step();
 		Assert.Equal(2, clicks);
-	}
-
-	[Fact]
-	public void PermissionPopupShowsOnlyUntilAnswered()
-	{
-		TestGame.Reset();
-		TestGame.StampFirstLaunch();
-		GameObject popup = null;
-		EngineHost.Build(() =>
-		{
-			popup = new GameObject("PermissionPopup");
-			popup.SetActive(false);
-			new GameObject("Permission").AddComponent<PermissionScript>().popup = popup;
-		});
-		PermissionScript.instance.ShowPermissionPopup();
-		Assert.True(popup.activeSelf && G2WDR.ignoreEscape);
-		PermissionScript.instance.OnPermissionOK();
-		Assert.False(popup.activeSelf || G2WDR.ignoreEscape);
-		PermissionScript.instance.ShowPermissionPopup();
-		Assert.False(popup.activeSelf);
 	}
 
 	[Fact]

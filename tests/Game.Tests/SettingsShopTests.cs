@@ -123,7 +123,11 @@ public class SettingsShopTests
 		EngineHost.Step();
 		Assert.True(m.OptionsMenu.activeSelf);
 		Scenes.Tap("Canvas/OptionsMenu/PlayServices");
+		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(1, Social.AchievementsUIShown);
+		// Signed in, an achievement's progress goes straight to the service.
+		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
+		Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_ID_1"]);
 		EngineHost.TapKey(KeyCode.Escape);
 		EngineHost.Step();
 		Assert.False(m.OptionsMenu.activeSelf);
