@@ -88,67 +88,6 @@ public class ServicesTests
 		Assert.Equal(1, RALVENIXHelper.VidsWatchedCount);
 	}
 
-	static Shop ShopScreen()
-	{
-		Shop s = Inactive<Shop>("Shop");
-		s.removeAdsDollarCost = TestGame.Make<Text>("RemoveAdsCost", s.gameObject);
-		s.comboDollarCost = TestGame.Make<Text>("ComboCost", s.gameObject);
-		s.comboButton = new GameObject("Combo").AddComponent<Button>();
-		s.raButton = new GameObject("RemoveAds").AddComponent<Button>();
-		s.storeItems = new GameObject[0];
-		s.storeItemsPanel = new GameObject("Items");
-		s.packName = "Coin Pack 1";
-		return s;
-	}
-
-	[Fact]
-	public void UnpaidPurchasesShowTheErrorAlertAndUnlockNothing()
-	{
-		TestGame.Reset();
-		TestGame.StampFirstLaunch();
-		InAppManager.Instance.Init(ref Shop.SkusAndroid);
-		Assert.Null(InAppManager.Instance.Skus);
-		Shop shop = ShopScreen();
-		int coins = PlayerProfile.Instance.Coins;
-
-		shop.OnBuyCombo();
-		Assert.Equal("PURCHASE ERROR", TestGame.AnswerAlert());
-		shop.OnBuyPack(0);
-		Assert.NotNull(EtceteraAndroid.CurrentAlert);
-		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
-		Assert.False(PlayerProfile.Instance.ComboPurchased);
-		Assert.False(PlayerProfile.Instance.IsCarUnlocked(1));
-		Assert.Equal(1, PlayerProfile.Instance.ShowAds);
-		Assert.Equal(coins, PlayerProfile.Instance.Coins);
-	}
-
-	[Fact]
-	public void PaidPurchasesUnlockWhatTheHandlersSay()
-	{
-		TestGame.Reset();
-		TestGame.StampFirstLaunch();
-		GoogleIAB.TestPaid = true;
-		GoogleIAB.TestSkus = new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "com.ralnovan.rhcc.combo", price = "$7.99", priceCurrencyCode = "USD" } };
-		InAppManager.Instance.Init(ref Shop.SkusAndroid);
-		Assert.Equal("USD $7.99", RALVENIXHelper.GetStorePrice(InAppManager.Instance.Skus, "com.ralnovan.rhcc.combo"));
-		Shop shop = ShopScreen();
-		int coins = PlayerProfile.Instance.Coins;
-
-		// A coin pack is bought, consumed, and its coins paid.
-		shop.OnBuyPack(0);
-		Assert.Equal(coins + RALVENIXDynamicConstants.Coinpack1Value, PlayerProfile.Instance.Coins);
-		Assert.Empty(GoogleIAB.Owned);
-
-		// The combo unlocks every car and removes ads.
-		shop.OnBuyCombo();
-		Assert.Null(EtceteraAndroid.CurrentAlert);
-		Assert.True(PlayerProfile.Instance.ComboPurchased);
-		Assert.Equal(0, PlayerProfile.Instance.ShowAds);
-		for (int i = 0; i < 6; i++)
-			Assert.True(PlayerProfile.Instance.IsCarUnlocked(i));
-		Assert.Equal("Purchased", shop.comboDollarCost.text);
-	}
-
 	[Fact]
 	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
 	{

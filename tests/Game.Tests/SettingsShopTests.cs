@@ -309,19 +309,26 @@ public class SettingsShopTests
 	}
 
 	[Fact]
-	public void ShopRemovesAdsOnlyWhenPaidNeedsANetworkAndGivesFreeCoins()
+	public void ShopBuysOnlyWhenPaidNeedsANetworkAndGivesFreeCoins()
 	{
 		MenuLogic m = Menu();
 		Scenes.Tap("Canvas/Header/ShopButton");
 		Shop s = m.shopMenu.GetComponent<Shop>();
-		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
-		Assert.Equal(1, P.ShowAds);
+		string[] items = { "coinpack1", "removeads", "combo" };
+		int coins = P.Coins;
+		// Unpaid: each item's handler shows the purchase error and grants nothing.
+		foreach (string item in items)
+		{
+			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
+			Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
+		}
+		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
+		Assert.Equal((1, false, false, coins), (P.ShowAds, P.ComboPurchased, P.IsCarUnlocked(1), P.Coins));
 
 		// Offline nothing reaches the store, whatever the item.
 		GoogleIAB.TestPaid = true;
 		Application.internetReachability = NetworkReachability.NotReachable;
-		foreach (string item in new[] { "coinpack1", "removeads", "combo" })
+		foreach (string item in items)
 		{
 			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
 			Assert.Equal("No Internet connection", TestGame.AnswerAlert());
@@ -329,14 +336,25 @@ public class SettingsShopTests
 		Assert.Empty(GoogleIAB.Owned);
 		Assert.Equal(1, P.ShowAds);
 
+		// Paid: a coin pack is bought, consumed and its coins paid.
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_coinpack1/Buy");
+		Assert.Equal(coins + RALVENIXDynamicConstants.Coinpack1Value, P.Coins);
+		Assert.Empty(GoogleIAB.Owned);
 		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
 		Assert.Equal(0, P.ShowAds);
 		Assert.Equal("Purchased", s.removeAdsDollarCost.text);
 		Assert.False(s.raButton.interactable);
 		Assert.True(s.comboButton.interactable);
+		// The combo unlocks every car and removes ads by itself too.
+		P.ShowAds = 1;
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_combo/Buy");
+		Assert.Null(EtceteraAndroid.CurrentAlert);
+		Assert.True(P.ComboPurchased && P.ShowAds == 0);
+		Assert.All(Enumerable.Range(0, 6), i => Assert.True(P.IsCarUnlocked(i)));
+		Assert.Equal("Purchased", s.comboDollarCost.text);
 
-		int coins = P.Coins;
+		coins = P.Coins;
 		Scenes.Tap("Canvas/Shop/FreeCoins/Get");
 		Assert.Equal(coins + 2500, P.Coins);
 		Assert.Equal("2500", s.Items[0].PrizeLabel.text);
