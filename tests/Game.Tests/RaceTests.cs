@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Races driven through GameLogic on a small map scene. There is no physics, so the tests send
+// Job 10: races driven through GameLogic on the example's GreenFields scene. There is no physics, so the tests send
 // the trigger messages a car entering a checkpoint, gate or item would cause.
 public class RaceTests
 {
@@ -241,8 +241,6 @@ public class RaceTests
 		EngineHost.Step();
 		Assert.True(input.Steering < 0);
 		Assert.Equal(1f, input.Gas);
-		PlayerProfile.Instance.FlipControls = false;
-		PlayerProfile.Instance.InputType = InputType.TouchAll;
 	}
 
 	[Fact]

@@ -10,21 +10,18 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+// The services the jobs rest on: analytics, ads and reward video, sound manager, strings file, daily reward
+// (jobs 10 and 12), the Back key under popups, push (job 14).
 public class ServicesTests
 {
-	static T Inactive<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
 	[Fact]
 	public void AnalyticsSendsKeyValuePairsUserPropertiesAndFtueOnce()
 	{
 		TestGame.Reset();
 		TestGame.StampFirstLaunch();
-		MenuLogic m = Inactive<MenuLogic>("MenuLogic");
+		GameObject menu = new GameObject("MenuLogic");
+		menu.SetActive(false);
+		MenuLogic m = menu.AddComponent<MenuLogic>();
 		m.FireBaseSelectCareer();
 		RALVENIXHelper.SessionCount = 4;
 		RALVENIXAnalyticsHelper.LogFirebaseEvent("rewarded", "coins", 250, "share", 0.5f);
