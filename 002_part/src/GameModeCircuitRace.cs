@@ -71,11 +71,7 @@ public class GameModeCircuitRace : MonoBehaviour {
 		started = false;
 		nextCheckpoint = new int[Vehicles.Count];
 		foreach (Driver d in Vehicles) {
-			d.Score = 0;
-			d.currentLap = 0;
-			d.time = 0;
-			d.KnockedOut = false;
-			d.isRacing = true;
+			d.ResetRace();
 			d.Target = Checkpoints[0].transform;
 			UpdateProgress(d);
 		}

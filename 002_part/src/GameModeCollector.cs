@@ -36,12 +36,8 @@ public class GameModeCollector : MonoBehaviour {
 				Checkpoints[i].gameObject.SetActive(true);
 				items[i].nearestAI = null;
 			}
-			foreach (Driver d in Vehicles) {
-				d.Score = 0;
-				d.lastPickupTime = 0;
-				d.time = 0;
-				d.isRacing = true;
-			}
+			foreach (Driver d in Vehicles)
+				d.ResetRace();
 			UpdateDrivers();
 			break;
 		case GameState.Racing:
@@ -98,10 +94,7 @@ public class GameModeCollector : MonoBehaviour {
 			d.Target = best;
 		}
 
-		List<Driver> ranked = Vehicles.OrderByDescending(d => d.Score).ThenBy(d => d.lastPickupTime).ToList();
-		for (int i = 0; i < ranked.Count; ++i)
-			ranked[i].RacePosition = i + 1;
-		GameLogic.Instance.Positions = ranked.Select(d => new KeyValuePair<Driver, float>(d, d.Score)).ToList();
+		Driver.RankByScore(Vehicles);
 	}
 
 	Transform Nearest(Driver d, bool unclaimed) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Jam: the drivers race through gates anywhere on the map. Each gate passed scores gateScore,
@@ -32,13 +31,8 @@ public class GameModeJam : MonoBehaviour {
 				}
 			}
 			started = false;
-			foreach (Driver d in Vehicles) {
-				d.Score = 0;
-				d.lastGate = null;
-				d.lastPickupTime = 0;
-				d.time = 0;
-				d.isRacing = true;
-			}
+			foreach (Driver d in Vehicles)
+				d.ResetRace();
 			foreach (Gate g in gates)
 				g.LastDriver = null;
 			UpdateDrivers();
@@ -97,9 +91,6 @@ public class GameModeJam : MonoBehaviour {
 			d.Target = best;
 		}
 
-		List<Driver> ranked = Vehicles.OrderByDescending(d => d.Score).ThenBy(d => d.lastPickupTime).ToList();
-		for (int i = 0; i < ranked.Count; ++i)
-			ranked[i].RacePosition = i + 1;
-		GameLogic.Instance.Positions = ranked.Select(d => new KeyValuePair<Driver, float>(d, d.Score)).ToList();
+		Driver.RankByScore(Vehicles);
 	}
 }
