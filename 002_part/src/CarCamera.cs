@@ -17,7 +17,7 @@ public class CarCamera : MonoBehaviour {
 	/// <summary>
 	/// How fast the camera catches up with its place; higher is stiffer.
 	/// </summary>
-	public float damping = 5.0f;
+	const float damping = 5.0f;
 
 	CameraType type = CameraType.Chase;
 

@@ -11,13 +11,13 @@ public class CarControl : MonoBehaviour {
 	/// Top speed in m/s.
 	/// </summary>
 	public float maxSpeed = 30.0f;
-	public float acceleration = 8.0f;
-	public float brakeDeceleration = 16.0f;
-	public float rollingDrag = 2.0f;
+	const float acceleration = 8.0f;
+	const float brakeDeceleration = 16.0f;
+	const float rollingDrag = 2.0f;
 	/// <summary>
 	/// Degrees per second at full steering and speed.
 	/// </summary>
-	public float turnRate = 90.0f;
+	const float turnRate = 90.0f;
 
 	/// <summary>
 	/// The driver's input: steering -1 (left) .. 1 (right), gas -1 (brake/reverse) .. 1.

@@ -19,7 +19,7 @@ public class DriverAI : Driver {
 	/// The gap to the player (in metres, or in points in the score modes) at which the
 	/// catch-up is full.
 	/// </summary>
-	public float catchupRange = 100.0f;
+	const float catchupRange = 100.0f;
 
 	float level;
 	float drivenTime;

@@ -9,7 +9,7 @@ public class DriverPlayer : Driver {
 	/// <summary>
 	/// Degrees per second the start camera circles the car during the countdown.
 	/// </summary>
-	public float startCameraSpeed = 30.0f;
+	const float startCameraSpeed = 30.0f;
 
 	public override DriverType getType() {
 		return DriverType.Human;

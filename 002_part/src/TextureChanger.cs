@@ -6,13 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TextureChanger : MonoBehaviour {
 
-	/// <summary>
-	/// The Resources path of the paint shown now.
-	/// </summary>
-	public string texturePath;
-
 	public void SetTexture(string path) {
-		texturePath = path;
 		Texture2D texture = Resources.Load<Texture2D>(path);
 		Renderer body = GetComponent<Renderer>();
 		if (texture != null && body != null)
