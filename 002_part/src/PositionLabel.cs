@@ -3,27 +3,23 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A row of the in-race standings: the driver's name and its gap or score in the Text
-/// children "Name" and "Value", the player's row in the highlight colour, and the "Stars"
+/// children "Name" and "Value", the player's row in yellow, and the "Stars"
 /// child's first stars shown (none for a negative count).
 /// </summary>
 public class PositionLabel : MonoBehaviour {
 
-	public Color normalColor = Color.white;
-	public Color playerColor = Color.yellow;
-
 	public void SetValues(string name, string value, bool isPlayer, int stars) {
-		Color color = isPlayer ? playerColor : normalColor;
-		SetText(transform, "Name", name, color);
-		SetText(transform, "Value", value, color);
+		SetText(transform, "Name", name, isPlayer);
+		SetText(transform, "Value", value, isPlayer);
 		ShowStars(transform, stars);
 	}
 
-	public static void SetText(Transform row, string child, string value, Color color) {
+	public static void SetText(Transform row, string child, string value, bool isPlayer) {
 		Transform t = row.Find(child);
 		Text text = t != null ? t.GetComponent<Text>() : null;
 		if (text != null) {
 			text.text = value;
-			text.color = color;
+			text.color = isPlayer ? Color.yellow : Color.white;
 		}
 	}
 
