@@ -185,11 +185,7 @@ public static partial class Scenes
 		g.removeAdsDollarCost = Label("Cost", g.removeAdsButton);
 		g.YoYoPanel = UI("YoYo", le, false);
 		YoyoCaching yoyo = g.YoYoPanel.AddComponent<YoyoCaching>();
-		Button promo = Btn("Promo", g.YoYoPanel);
-		yoyo.yoyo = promo.gameObject.AddComponent<LinkButton>();
-		yoyo.yoyo.type = LinkButton.LinkType.YoYo;
-		yoyo.yoyo.ANDROID_URL = "";
-		promo.onClick.AddPersistentListener(yoyo.yoyo, "OnBtnClicked");
+		yoyo.yoyo = Link("Promo", g.YoYoPanel, LinkButton.LinkType.YoYo, "");
 		g.shop = UI("Shop", canvas, false);
 		Btn("Close", g.shop, C(g, "HideShop"));
 		g.DRParentContainer = UI("DailyRewardContainer", canvas);

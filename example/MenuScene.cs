@@ -295,11 +295,7 @@ public static partial class Scenes
 		o.privacyPolicyButton = Btn("PrivacyPolicy", om, C(o, "OnPrivacyPolicy")).gameObject;
 		Btn("Reset", om, C(o, "OnReset"));
 		o.txtiCloudLogin = Label("txtiCloudLogin", om).gameObject;
-		Button more = Btn("MoreGames", om);
-		LinkButton link = more.gameObject.AddComponent<LinkButton>();
-		link.type = LinkButton.LinkType.MoreGames;
-		link.ANDROID_URL = "https://games.example/more-games";
-		more.onClick.AddPersistentListener(link, "OnBtnClicked");
+		Link("MoreGames", om, LinkButton.LinkType.MoreGames, "https://games.example/more-games");
 		Button b = Btn("Back", om, C(o, "OnBack"));
 		Wire(b.onClick, back);
 		return o;
@@ -344,13 +340,9 @@ public static partial class Scenes
 	{
 		for (int i = 1; i <= 2; i++)
 		{
-			Button b = Btn("AlsoPlay" + i, m.AlsoPlay);
-			LinkButton link = b.gameObject.AddComponent<LinkButton>();
-			link.type = LinkButton.LinkType.AlsoPlay;
+			LinkButton link = Link("AlsoPlay" + i, m.AlsoPlay, LinkButton.LinkType.AlsoPlay, "https://games.example/also-play-" + i);
 			link.num = i;
 			link.promoStr = "also_play_" + i;
-			link.ANDROID_URL = "https://games.example/also-play-" + i;
-			b.onClick.AddPersistentListener(link, "OnBtnClicked");
 		}
 		Btn("Back", m.AlsoPlay, C(m, "GotoMainMenu"));
 	}

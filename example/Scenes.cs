@@ -174,6 +174,17 @@ public static partial class Scenes
 		return b;
 	}
 
+	/// <summary>A button whose LinkButton (of type, opening url) its onClick calls.</summary>
+	static LinkButton Link(string name, GameObject parent, LinkButton.LinkType type, string url)
+	{
+		Button b = Btn(name, parent);
+		LinkButton link = b.gameObject.AddComponent<LinkButton>();
+		link.type = type;
+		link.ANDROID_URL = url;
+		Wire(b.onClick, new[] { C(link, "OnBtnClicked") });
+		return link;
+	}
+
 	static Slider Sld(string name, GameObject parent, float min, float max, UnityAction<float> changed = null)
 	{
 		Slider s = UI<Slider>(name, parent);
