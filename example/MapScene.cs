@@ -26,12 +26,11 @@ public static partial class Scenes
 		// The race music is the camera's emitter's; the sound manager here has no pool of its own.
 		SoundManagerObject().musicPool = new string[0];
 		GameObject reference = ReferenceTerrain(map);
-		GameObject sys = Root("EventSystem");
-		sys.AddComponent<EventSystem>();
+		EventSystem sys = EventSystemObject();
 		GameObject logicObj = Root("GameLogic");
 		GameLogic g = logicObj.AddComponent<GameLogic>();
 		g.referenceTerrain = reference;
-		g.evSys = sys.GetComponent<EventSystem>();
+		g.evSys = sys;
 		g.StartCamera = Root("StartCamera");
 		g.activeColor = new Color(1f, 0.5411765f, 0f);
 		g.WorldArrow = Obj("WorldArrow", cam.gameObject);

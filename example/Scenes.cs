@@ -234,9 +234,9 @@ public static partial class Scenes
 		return sm;
 	}
 
-	static void EventSystemObject()
+	static EventSystem EventSystemObject()
 	{
-		Root("EventSystem").AddComponent<EventSystem>();
+		return Root("EventSystem").AddComponent<EventSystem>();
 	}
 
 	// ---- IntroScene ----
