@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// A car taking part in a race. GameLogic adds a DriverPlayer or a DriverAI to every car it
@@ -62,29 +60,6 @@ public abstract class Driver : MonoBehaviour {
 	}
 
 	public abstract DriverType getType();
-
-	/// <summary>
-	/// The race state back to the start, at every Starting.
-	/// </summary>
-	public void ResetRace() {
-		Score = 0;
-		currentLap = 0;
-		time = 0;
-		lastPickupTime = 0;
-		lastGate = null;
-		KnockedOut = false;
-		isRacing = true;
-	}
-
-	/// <summary>
-	/// Jam and Collector rank the drivers by score, equal scores by who reached it first.
-	/// </summary>
-	public static void RankByScore(List<Driver> drivers) {
-		List<Driver> ranked = drivers.OrderByDescending(d => d.Score).ThenBy(d => d.lastPickupTime).ToList();
-		for (int i = 0; i < ranked.Count; ++i)
-			ranked[i].RacePosition = i + 1;
-		GameLogic.Instance.Positions = ranked.Select(d => new KeyValuePair<Driver, float>(d, d.Score)).ToList();
-	}
 
 	/// <summary>
 	/// True while the race runs and this driver is still in it.

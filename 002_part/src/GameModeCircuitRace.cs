@@ -9,7 +9,7 @@ using System.Linq;
 /// driver has finished. The race ends when the player finishes; the drivers still racing are
 /// placed by GameLogic from their progress.
 /// </summary>
-public class GameModeCircuitRace : MonoBehaviour {
+public class GameModeCircuitRace : GameModeBase {
 
 	public List<CheckPoint> Checkpoints;
 
@@ -22,39 +22,16 @@ public class GameModeCircuitRace : MonoBehaviour {
 	/// </summary>
 	protected float[] along;
 	protected float lapLength = 1;
-	protected float raceStart;
-	bool started;
 	bool subscribed;
 
-	protected List<Driver> Vehicles { get { return GameLogic.Instance.vehicles; } }
 	protected Driver Player { get { return GameLogic.Instance.PlayerVehicle; } }
-	protected float RaceTime { get { return Time.time - raceStart; } }
 
 	/// <summary>
 	/// A circuit drives back from the last checkpoint to the first; an A-B race ends at the last.
 	/// </summary>
 	protected virtual bool IsCircuit { get { return true; } }
 
-	public void OnGameStateChanged(GameState state) {
-		switch (state) {
-		case GameState.Starting:
-			Setup();
-			break;
-		case GameState.Racing:
-			// A resume from the pause also reports Racing; the clock starts at the first one.
-			if (!started) {
-				started = true;
-				raceStart = Time.time;
-			}
-			break;
-		case GameState.Ending:
-			OnRaceEnd();
-			UpdatePositions();
-			break;
-		}
-	}
-
-	protected virtual void Setup() {
+	protected override void Setup() {
 		int n = Checkpoints.Count;
 		if (!subscribed) {
 			subscribed = true;
@@ -68,20 +45,13 @@ public class GameModeCircuitRace : MonoBehaviour {
 				lapLength = 1;
 		}
 
-		started = false;
 		nextCheckpoint = new int[Vehicles.Count];
-		foreach (Driver d in Vehicles) {
-			d.ResetRace();
+		foreach (Driver d in Vehicles)
 			d.Target = Checkpoints[0].transform;
-			UpdateProgress(d);
-		}
-		UpdatePositions();
+		UpdateDrivers();
 	}
 
-	void Update() {
-		GameState state = GameLogic.Instance.GameState;
-		if (state != GameState.Starting && state != GameState.Racing)
-			return;
+	protected override void UpdateDrivers() {
 		foreach (Driver d in Vehicles)
 			UpdateProgress(d);
 		UpdatePositions();
@@ -144,7 +114,8 @@ public class GameModeCircuitRace : MonoBehaviour {
 			GameLogic.Instance.GameOver();
 	}
 
-	protected virtual void OnRaceEnd() {
+	protected override void OnRaceEnd() {
+		UpdatePositions();
 	}
 
 	/// <summary>

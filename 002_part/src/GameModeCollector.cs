@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
@@ -9,53 +8,27 @@ using System.Linq;
 /// ends when a driver has picked up itemAmmount items or none is left; drivers are ranked by
 /// score, equal scores by who reached it first (lastPickupTime).
 /// </summary>
-public class GameModeCollector : MonoBehaviour {
+public class GameModeCollector : GameModeBase {
 
 	public Transform[] Checkpoints;
 	public int itemAmmount;
 	public int itemScore;
 
 	Collectible[] items;
-	float raceStart;
-	bool started;
 
-	List<Driver> Vehicles { get { return GameLogic.Instance.vehicles; } }
-
-	public void OnGameStateChanged(GameState state) {
-		switch (state) {
-		case GameState.Starting:
-			if (items == null) {
-				items = new Collectible[Checkpoints.Length];
-				for (int i = 0; i < Checkpoints.Length; ++i) {
-					items[i] = Checkpoints[i].GetComponentInChildren<Collectible>();
-					items[i].CollectibleHandler += OnItem;
-				}
+	protected override void Setup() {
+		if (items == null) {
+			items = new Collectible[Checkpoints.Length];
+			for (int i = 0; i < Checkpoints.Length; ++i) {
+				items[i] = Checkpoints[i].GetComponentInChildren<Collectible>();
+				items[i].CollectibleHandler += OnItem;
 			}
-			started = false;
-			for (int i = 0; i < items.Length; ++i) {
-				Checkpoints[i].gameObject.SetActive(true);
-				items[i].nearestAI = null;
-			}
-			foreach (Driver d in Vehicles)
-				d.ResetRace();
-			UpdateDrivers();
-			break;
-		case GameState.Racing:
-			if (!started) {
-				started = true;
-				raceStart = Time.time;
-			}
-			break;
-		case GameState.Ending:
-			UpdateDrivers();
-			break;
 		}
-	}
-
-	void Update() {
-		GameState state = GameLogic.Instance.GameState;
-		if (state == GameState.Starting || state == GameState.Racing)
-			UpdateDrivers();
+		for (int i = 0; i < items.Length; ++i) {
+			Checkpoints[i].gameObject.SetActive(true);
+			items[i].nearestAI = null;
+		}
+		UpdateDrivers();
 	}
 
 	void OnItem(object sender, Driver driver) {
@@ -65,7 +38,7 @@ public class GameModeCollector : MonoBehaviour {
 			return;
 		Checkpoints[i].gameObject.SetActive(false);
 		driver.Score += itemScore;
-		driver.lastPickupTime = Time.time - raceStart;
+		driver.lastPickupTime = RaceTime;
 		bool itemsLeft = Checkpoints.Any(c => c.gameObject.activeSelf);
 		if (driver.Score >= itemAmmount * itemScore || !itemsLeft) {
 			driver.time = driver.lastPickupTime;
@@ -77,7 +50,7 @@ public class GameModeCollector : MonoBehaviour {
 	/// <summary>
 	/// Points every driver at the nearest item left, and ranks them.
 	/// </summary>
-	void UpdateDrivers() {
+	protected override void UpdateDrivers() {
 		foreach (Driver d in Vehicles) {
 			bool computer = d.getType() == DriverType.Computer;
 			Transform best = Nearest(d, computer);
@@ -94,7 +67,7 @@ public class GameModeCollector : MonoBehaviour {
 			d.Target = best;
 		}
 
-		Driver.RankByScore(Vehicles);
+		RankByScore();
 	}
 
 	Transform Nearest(Driver d, bool unclaimed) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Jam: the drivers race through gates anywhere on the map. Each gate passed scores gateScore,
@@ -7,52 +6,26 @@ using System.Collections.Generic;
 /// gate. The first driver to pass gateAmmount gates ends the game; drivers are ranked by score,
 /// equal scores by who reached it first (lastPickupTime).
 /// </summary>
-public class GameModeJam : MonoBehaviour {
+public class GameModeJam : GameModeBase {
 
 	public Transform[] Checkpoints;
 	public int gateAmmount;
 	public int gateScore;
 
 	Gate[] gates;
-	float raceStart;
-	bool started;
 
-	List<Driver> Vehicles { get { return GameLogic.Instance.vehicles; } }
-
-	public void OnGameStateChanged(GameState state) {
-		switch (state) {
-		case GameState.Starting:
-			if (gates == null) {
-				gates = new Gate[Checkpoints.Length];
-				for (int i = 0; i < Checkpoints.Length; ++i) {
-					gates[i] = Checkpoints[i].GetComponentInChildren<Gate>();
-					gates[i].pushToGround();
-					gates[i].gateHandler += OnGate;
-				}
+	protected override void Setup() {
+		if (gates == null) {
+			gates = new Gate[Checkpoints.Length];
+			for (int i = 0; i < Checkpoints.Length; ++i) {
+				gates[i] = Checkpoints[i].GetComponentInChildren<Gate>();
+				gates[i].pushToGround();
+				gates[i].gateHandler += OnGate;
 			}
-			started = false;
-			foreach (Driver d in Vehicles)
-				d.ResetRace();
-			foreach (Gate g in gates)
-				g.LastDriver = null;
-			UpdateDrivers();
-			break;
-		case GameState.Racing:
-			if (!started) {
-				started = true;
-				raceStart = Time.time;
-			}
-			break;
-		case GameState.Ending:
-			UpdateDrivers();
-			break;
 		}
-	}
-
-	void Update() {
-		GameState state = GameLogic.Instance.GameState;
-		if (state == GameState.Starting || state == GameState.Racing)
-			UpdateDrivers();
+		foreach (Gate g in gates)
+			g.LastDriver = null;
+		UpdateDrivers();
 	}
 
 	void OnGate(object sender, Driver driver) {
@@ -66,7 +39,7 @@ public class GameModeJam : MonoBehaviour {
 		}
 		driver.lastGate = gate;
 		driver.Score += gateScore;
-		driver.lastPickupTime = Time.time - raceStart;
+		driver.lastPickupTime = RaceTime;
 		if (driver.Score >= gateAmmount * gateScore) {
 			driver.time = driver.lastPickupTime;
 			GameLogic.Instance.finished.Add(driver);
@@ -77,7 +50,7 @@ public class GameModeJam : MonoBehaviour {
 	/// <summary>
 	/// Points every driver at the nearest gate other than its last one, and ranks them.
 	/// </summary>
-	void UpdateDrivers() {
+	protected override void UpdateDrivers() {
 		foreach (Driver d in Vehicles) {
 			Transform best = null;
 			float bestDistance = float.MaxValue;
@@ -91,6 +64,6 @@ public class GameModeJam : MonoBehaviour {
 			d.Target = best;
 		}
 
-		Driver.RankByScore(Vehicles);
+		RankByScore();
 	}
 }

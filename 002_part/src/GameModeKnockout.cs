@@ -49,6 +49,7 @@ public class GameModeKnockout : GameModeCircuitRace {
 		List<Driver> left = Vehicles.Where(d => !d.KnockedOut).OrderByDescending(d => base.PositionValue(d)).ToList();
 		for (int i = 0; i < left.Count; ++i)
 			left[i].Score = knockedOut + left.Count - 1 - i;
+		base.OnRaceEnd();
 	}
 
 	protected override float PositionValue(Driver d) {
