@@ -29,7 +29,7 @@ public class CarCamera : MonoBehaviour {
 		}
 	}
 
-	Transform Car { get { return transform.parent != null ? transform.parent : transform; } }
+	Transform Car { get { return transform.parent; } }
 
 	/// <summary>
 	/// The camera's place behind the car and the point it looks at, for the current type.

@@ -95,8 +95,6 @@ public class CarControl : MonoBehaviour {
 	}
 
 	void SetVelocity(Vector3 velocity) {
-		Rigidbody body = GetComponent<Rigidbody>();
-		if (body != null)
-			body.velocity = velocity;
+		GetComponent<Rigidbody>().velocity = velocity;
 	}
 }

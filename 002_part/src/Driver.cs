@@ -66,7 +66,7 @@ public abstract class Driver : MonoBehaviour {
 	/// </summary>
 	protected bool CanDrive {
 		get {
-			return GameLogic.Instance != null && GameLogic.Instance.GameState == GameState.Racing && isRacing;
+			return GameLogic.Instance.GameState == GameState.Racing && isRacing;
 		}
 	}
 }

@@ -39,7 +39,7 @@ public class DriverAI : Driver {
 	}
 
 	void Update() {
-		if (GameLogic.Instance != null && GameLogic.Instance.GameState == GameState.Starting)
+		if (GameLogic.Instance.GameState == GameState.Starting)
 			drivenTime = 0;
 
 		if (!CanDrive || Target == null) {

@@ -16,10 +16,9 @@ public class DriverPlayer : Driver {
 	}
 
 	void Update() {
-		InputManager input = InputManager.Instance;
-		if (CanDrive && input != null) {
-			Car.Steering = input.Steering;
-			Car.Gas = input.Gas;
+		if (CanDrive) {
+			Car.Steering = InputManager.Instance.Steering;
+			Car.Gas = InputManager.Instance.Gas;
 		}
 		else {
 			Car.Steering = 0;
@@ -34,23 +33,17 @@ public class DriverPlayer : Driver {
 	/// </summary>
 	public IEnumerator StartCamera() {
 		GameObject startCamera = GameLogic.Instance.StartCamera;
-		if (startCamera != null)
-			startCamera.SetActive(true);
+		startCamera.SetActive(true);
 
 		float angle = 0;
-		while (GameLogic.Instance != null && GameLogic.Instance.GameState == GameState.Starting) {
-			if (startCamera != null) {
-				angle += startCameraSpeed * Time.deltaTime;
-				startCamera.transform.position = transform.position + Quaternion.Euler(0, transform.rotation.eulerAngles.y + 180.0f + angle, 0) * new Vector3(0, 3.0f, 8.0f);
-				startCamera.transform.LookAt(transform.position);
-			}
+		while (GameLogic.Instance.GameState == GameState.Starting) {
+			angle += startCameraSpeed * Time.deltaTime;
+			startCamera.transform.position = transform.position + Quaternion.Euler(0, transform.rotation.eulerAngles.y + 180.0f + angle, 0) * new Vector3(0, 3.0f, 8.0f);
+			startCamera.transform.LookAt(transform.position);
 			yield return null;
 		}
 
-		if (startCamera != null)
-			startCamera.SetActive(false);
-		CarCamera carCamera = GetComponentInChildren<CarCamera>();
-		if (carCamera != null)
-			carCamera.Reset();
+		startCamera.SetActive(false);
+		GetComponentInChildren<CarCamera>().Reset();
 	}
 }
