@@ -95,7 +95,7 @@ public static partial class Scenes
 		BuildCareerMenu(m);
 		BuildQuickRaceMenus(m);
 		BuildGarage(m);
-		BuildOptions(m);
+		BuildOptionsPanel(m.OptionsMenu, C(m, "OnBackMenu"));
 		BuildCredits(m);
 		BuildLanguage(m);
 		BuildAlsoPlay(m);
@@ -249,13 +249,8 @@ public static partial class Scenes
 		Btn("Back", gm, C(g, "OnBack"), C(m, "OnBackMenu"));
 	}
 
-	static void BuildOptions(MenuLogic m)
-	{
-		BuildOptionsPanel(m.OptionsMenu, C(m, "OnBackMenu"));
-	}
-
 	/// <summary>The settings panel (menu and race scenes); Back saves, then makes the given calls.</summary>
-	static Options BuildOptionsPanel(GameObject om, params Call[] back)
+	static void BuildOptionsPanel(GameObject om, params Call[] back)
 	{
 		Options o = om.AddComponent<Options>();
 		o.controlsTab = UI("ControlsTab", om);
@@ -298,7 +293,6 @@ public static partial class Scenes
 		Link("MoreGames", om, LinkButton.LinkType.MoreGames, "https://games.example/more-games");
 		Button b = Btn("Back", om, C(o, "OnBack"));
 		Wire(b.onClick, back);
-		return o;
 	}
 
 	static void BuildCredits(MenuLogic m)
@@ -390,7 +384,7 @@ public static partial class Scenes
 
 	/// <summary>The shared dialog (menu and race scenes). The buttons sit beside the panel, not in it:
 	/// ShowDialog looks up their captions (GetComponentInChildren) before it shows the panel.</summary>
-	static Dialog BuildDialog(GameObject canvas)
+	static void BuildDialog(GameObject canvas)
 	{
 		GameObject dObj = UI("Dialog", canvas);
 		Dialog d = dObj.AddComponent<Dialog>();
@@ -402,6 +396,5 @@ public static partial class Scenes
 		d.buttonCancel = Btn("Cancel", dObj, C(d, "OnCancel"));
 		d.buttonOK.gameObject.SetActive(false);
 		d.buttonCancel.gameObject.SetActive(false);
-		return d;
 	}
 }
