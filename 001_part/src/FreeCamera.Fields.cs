@@ -1,7 +1,6 @@
 using UnityEngine;
 
-public partial class FreeCamera
-{
+public partial class FreeCamera {
     public float flySpeed;
     public float accelerationAmount;
     public float accelerationRatio;

@@ -1,5 +1,4 @@
-public partial class ScrollUV
-{
+public partial class ScrollUV {
     public float scrollSpeed_X;
     public float scrollSpeed_Y;
 }
