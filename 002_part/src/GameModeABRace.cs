@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// A to B race: the checkpoints are passed once in order, from the start at checkpoint 0 to the

@@ -16,12 +16,12 @@ public class GameModeCircuitRace : GameModeBase {
 	/// <summary>
 	/// Each vehicle's next checkpoint, by its index in GameLogic.vehicles.
 	/// </summary>
-	protected int[] nextCheckpoint = new int[0];
+	int[] nextCheckpoint = new int[0];
 	/// <summary>
 	/// Distance along the track from checkpoint 0 to each checkpoint, and the length of a lap.
 	/// </summary>
-	protected float[] along;
-	protected float lapLength = 1;
+	float[] along;
+	float lapLength = 1;
 	bool subscribed;
 
 	protected Driver Player { get { return GameLogic.Instance.PlayerVehicle; } }
@@ -104,7 +104,7 @@ public class GameModeCircuitRace : GameModeBase {
 	/// The driver crossed the finish: its time is taken and it joins GameLogic.finished. The
 	/// race is over when the player finishes.
 	/// </summary>
-	protected void Finish(Driver driver) {
+	void Finish(Driver driver) {
 		driver.isRacing = false;
 		driver.time = RaceTime;
 		driver.DistanceTraveled = GameSettings.Instance.laps;
@@ -123,7 +123,7 @@ public class GameModeCircuitRace : GameModeBase {
 	/// between the last checkpoint passed and the next one. Before the start line it is the
 	/// distance still to go to it, negative.
 	/// </summary>
-	protected void UpdateProgress(Driver d) {
+	void UpdateProgress(Driver d) {
 		if (!d.isRacing)
 			return;
 		int v = Vehicles.IndexOf(d);
@@ -151,7 +151,7 @@ public class GameModeCircuitRace : GameModeBase {
 		return place >= 0 ? d.DistanceTraveled + Vehicles.Count - place : d.DistanceTraveled;
 	}
 
-	protected void UpdatePositions() {
+	void UpdatePositions() {
 		List<KeyValuePair<Driver, float>> positions = Vehicles.Select(d => new KeyValuePair<Driver, float>(d, PositionValue(d))).OrderByDescending(p => p.Value).ToList();
 		for (int i = 0; i < positions.Count; ++i)
 			positions[i].Key.RacePosition = i + 1;
