@@ -17,7 +17,7 @@ public class CarCamera : MonoBehaviour {
 	/// <summary>
 	/// How fast the camera catches up with its place; higher is stiffer.
 	/// </summary>
-	public float damping = 5.0f;
+	const float damping = 5.0f;
 
 	CameraType type = CameraType.Chase;
 
@@ -29,7 +29,7 @@ public class CarCamera : MonoBehaviour {
 		}
 	}
 
-	Transform Car { get { return transform.parent != null ? transform.parent : transform; } }
+	Transform Car { get { return transform.parent; } }
 
 	/// <summary>
 	/// The camera's place behind the car and the point it looks at, for the current type.

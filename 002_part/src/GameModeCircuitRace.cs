@@ -9,52 +9,29 @@ using System.Linq;
 /// driver has finished. The race ends when the player finishes; the drivers still racing are
 /// placed by GameLogic from their progress.
 /// </summary>
-public class GameModeCircuitRace : MonoBehaviour {
+public class GameModeCircuitRace : GameModeBase {
 
 	public List<CheckPoint> Checkpoints;
 
 	/// <summary>
 	/// Each vehicle's next checkpoint, by its index in GameLogic.vehicles.
 	/// </summary>
-	protected int[] nextCheckpoint = new int[0];
+	int[] nextCheckpoint = new int[0];
 	/// <summary>
 	/// Distance along the track from checkpoint 0 to each checkpoint, and the length of a lap.
 	/// </summary>
-	protected float[] along;
-	protected float lapLength = 1;
-	protected float raceStart;
-	bool started;
+	float[] along;
+	float lapLength = 1;
 	bool subscribed;
 
-	protected List<Driver> Vehicles { get { return GameLogic.Instance.vehicles; } }
 	protected Driver Player { get { return GameLogic.Instance.PlayerVehicle; } }
-	protected float RaceTime { get { return Time.time - raceStart; } }
 
 	/// <summary>
 	/// A circuit drives back from the last checkpoint to the first; an A-B race ends at the last.
 	/// </summary>
 	protected virtual bool IsCircuit { get { return true; } }
 
-	public void OnGameStateChanged(GameState state) {
-		switch (state) {
-		case GameState.Starting:
-			Setup();
-			break;
-		case GameState.Racing:
-			// A resume from the pause also reports Racing; the clock starts at the first one.
-			if (!started) {
-				started = true;
-				raceStart = Time.time;
-			}
-			break;
-		case GameState.Ending:
-			OnRaceEnd();
-			UpdatePositions();
-			break;
-		}
-	}
-
-	protected virtual void Setup() {
+	protected override void Setup() {
 		int n = Checkpoints.Count;
 		if (!subscribed) {
 			subscribed = true;
@@ -68,24 +45,13 @@ public class GameModeCircuitRace : MonoBehaviour {
 				lapLength = 1;
 		}
 
-		started = false;
 		nextCheckpoint = new int[Vehicles.Count];
-		foreach (Driver d in Vehicles) {
-			d.Score = 0;
-			d.currentLap = 0;
-			d.time = 0;
-			d.KnockedOut = false;
-			d.isRacing = true;
+		foreach (Driver d in Vehicles)
 			d.Target = Checkpoints[0].transform;
-			UpdateProgress(d);
-		}
-		UpdatePositions();
+		UpdateDrivers();
 	}
 
-	void Update() {
-		GameState state = GameLogic.Instance.GameState;
-		if (state != GameState.Starting && state != GameState.Racing)
-			return;
+	protected override void UpdateDrivers() {
 		foreach (Driver d in Vehicles)
 			UpdateProgress(d);
 		UpdatePositions();
@@ -138,7 +104,7 @@ public class GameModeCircuitRace : MonoBehaviour {
 	/// The driver crossed the finish: its time is taken and it joins GameLogic.finished. The
 	/// race is over when the player finishes.
 	/// </summary>
-	protected void Finish(Driver driver) {
+	void Finish(Driver driver) {
 		driver.isRacing = false;
 		driver.time = RaceTime;
 		driver.DistanceTraveled = GameSettings.Instance.laps;
@@ -148,7 +114,8 @@ public class GameModeCircuitRace : MonoBehaviour {
 			GameLogic.Instance.GameOver();
 	}
 
-	protected virtual void OnRaceEnd() {
+	protected override void OnRaceEnd() {
+		UpdatePositions();
 	}
 
 	/// <summary>
@@ -156,7 +123,7 @@ public class GameModeCircuitRace : MonoBehaviour {
 	/// between the last checkpoint passed and the next one. Before the start line it is the
 	/// distance still to go to it, negative.
 	/// </summary>
-	protected void UpdateProgress(Driver d) {
+	void UpdateProgress(Driver d) {
 		if (!d.isRacing)
 			return;
 		int v = Vehicles.IndexOf(d);
@@ -184,7 +151,7 @@ public class GameModeCircuitRace : MonoBehaviour {
 		return place >= 0 ? d.DistanceTraveled + Vehicles.Count - place : d.DistanceTraveled;
 	}
 
-	protected void UpdatePositions() {
+	void UpdatePositions() {
 		List<KeyValuePair<Driver, float>> positions = Vehicles.Select(d => new KeyValuePair<Driver, float>(d, PositionValue(d))).OrderByDescending(p => p.Value).ToList();
 		for (int i = 0; i < positions.Count; ++i)
 			positions[i].Key.RacePosition = i + 1;

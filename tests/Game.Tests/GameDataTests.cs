@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// Job 9's event chooser and the game data it reads, career map unlocks (job 13), the loading scene (job 17).
 public class GameDataTests
 {
 	// The example's menu scene, on the career stage list.
@@ -10,8 +11,7 @@ public class GameDataTests
 	{
 		TestGame.Reset();
 		PlayerProfile.Instance.CareerStageUnlocked = stageUnlocked;
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("MenuScene");
+		TestGame.Menu();
 		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
 		Scenes.Tap("Canvas/MainMenu/Career");
 		return Object.FindObjectOfType<MenuLogic>();

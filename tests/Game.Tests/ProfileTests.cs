@@ -8,14 +8,14 @@ using UnityEngine;
 using Xunit;
 using League = RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague;
 
+// Job 13 (profile save/load, unlocks, stars, Encrypt/Decrypt) and job 1's optional dynamic-data keys.
 public class ProfileTests
 {
 	[Fact]
 	public void ProfileKeepsCoinsUnlocksStarsAndPaintsAcrossSaveAndLoad()
 	{
 		TestGame.Reset();
-		// The intro scene stamps the first launch, which the purchase analytics read.
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
+		TestGame.StampFirstLaunch();
 		PlayerProfile p = new PlayerProfile();
 		p.Load();
 		p.Coins = 20000;
@@ -126,6 +126,7 @@ public class ProfileTests
 	[Fact]
 	public void EncryptHidesTheTextAndDecryptGivesItBackButRejectsOtherText()
 	{
+		TestGame.Reset();
 		string secret = PlayerProfile.Encrypt("coins=12345");
 		Assert.DoesNotContain("12345", secret);
 		Assert.Equal("coins=12345", PlayerProfile.Decrypt(secret));

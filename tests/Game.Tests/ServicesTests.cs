@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Firebase.Analytics;
 using Firebase.Messaging;
@@ -11,34 +10,18 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+// The services the jobs rest on: analytics, ads and reward video, sound manager, strings file, daily reward
+// (jobs 10 and 12), the Back key under popups, push (job 14).
 public class ServicesTests
 {
-	// The intro scene stamps the first launch, which the purchase analytics read.
-	static void ResetServices()
-	{
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-	}
-
-	static T Inactive<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
-	static Text Label(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<Text>();
-	}
-
 	[Fact]
 	public void AnalyticsSendsKeyValuePairsUserPropertiesAndFtueOnce()
 	{
 		TestGame.Reset();
-		ResetServices();
-		MenuLogic m = Inactive<MenuLogic>("MenuLogic");
+		TestGame.StampFirstLaunch();
+		GameObject menu = new GameObject("MenuLogic");
+		menu.SetActive(false);
+		MenuLogic m = menu.AddComponent<MenuLogic>();
 		m.FireBaseSelectCareer();
 		RALVENIXHelper.SessionCount = 4;
 		RALVENIXAnalyticsHelper.LogFirebaseEvent("rewarded", "coins", 250, "share", 0.5f);
@@ -59,7 +42,7 @@ public class ServicesTests
 	public void BannersAndInterstitialsStopOnceAdsAreRemoved()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		RALVENIXAdHelper.DestroyAds();
 		string banner = RALVENIXHelper.mopubBannerPhoneID;
 		RALVENIXAdHelper.CreateBanner();
@@ -86,7 +69,7 @@ public class ServicesTests
 	public void RewardVideoReportsWhatTheAdServiceAnswers()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		Assert.False(AdvertManager.Instance.isGDPRConsentLoaded);
 		bool? loaded = null, watched = null;
 		AdvertManager.Instance.LoadRewardVideo(ok => loaded = ok);
@@ -102,85 +85,11 @@ public class ServicesTests
 		Assert.Equal(1, RALVENIXHelper.VidsWatchedCount);
 	}
 
-	static Shop ShopScreen()
-	{
-		Shop s = Inactive<Shop>("Shop");
-		s.removeAdsDollarCost = Label("RemoveAdsCost", s.gameObject);
-		s.comboDollarCost = Label("ComboCost", s.gameObject);
-		s.comboButton = new GameObject("Combo").AddComponent<Button>();
-		s.raButton = new GameObject("RemoveAds").AddComponent<Button>();
-		s.storeItems = new GameObject[0];
-		s.storeItemsPanel = new GameObject("Items");
-		s.packName = "Coin Pack 1";
-		return s;
-	}
-
-	[Fact]
-	public void UnpaidPurchasesShowTheErrorAlertAndUnlockNothing()
-	{
-		TestGame.Reset();
-		ResetServices();
-		InAppManager.Instance.Init(ref Shop.SkusAndroid);
-		Assert.Null(InAppManager.Instance.Skus);
-		Shop shop = ShopScreen();
-		int coins = PlayerProfile.Instance.Coins;
-
-		shop.OnBuyCombo();
-		Assert.Equal("PURCHASE ERROR", EtceteraAndroid.CurrentAlert.title);
-		EtceteraAndroidManager.AnswerAlert("OK");
-		shop.OnBuyPack(0);
-		Assert.NotNull(EtceteraAndroid.CurrentAlert);
-		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
-		Assert.False(PlayerProfile.Instance.ComboPurchased);
-		Assert.False(PlayerProfile.Instance.IsCarUnlocked(1));
-		Assert.Equal(1, PlayerProfile.Instance.ShowAds);
-		Assert.Equal(coins, PlayerProfile.Instance.Coins);
-	}
-
-	[Fact]
-	public void PaidPurchasesUnlockWhatTheHandlersSay()
-	{
-		TestGame.Reset();
-		ResetServices();
-		GoogleIAB.TestPaid = true;
-		GoogleIAB.TestSkus = new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "com.ralnovan.rhcc.combo", price = "$7.99", priceCurrencyCode = "USD" } };
-		InAppManager.Instance.Init(ref Shop.SkusAndroid);
-		Assert.Equal("USD $7.99", RALVENIXHelper.GetStorePrice(InAppManager.Instance.Skus, "com.ralnovan.rhcc.combo"));
-		Shop shop = ShopScreen();
-		int coins = PlayerProfile.Instance.Coins;
-
-		// A coin pack is bought, consumed, and its coins paid.
-		shop.OnBuyPack(0);
-		Assert.Equal(coins + RALVENIXDynamicConstants.Coinpack1Value, PlayerProfile.Instance.Coins);
-		Assert.Empty(GoogleIAB.Owned);
-
-		// The combo unlocks every car and removes ads.
-		shop.OnBuyCombo();
-		Assert.Null(EtceteraAndroid.CurrentAlert);
-		Assert.True(PlayerProfile.Instance.ComboPurchased);
-		Assert.Equal(0, PlayerProfile.Instance.ShowAds);
-		for (int i = 0; i < 6; i++)
-			Assert.True(PlayerProfile.Instance.IsCarUnlocked(i));
-		Assert.Equal("Purchased", shop.comboDollarCost.text);
-	}
-
-	[Fact]
-	public void AchievementsSignInThenShowAndReport()
-	{
-		TestGame.Reset();
-		ResetServices();
-		Inactive<Options>("Options").OnSocialButton();
-		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
-		Assert.True(Social.localUser.authenticated);
-		Assert.Equal(1, Social.AchievementsUIShown);
-		Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_ID_1"]);
-	}
-
 	[Fact]
 	public void SoundManagerMakesEventsAndPlaysPoolMusicAtTheMusicVolume()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		SoundManager sm = null;
 		MenuSound menuSound = null;
 		EngineHost.Build(() =>
@@ -227,42 +136,6 @@ public class ServicesTests
 		Assert.Equal("missing.key", Locale.Get("missing.key"));
 	}
 
-	[Fact]
-	public void LanguageChoiceRedrawsTextsNamedByTheirKeys()
-	{
-		TestGame.Reset();
-		ResetServices();
-		LanguageSelector selector = null;
-		Text units = null, other = null;
-		EngineHost.Build(() =>
-		{
-			GameObject menu = new GameObject("Menu");
-			menu.AddComponent<Localizer>();
-			GameObject hidden = new GameObject("Options");
-			hidden.SetActive(false);
-			units = Label("kmh", hidden);
-			other = Label("Title", menu);
-			units.text = other.text = "?";
-			GameObject lang = new GameObject("Language");
-			new GameObject("BottomLeftButton").transform.SetParent(lang.transform, false);
-			selector = lang.AddComponent<LanguageSelector>();
-			selector.selector = new GameObject("Selector", typeof(RectTransform)).AddComponent<Image>();
-			Button en = new GameObject("en", typeof(RectTransform)).AddComponent<Button>();
-			en.image = en.gameObject.AddComponent<Image>();
-			selector.languageButtons = new[] { en };
-		});
-		EngineHost.Step();
-		EngineHost.Step();
-		Assert.Equal("KM/H", units.text);
-		units.text = "?";
-		selector.SwitchLanguage((int)Locales.en);
-		EngineHost.Step();
-		EngineHost.Step();
-		Assert.Equal("KM/H", units.text);
-		Assert.Equal("?", other.text);
-		Assert.Equal("en", PlayerProfile.Instance.Locale);
-	}
-
 	static void ClaimedYesterday(int days)
 	{
 		PlayerPrefs.SetInt("DR_CLAIMED_DAYS", days);
@@ -273,16 +146,7 @@ public class ServicesTests
 	public void DailyRewardFromTheEndScreenPaysAndUpdatesTheBlip()
 	{
 		TestGame.Reset();
-		ResetServices();
-		Scenes.RegisterAll();
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.QUickRace;
-		s.GameMode = GameMode.Freeride;
-		s.NumberOfDrivers = 1;
-		s.mapPath = "GreenFields";
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GreenFields");
-		EngineHost.Run(1f);
-		GameLogic game = GameLogic.Instance;
+		GameLogic game = TestGame.StartFreeRide(1f);
 		int coins = PlayerProfile.Instance.Coins;
 		game.blip.SetActive(true);
 		game.OnShowDR();
@@ -297,13 +161,13 @@ public class ServicesTests
 	public void DailyRewardPaysOnceADayGrowingForThirtyDays()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		G2WDR dr = null;
 		EngineHost.Build(() =>
 		{
 			dr = new GameObject("DailyReward").AddComponent<G2WDR>();
-			dr.dayLabel = Label("Day", dr.gameObject);
-			dr.rewardLabel = Label("Reward", dr.gameObject);
+			dr.dayLabel = TestGame.Make<Text>("Day", dr.gameObject);
+			dr.rewardLabel = TestGame.Make<Text>("Reward", dr.gameObject);
 		});
 		int coins = PlayerProfile.Instance.Coins, b = RALVENIXDynamicConstants.BaseDR, inc = RALVENIXDynamicConstants.DRIncrement;
 		dr.ShowDRUI(null);
@@ -331,7 +195,7 @@ public class ServicesTests
 	public void BackKeyClicksTheButtonUnlessAPopupIsUp()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		int clicks = 0;
 		ClickButtonOnBack back = null;
 		GameObject popup = null;
@@ -358,31 +222,10 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void PermissionPopupShowsOnlyUntilAnswered()
-	{
-		TestGame.Reset();
-		ResetServices();
-		GameObject popup = null;
-		EngineHost.Build(() =>
-		{
-			popup = new GameObject("PermissionPopup");
-			popup.SetActive(false);
-			new GameObject("Permission").AddComponent<PermissionScript>().popup = popup;
-		});
-		PermissionScript.instance.ShowPermissionPopup();
-		Assert.True(popup.activeSelf && G2WDR.ignoreEscape);
-		PermissionScript.instance.OnPermissionOK();
-		Assert.False(popup.activeSelf || G2WDR.ignoreEscape);
-		PermissionScript.instance.ShowPermissionPopup();
-		Assert.False(popup.activeSelf);
-	}
-
-	[Fact]
 	public void PushRegistrationReachesTheServerAndANotificationOpensItsUrlOnce()
 	{
 		TestGame.Reset();
-		ResetServices();
-		typeof(RALVENIXHelper).GetField("isURLOpened", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		TestGame.StampFirstLaunch();
 		GameServer server = new GameServer();
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT_URL", server.Url);
@@ -411,7 +254,7 @@ public class ServicesTests
 	public void FirebaseNotificationOpensItsUrlOnlyWhenTapped()
 	{
 		TestGame.Reset();
-		ResetServices();
+		TestGame.StampFirstLaunch();
 		EngineHost.Build(() => new GameObject("G2WPNSAndroid").AddComponent<G2WPNSAndroid>());
 		var data = new Dictionary<string, string> { { "open_url", "https://games.example/event" } };
 		FirebaseMessaging.DeliverMessage(new FirebaseMessage { Data = data, NotificationOpened = false });

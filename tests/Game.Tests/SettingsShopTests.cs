@@ -9,28 +9,18 @@ using Xunit;
 // Jobs 5 (settings: Options, PausePanel), 6 (garage) and 7 (shop), run from the example's scenes.
 public class SettingsShopTests
 {
-	/// <summary>The menu scene on a fresh game; the first-launch stamp is the intro's.</summary>
+	/// <summary>The menu scene on a fresh game, on its main menu.</summary>
 	static MenuLogic Menu()
 	{
 		TestGame.Reset();
-		SdkHost.Reset();
-		PlayerPrefs.SetString("FIRST_LAUNCHED_ON", DateTime.UtcNow.Ticks.ToString());
-		Scenes.RegisterAll();
-		SceneManager.LoadScene("MenuScene");
-		Assert.True(Scenes.StepUntil(Scenes.MenuReached, 5f));
-		return UnityEngine.Object.FindObjectOfType<MenuLogic>();
+		MenuLogic m = TestGame.Menu();
+		Assert.True(Scenes.MenuReached());
+		return m;
 	}
 
 	static PlayerProfile P { get { return PlayerProfile.Instance; } }
 
 	static void Frames() { Scenes.StepUntil(() => false, 0.2f); }
-
-	static string AnswerAlert()
-	{
-		string title = EtceteraAndroid.CurrentAlert?.title;
-		EtceteraAndroidManager.AnswerAlert("OK");
-		return title;
-	}
 
 	static void StoreSkus(params string[] idAndPrice)
 	{
@@ -67,7 +57,7 @@ public class SettingsShopTests
 		Assert.Equal(m.MainMenu, m.CurrentMenu);
 
 		// Back saved them: a fresh profile loads what the handlers wrote.
-		typeof(PlayerProfile).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		TestGame.ForgetProfile();
 		Assert.False(P.MetricSystem);
 		Assert.True(P.ScreenTilt);
 		Assert.Equal(3, P.BrakeOnSteer);
@@ -126,14 +116,18 @@ public class SettingsShopTests
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Scenes.Tap("Canvas/OptionsMenu/PrivacyPolicy");
 		Assert.Single(EngineHost.OpenedUrls);
-		Assert.Equal("No Internet connection", AnswerAlert());
+		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 
 		// Back from the achievements screen closes the options too, and only then.
 		EngineHost.TapKey(KeyCode.Escape);
 		EngineHost.Step();
 		Assert.True(m.OptionsMenu.activeSelf);
 		Scenes.Tap("Canvas/OptionsMenu/PlayServices");
+		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(1, Social.AchievementsUIShown);
+		// Signed in, an achievement's progress goes straight to the service.
+		SocialHelper.Instance.ReportAchievementProgress("ACHIEVEMENT_ID_1", 100.0);
+		Assert.Equal(100.0, Social.ReportedProgress["ACHIEVEMENT_ID_1"]);
 		EngineHost.TapKey(KeyCode.Escape);
 		EngineHost.Step();
 		Assert.False(m.OptionsMenu.activeSelf);
@@ -143,17 +137,8 @@ public class SettingsShopTests
 	public void PausePanelSlidersSetVolumesAndTheCarsBrakeAssist()
 	{
 		TestGame.Reset();
-		SdkHost.Reset();
-		Scenes.RegisterAll();
-		GameSettings s = GameSettings.Instance;
-		s.GameType = GameType.QUickRace;
-		s.GameMode = GameMode.Freeride;
-		s.NumberOfDrivers = 1;
-		s.mapPath = "GreenFields";
 		P.BrakeOnSteer = 2;
-		SceneManager.LoadScene("GreenFields");
-		EngineHost.Run(1f);
-		GameLogic g = GameLogic.Instance;
+		GameLogic g = TestGame.StartFreeRide(1f);
 		Scenes.Tap("Canvas/HUD/Pause");
 		PausePanel p = g.PausePanel.GetComponent<PausePanel>();
 		Assert.Equal(2f, p.steeringBrake.value);
@@ -272,15 +257,15 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/MainMenu/Garage");
 		Frames();
 		Scenes.Tap("Canvas/GarageMenu/Unlock");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
 		Scenes.Tap("Canvas/GarageMenu/Combo");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
+		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
 		Assert.False(P.IsCarUnlocked(2) || P.ComboPurchased);
 
 		Application.internetReachability = NetworkReachability.NotReachable;
 		GoogleIAB.TestPaid = true;
 		Scenes.Tap("Canvas/GarageMenu/Unlock");
-		Assert.Equal("No Internet connection", AnswerAlert());
+		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 		Assert.Empty(GoogleIAB.Owned);
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -324,34 +309,52 @@ public class SettingsShopTests
 	}
 
 	[Fact]
-	public void ShopRemovesAdsOnlyWhenPaidNeedsANetworkAndGivesFreeCoins()
+	public void ShopBuysOnlyWhenPaidNeedsANetworkAndGivesFreeCoins()
 	{
 		MenuLogic m = Menu();
 		Scenes.Tap("Canvas/Header/ShopButton");
 		Shop s = m.shopMenu.GetComponent<Shop>();
-		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
-		Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), AnswerAlert());
-		Assert.Equal(1, P.ShowAds);
+		string[] items = { "coinpack1", "removeads", "combo" };
+		int coins = P.Coins;
+		// Unpaid: each item's handler shows the purchase error and grants nothing.
+		foreach (string item in items)
+		{
+			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
+			Assert.Equal(Locale.Get("dialog.title.Purchaseerror"), TestGame.AnswerAlert());
+		}
+		Assert.False(EtceteraAndroid.IsProgressDialogShowing);
+		Assert.Equal((1, false, false, coins), (P.ShowAds, P.ComboPurchased, P.IsCarUnlocked(1), P.Coins));
 
 		// Offline nothing reaches the store, whatever the item.
 		GoogleIAB.TestPaid = true;
 		Application.internetReachability = NetworkReachability.NotReachable;
-		foreach (string item in new[] { "coinpack1", "removeads", "combo" })
+		foreach (string item in items)
 		{
 			Scenes.Tap("Canvas/Shop/StoreItems/storeItem_" + item + "/Buy");
-			Assert.Equal("No Internet connection", AnswerAlert());
+			Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 		}
 		Assert.Empty(GoogleIAB.Owned);
 		Assert.Equal(1, P.ShowAds);
 
+		// Paid: a coin pack is bought, consumed and its coins paid.
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_coinpack1/Buy");
+		Assert.Equal(coins + RALVENIXDynamicConstants.Coinpack1Value, P.Coins);
+		Assert.Empty(GoogleIAB.Owned);
 		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_removeads/Buy");
 		Assert.Equal(0, P.ShowAds);
 		Assert.Equal("Purchased", s.removeAdsDollarCost.text);
 		Assert.False(s.raButton.interactable);
 		Assert.True(s.comboButton.interactable);
+		// The combo unlocks every car and removes ads by itself too.
+		P.ShowAds = 1;
+		Scenes.Tap("Canvas/Shop/StoreItems/storeItem_combo/Buy");
+		Assert.Null(EtceteraAndroid.CurrentAlert);
+		Assert.True(P.ComboPurchased && P.ShowAds == 0);
+		Assert.All(Enumerable.Range(0, 6), i => Assert.True(P.IsCarUnlocked(i)));
+		Assert.Equal("Purchased", s.comboDollarCost.text);
 
-		int coins = P.Coins;
+		coins = P.Coins;
 		Scenes.Tap("Canvas/Shop/FreeCoins/Get");
 		Assert.Equal(coins + 2500, P.Coins);
 		Assert.Equal("2500", s.Items[0].PrizeLabel.text);
