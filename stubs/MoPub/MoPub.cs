@@ -27,7 +27,7 @@ public class MoPubAndroid : MoPubBase
 {
     static readonly Dictionary<string, bool> banners = new Dictionary<string, bool>();
 
-    public static Consent.Status CurrentConsentStatus { get; private set; }
+    public static Consent.Status CurrentConsentStatus { get { return Consent.Status.Unknown; } }
     /// <summary>Ad unit id → shown, for each banner created and not destroyed (stand-in's own).</summary>
     public static IReadOnlyDictionary<string, bool> Banners { get { return banners; } }
 
@@ -68,11 +68,7 @@ public class MoPubAndroid : MoPubBase
 
     public static void ShowInterstitialAd(string adUnitId) { Debug.Log("[MoPub] ShowInterstitialAd " + adUnitId + ": none loaded"); }
 
-    internal static void Reset()
-    {
-        banners.Clear();
-        CurrentConsentStatus = Consent.Status.Unknown;
-    }
+    internal static void Reset() { banners.Clear(); }
 }
 
 public static class MoPubManager
