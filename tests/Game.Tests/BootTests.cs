@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 1 (boot through the game server to the menu) and job 2's exit alert, in the example's scenes.
+// Jobs 1 (boot through the game server to the menu) and 2 (the intro), in the example's scenes.
 public class BootTests
 {
 	static GameServer BootWith(bool serverUp, string missing = null)
@@ -94,5 +94,32 @@ public class BootTests
 		Scenes.StepUntil(() => false, 3.2f);
 		Assert.Equal("IntroScene", SceneManager.GetActiveScene().name);
 		Assert.True(Scenes.StepUntil(() => SceneManager.GetActiveScene().name == "MenuScene", 1f));
+	}
+
+	[Fact]
+	public void IntroCountsTheSessionOnceStampsTheFirstLaunchTapShowsLoadingAndExitYesQuits()
+	{
+		TestGame.Reset();
+		Scenes.RegisterAll();
+		SceneManager.LoadScene("IntroScene");
+		EngineHost.Step();
+		string firstLaunch = PlayerPrefs.GetString("FIRST_LAUNCHED_ON");
+		Assert.NotEqual("", firstLaunch);
+		SceneManager.LoadScene("IntroScene");
+		EngineHost.Step();
+		Assert.Equal(1, RALVENIXHelper.SessionCount);
+		Assert.Equal(firstLaunch, PlayerPrefs.GetString("FIRST_LAUNCHED_ON"));
+
+		Scenes.Tap("Canvas/Intro/TapArea");
+		Assert.StartsWith("LOADING", UnityEngine.Object.FindObjectOfType<IntroSceneScript>().lblTapToContinue.text);
+		EngineHost.Step();
+		Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);
+
+		SceneManager.LoadScene("IntroScene");
+		EngineHost.Step();
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.True(EtceteraAndroidManager.AnswerAlert("Yes"));
+		Assert.True(EngineHost.QuitRequested);
 	}
 }

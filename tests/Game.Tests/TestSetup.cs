@@ -23,6 +23,7 @@ public static class TestGame
 		YoyoCaching.clickURLs.Clear();
 		YoyoCaching.campaigns.Clear();
 		G2WDR.ignoreEscape = false;
+		IntroSceneScript.sessionCounted = false;
 	}
 
 	/// <summary>Drops the profile singleton: the next use loads it from the prefs.</summary>
