@@ -57,6 +57,7 @@ public class CareerTests
 	[Fact]
 	public void PodiumsOnEvents1_5_25_35_50ReportTheirAchievements()
 	{
+		TestGame.Reset();
 		// One-based events 1, 5, 25, 35 and 50 report achievements 1 to 5, on any podium place.
 		Assert.Equal(new[] { "ACHIEVEMENT_ID_1" }, Reported(0, ahead: 0));
 		Assert.Equal(new[] { "ACHIEVEMENT_ID_2" }, Reported(4, ahead: 2));
