@@ -120,6 +120,7 @@ public static partial class Scenes
 		g.PreResultsPanelStateLabel = Label("Text", Img("State", g.PreResultsPanel.gameObject).gameObject);
 		g.stLabel = Label("st", g.PreResultsPanel.gameObject);
 		g.placeLabel = Label("place", g.PreResultsPanel.gameObject);
+		Btn("Continue", g.PreResultsPanel.gameObject, C(g, "UpdateRewards"));
 
 		g.ResultsPanel = Img("ResultsPanel", canvas, false);
 		GameObject rp = g.ResultsPanel.gameObject;
@@ -154,8 +155,6 @@ public static partial class Scenes
 		g.RewardText = Label("RewardText", rw);
 		g.RewardText2 = Label("RewardText2", rw);
 		g.RewardButton = Btn("RewardNext", rw, C(g, "OnRewardNextButton"));
-		// Continue opens the reward panel; GameLogic fills it with the next unlock (none: RewardNext closes it).
-		Btn("Continue", g.PreResultsPanel.gameObject, C(rw, "SetActive", true), C(g, "UpdateRewards"));
 
 		g.rateUsPopup = UI("RateUs", canvas, false);
 		Btn("Rate", g.rateUsPopup, C(g, "RateNow"));

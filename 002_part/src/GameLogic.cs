@@ -3315,6 +3315,7 @@ public class GameLogic : MonoBehaviour {
 		
 		switch (rewards[i].Key) {
 		case "map":
+			RewardPanel.gameObject.SetActive(true);
 			RewardImage.gameObject.SetActive(false);
 			RewardImage2.gameObject.SetActive(true);
 			
