@@ -100,7 +100,7 @@ public static partial class Scenes
 		p.steeringBrake = Sld("BrakeAssist", pp, 0, 3, v => p.OnBrakeAssist(true));
 		Btn("Resume", pp, C(g, "ResumeGA"), C(g, "OnResume"));
 		GameObject confirm = UI("ConfirmPopup", canvas, false);
-		Btn("Yes", confirm, C(g, "OnPopupYes"));
+		Btn("Yes", confirm, C(g, "OnPopupYes"), C(confirm, "SetActive", false));
 		Btn("No", confirm, C(g, "OnPopupNo"), C(confirm, "SetActive", false));
 		Btn("Restart", pp, C(g, "OnRestartFromPause"), C(confirm, "SetActive", true));
 		Btn("LevelSelect", pp, C(g, "OnLSFromPause"), C(confirm, "SetActive", true));

@@ -999,12 +999,6 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		
-		if (ResultsShield != null)
-			ResultsShield.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
-		
-		if (ResultsShield2 != null)
-			ResultsShield2.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
-		
 		UpdateEntryFee();
 
 		Dictionary<string, string> newDict = new Dictionary<string, string> ();
