@@ -12,7 +12,6 @@ public class CareerTests
 	public void CareerWin_ShowsTheUnlockedMapThenNextSetsUpTheFollowingEvent()
 	{
 		TestGame.Reset();
-		CareerSettings.sCareerEvent[] career = CareerSettings.Instance.Career;
 		// Event 10 (index 9) is the furthest unlocked and, as the chooser leaves it, the last played.
 		PlayerProfile.Instance.CareerStageUnlocked = PlayerProfile.Instance.LastPlayedCareerLevel = 9;
 		GameLogic game = Finish(9, ahead: 0);
@@ -40,18 +39,10 @@ public class CareerTests
 		Scenes.Tap("Canvas/ResultsPanel/Results/Next");
 		Scenes.Tap("Canvas/LevelEnd/NextLevel");
 		EngineHost.Run(5);
-		GameSettings s = GameSettings.Instance;
-		CareerSettings.sCareerEvent next = career[10];
-		Assert.Equal(10, s.currentCareerEvent);
-		Assert.Equal(10, PlayerProfile.Instance.LastPlayedCareerLevel);
-		Assert.Equal(next._GameMode, s.GameMode);
-		Assert.Equal(next._Laps, s.laps);
-		Assert.Equal(next._Opponents.Length + 1, s.NumberOfDrivers);
-		Assert.Equal(next._Difficulty * 3, s.difficulty);
-		Assert.Equal(next._TrackNumber, s.raceTrack);
+		TestGame.AssertSetUpFor(10);
 		Assert.Equal(new[] { "GreenFields", "LoadingScene", "Hawaii" }, EngineHost.LoadedScenes);
 		Assert.Equal(GameState.Racing, GameLogic.Instance.GameState);
-		Assert.Equal(s.NumberOfDrivers, GameLogic.Instance.vehicles.Count);
+		Assert.Equal(GameSettings.Instance.NumberOfDrivers, GameLogic.Instance.vehicles.Count);
 	}
 
 	[Fact]

@@ -31,18 +31,12 @@ public class GameDataTests
 
 		m.OnBackMenu();
 		Scenes.Tap("Canvas/CareerMenu/Stages/Stage15");
-		CareerSettings.sCareerEvent race = CareerSettings.Instance.Career[14];
 		Assert.Equal(GameType.Career, s.GameType);
 		Assert.Equal(GameSettings.LastEvent.Career, s.lastEventForGA);
-		Assert.Equal(14, s.currentCareerEvent);
-		Assert.Equal(14, PlayerProfile.Instance.LastPlayedCareerLevel);
-		Assert.Equal(race._GameMode, s.GameMode);
-		Assert.Equal(race._Laps, s.laps);
-		Assert.Equal(race._Opponents.Length + 1, s.NumberOfDrivers);
-		Assert.Equal(race._Difficulty * 3, s.difficulty);
+		TestGame.AssertSetUpFor(14);
 		Assert.Equal("Hawaii", s.mapPath);
-		Assert.Equal(race._TrackNumber, s.raceTrack);
 		// The opponents are live components whose cars are garage cars.
+		CareerSettings.sCareerEvent race = CareerSettings.Instance.Career[14];
 		Assert.Equal("Vehicles/X-Revo", race._Opponents[0].GetCar());
 		Assert.All(race._Opponents, o => Assert.NotNull(s.GetCarByID(o.GetCar())));
 	}

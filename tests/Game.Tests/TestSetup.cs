@@ -97,4 +97,18 @@ public static class TestGame
 		if (parent != null) go.transform.SetParent(parent.transform, false);
 		return go.AddComponent<T>();
 	}
+
+	/// <summary>GameSettings and the profile hold career event index as GameLogic reads it for a race.</summary>
+	public static void AssertSetUpFor(int index)
+	{
+		GameSettings s = GameSettings.Instance;
+		CareerSettings.sCareerEvent e = CareerSettings.Instance.Career[index];
+		Xunit.Assert.Equal(index, s.currentCareerEvent);
+		Xunit.Assert.Equal(index, PlayerProfile.Instance.LastPlayedCareerLevel);
+		Xunit.Assert.Equal(e._GameMode, s.GameMode);
+		Xunit.Assert.Equal(e._Laps, s.laps);
+		Xunit.Assert.Equal(e._Opponents.Length + 1, s.NumberOfDrivers);
+		Xunit.Assert.Equal(e._Difficulty * 3, s.difficulty);
+		Xunit.Assert.Equal(e._TrackNumber, s.raceTrack);
+	}
 }
