@@ -15,7 +15,8 @@ public class CareerEventSelection : MonoBehaviour
 	public void OnSelectEvent(int eventNumInt)
 	{
 		int index = eventNumInt - 1;
-		if (index < 0 || index >= CareerSettings.Instance.Career.Length)
+		// Only stages up to the furthest unlocked one can be raced.
+		if (index < 0 || index >= CareerSettings.Instance.Career.Length || index > PlayerProfile.Instance.CareerStageUnlocked)
 		{
 			return;
 		}

@@ -1267,8 +1267,8 @@ public class GameLogic : MonoBehaviour {
         }
 
         PlayerProfile.Instance.Save();
-        // Next is enabled only if a later stage is now unlocked.
-        nextButton.interactable = GameSettings.Instance.currentCareerEvent < PlayerProfile.Instance.CareerStageUnlocked;
+        // Next is enabled if a later stage is now unlocked, or the last event was won (Next leads to the credits).
+        nextButton.interactable = GameSettings.Instance.currentCareerEvent < PlayerProfile.Instance.CareerStageUnlocked || waslast;
     }
 
 	void OnDiable() {

@@ -69,7 +69,7 @@ public class CareerTests
 	}
 
 	// A one-lap AB career race on event ev with three opponents, of whom `ahead` finish before the player.
-	static GameLogic Finish(int ev, int ahead)
+	internal static GameLogic Finish(int ev, int ahead)
 	{
 		PlayerProfile.Instance.LastPlayedCareerLevel = ev;
 		GameLogic game = TestGame.StartRace(GameType.Career, GameMode.ABRace, 4, 1, 0, ev);

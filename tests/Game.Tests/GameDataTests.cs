@@ -39,6 +39,12 @@ public class GameDataTests
 		CareerSettings.sCareerEvent race = CareerSettings.Instance.Career[14];
 		Assert.Equal("Vehicles/X-Revo", race._Opponents[0].GetCar());
 		Assert.All(race._Opponents, o => Assert.NotNull(s.GetCarByID(o.GetCar())));
+
+		// A stage past the furthest unlocked one is refused: nothing set up, no menu change.
+		m.OnBackMenu();
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage16");
+		Assert.Same(m.CarrerMenu, m.CurrentMenu);
+		Assert.Equal(14, s.currentCareerEvent);
 	}
 
 	[Fact]

@@ -337,10 +337,22 @@ public class MenuTests
 	public void GameOverOverlayHoldsTheCreditsUntilContinue()
 	{
 		TestGame.Reset();
-		// Next on the final career event's end screen.
+		// Event 50 won and played to its results: Next is open, and the end screen's Next goes to the credits.
 		TestGame.Menu();
-		TestGame.StartRace(GameType.Career, GameMode.Race, 2, 1, 0, CareerSettings.Instance.Career.Length - 1).OnNextLevel();
+		int last = CareerSettings.Instance.Career.Length - 1;
+		PlayerProfile.Instance.CareerStageUnlocked = last;
+		GameLogic game = CareerTests.Finish(last, ahead: 0);
+		Scenes.Tap("Canvas/PreResults/Continue");
+		while (game.RewardPanel.gameObject.activeSelf)
+		{
+			Scenes.Tap("Canvas/RewardPanel/RewardNext");
+			EngineHost.Run(3);
+		}
+		Assert.True(game.ResultsPanel.gameObject.activeSelf && game.nextButton.interactable);
+		Scenes.Tap("Canvas/ResultsPanel/Results/Next");
+		Scenes.Tap("Canvas/LevelEnd/NextLevel");
 		EngineHost.Run(1f);
+		Assert.Equal("LoadingScene", EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 2]);
 		MenuLogic m = Object.FindObjectOfType<MenuLogic>();
 		Credits c = m.CreditsMenu.GetComponent<Credits>();
 		Assert.Same(m.CreditsMenu, m.CurrentMenu);
