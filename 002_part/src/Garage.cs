@@ -565,7 +565,7 @@ public class Garage : MonoBehaviour
     
         comboButton.SetActive(!PlayerProfile.Instance.ComboPurchased);
         SelectButton.gameObject.SetActive(RALVENIXHelper.IsDirectGarage);
-        Next.gameObject.SetActive(!RALVENIXHelper.IsDirectGarage);
+        Next.gameObject.SetActive(!RALVENIXHelper.IsDirectGarage && PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
         BuyWithCoins.gameObject.SetActive(!PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
         Unlock.gameObject.SetActive(!PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
         

@@ -247,6 +247,13 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/GarageMenu/NextCar");
 		Frames();
 		Assert.Equal("$ 1.99", g.DollarPrice.text);
+
+		// Reopened from a career stage on the locked car just browsed to, the garage shows no Next.
+		m.OnBackMenu();
+		Scenes.Tap("Canvas/MainMenu/Career");
+		Scenes.Tap("Canvas/CareerMenu/Stages/Stage1");
+		Assert.Same(m.GarageMenu, m.CurrentMenu);
+		Assert.False(g.Next.gameObject.activeSelf);
 	}
 
 	[Fact]
