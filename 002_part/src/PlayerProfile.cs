@@ -92,9 +92,7 @@ public class PlayerProfile
 
     public QualityGame Quality
     {
-        // The getter always returns QG_Low whatever was stored or set; the setter still records
-        // the value and re-runs quality setup.
-        get { return QualityGame.QG_Low; }
+        get { return _quality; }
         set
         {
             _quality = value;

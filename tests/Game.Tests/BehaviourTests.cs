@@ -74,7 +74,12 @@ public class BehaviourTests
 	public void TerrainCopies_ShareOneTreelessDataLinkedAsNeighbours_TreesGoIntoSlices_LightMapIsPicked_NoReferenceClears()
 	{
 		TestGame.Reset();
-		GameSettings.Instance.TerrainQuality = TerrainMeshResolution.ORIGINAL_8;
+		// The profile's quality comes back from the prefs; a race at High builds terrain copies.
+		PlayerProfile.Instance.Quality = QualityGame.QG_Medium;
+		PlayerProfile.Instance.Save();
+		TestGame.ForgetProfile();
+		Assert.Equal(QualityGame.QG_Medium, PlayerProfile.Instance.Quality);
+		PlayerProfile.Instance.Quality = QualityGame.QG_High;
 		GameLogic game = TestGame.StartFreeRide();
 		TerrainManager tm = game.TerrainManager;
 		TerrainData source = game.referenceTerrain.GetComponent<Terrain>().terrainData;
