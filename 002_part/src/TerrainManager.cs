@@ -321,12 +321,12 @@ public class TerrainManager : MonoBehaviour {
                         }
                     }
 
-                    // tree colliders
+                    // tree colliders of this object's own kind
                     foreach (int prefabIndex2 in slices[s].trees.Keys) {
                         CapsuleCollider capsuleCollider = terrainData.treePrototypes[prefabIndex2].prefab.GetComponent<CapsuleCollider>();
 
                         List<Matrix4x4> trees = null;
-                        if (capsuleCollider != null && slices[s].trees.TryGetValue(prefabIndex2, out trees)) {
+                        if (prefabIndex2 == prefabIndex && capsuleCollider != null && slices[s].trees.TryGetValue(prefabIndex2, out trees)) {
                             foreach (Matrix4x4 matrix in trees) {
                                 GameObject collider = new GameObject();
                                 collider.name = "Tree Collider";

@@ -101,18 +101,20 @@ public class BehaviourTests
 		Texture2D light = new Texture2D(2, 2);
 		LightmapSettings.lightmaps = new[] { new LightmapData(), new LightmapData { lightmapColor = light } };
 		game.referenceTerrain.GetComponent<Terrain>().lightmapIndex = 1;
-		GameObject tree = EngineHost.CreatePrefab("Tree");
-		tree.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
-		tree.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Nature/Tree Soft Occlusion Bark")) };
+		// A bush without a collider shares the slice: its object gets none of the tree's colliders.
+		GameObject tree = TreeKind("Tree"), bush = TreeKind("Bush");
 		tree.AddComponent<CapsuleCollider>().radius = 0.5f;
-		source.treePrototypes = new[] { new TreePrototype { prefab = tree } };
-		source.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.5f), widthScale = 1, heightScale = 2 } };
+		source.treePrototypes = new[] { new TreePrototype { prefab = tree }, new TreePrototype { prefab = bush } };
+		source.treeInstances = new[] { new TreeInstance { position = new Vector3(0.5f, 0, 0.5f), widthScale = 1, heightScale = 2 },
+			new TreeInstance { prototypeIndex = 1, position = new Vector3(0.6f, 0, 0.6f), widthScale = 1, heightScale = 1 } };
 		tm.CreateTerrain(game.referenceTerrain, tm.ExcludedChildren, TerrainMeshResolution.ORIGINAL_8);
 		GameObject area = tm.GetPlayerArea();
 		Assert.Same(light, tm.LightmapTexture);
 		Assert.Empty(area.GetComponent<Terrain>().terrainData.treeInstances);
-		Assert.Single(source.treeInstances);
+		Assert.Equal(2, source.treeInstances.Length);
+		Assert.Equal(0, area.transform.Find("Bush_Slice_10").childCount);
 		Transform slice = area.transform.Find("Tree_Slice_10");
+		Assert.Equal(1, slice.childCount);
 		Assert.Equal(new Vector3(250, 2, 250), slice.GetComponent<MeshFilter>().sharedMesh.vertices[1]);
 		Assert.Equal("Mobile/Diffuse", slice.GetComponent<MeshRenderer>().materials[0].shader.name);
 		Assert.Equal(0.5f, slice.Find("Tree Collider").GetComponent<CapsuleCollider>().radius);
@@ -124,6 +126,14 @@ public class BehaviourTests
 		Assert.Null(tm.GetPlayerArea());
 		Assert.Null(tm.LightmapTexture);
 		Assert.Equal(Vector2.zero, tm.TerrainSize);
+	}
+
+	static GameObject TreeKind(string name)
+	{
+		GameObject kind = EngineHost.CreatePrefab(name);
+		kind.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+		kind.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Nature/Tree Soft Occlusion Bark")) };
+		return kind;
 	}
 
 	[Fact]
