@@ -45,7 +45,7 @@ public static partial class Scenes
 		g.waterParticleSystem = Obj("WaterParticles", rt);
 		g.waterParticleSystem.AddComponent<ParticleSystem>();
 		GameObject sounds = Root("Sounds");
-		g.GUISounds = sounds.AddComponent<MenuSound>();
+		g.GUISounds = guiSound = sounds.AddComponent<MenuSound>();
 		g.Voices = sounds.AddComponent<VoiceEmitter>();
 
 		GameObject canvas = Root("Canvas");

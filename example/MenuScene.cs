@@ -48,6 +48,7 @@ public static partial class Scenes
 		Begin();
 		MainCamera();
 		SoundManagerObject();
+		guiSound = Root("Sounds").AddComponent<MenuSound>();
 
 		EventSystemObject();
 		GameObject menuLogicObj = Root("MenuLogic");
@@ -96,6 +97,7 @@ public static partial class Scenes
 		BuildQuickRaceMenus(m);
 		BuildGarage(m);
 		BuildOptionsPanel(m.OptionsMenu, C(m, "OnBackMenu"));
+		m.OptionsMenu.transform.Find("Back").gameObject.AddComponent<ClickButtonOnBack>();
 		BuildCredits(m);
 		BuildLanguage(m);
 		BuildAlsoPlay(m);

@@ -85,8 +85,10 @@ public static partial class Scenes
 
 	static List<GameObject> roots;
 	static Sprite blank;
+	/// <summary>The scene's GUI sound: every button made after it is set plays it on tap.</summary>
+	static MenuSound guiSound;
 
-	static void Begin() { roots = new List<GameObject>(); }
+	static void Begin() { roots = new List<GameObject>(); guiSound = null; }
 
 	static void End()
 	{
@@ -170,6 +172,7 @@ public static partial class Scenes
 		Button b = go.AddComponent<Button>();
 		b.image = image;
 		Label("Text", go, name.ToUpper());
+		if (guiSound != null) b.onClick.AddPersistentListener(guiSound, "PlayEvent", 0f);
 		Wire(b.onClick, calls);
 		return b;
 	}

@@ -313,6 +313,24 @@ public class BehaviourTests
 	}
 
 	[Fact]
+	public void GuiSound_ATapInTheMenuOrTheRacePlaysOneGuiEventAtTheSfxVolume()
+	{
+		TestGame.Reset();
+		TestGame.Menu();
+		PlayerProfile.Instance.SFXVolume = 0.4f;
+		Scenes.Tap("Canvas/MainMenu/Credits");
+		EventInstance tap = Assert.Single(Events("event:/GUI"));
+		Assert.True(tap.IsPlaying);
+		Assert.Equal(0.4f, tap.Volume);
+		Assert.Equal(0f, tap.Parameters["GUI_Event"]);
+
+		TestGame.StartFreeRide();
+		PlayerProfile.Instance.SFXVolume = 0.7f;
+		Scenes.Tap("Canvas/HUD/Pause");
+		Assert.Equal(0.7f, Assert.Single(Events("event:/GUI"), e => e != tap).Volume);
+	}
+
+	[Fact]
 	public void KnockedOutLabel_PopsInOverHalfASecondEachTimeItShows()
 	{
 		TestGame.Reset();

@@ -118,10 +118,17 @@ public class SettingsShopTests
 		Assert.Single(EngineHost.OpenedUrls);
 		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 
-		// Back from the achievements screen closes the options too, and only then.
+		// The Back key saves and goes back to the main menu.
+		o.sfxSlider.value = 0.3f;
 		EngineHost.TapKey(KeyCode.Escape);
 		EngineHost.Step();
-		Assert.True(m.OptionsMenu.activeSelf);
+		Assert.Equal(0.3f, PlayerPrefs.GetFloat("SFXVolume", 0));
+		Assert.Same(m.MainMenu, m.CurrentMenu);
+		Assert.False(m.OptionsMenu.activeSelf);
+
+		// Back from the achievements screen closes the options too.
+		Scenes.Tap("Canvas/MainMenu/Settings");
+		EngineHost.Step();
 		Scenes.Tap("Canvas/OptionsMenu/PlayServices");
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(1, Social.AchievementsUIShown);
