@@ -161,10 +161,10 @@ public static partial class Scenes
 		Btn("Later", g.rateUsPopup, C(g, "RateLater"));
 		Btn("Dislike", g.rateUsPopup, C(g, "RateDislike"));
 		g.feedbackPanel = UI("Feedback", canvas, false);
-		Btn("Send", g.feedbackPanel, C(g, "OnFeedbackButton", false));
+		Btn("Send", g.feedbackPanel, C(g.feedbackPanel, "SetActive", false)).onClick.AddListener(RALVENIXHelper.FeedBackUrl);
 	}
 
-	/// <summary>The level-end screen: coins, next level, replay, level select, home, garage, daily reward, shop, promo.</summary>
+	/// <summary>The level-end screen: coins, next level, replay, level select, home, garage, daily reward, shop, feedback, promo.</summary>
 	static void BuildEndScreen(GameLogic g, GameObject canvas)
 	{
 		g.lePanel = UI("LevelEnd", canvas, false);
@@ -176,6 +176,7 @@ public static partial class Scenes
 		Btn("Home", le, C(g, "OnMenuFromLE"));
 		Btn("Garage", le, C(g, "OnShowGarageDirectLE"));
 		Btn("Shop", le, C(g, "OnShop"));
+		Btn("Feedback", le, C(g, "OnFeedbackButton", false));
 		g.dailyRewardButton = Btn("DailyReward", le, C(g, "OnShowDR")).gameObject;
 		g.blip = Img("Blip", g.dailyRewardButton, false).gameObject;
 		g.comboButton = Btn("Combo", le, C(g, "OnComboPurchase")).gameObject;

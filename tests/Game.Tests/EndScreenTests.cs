@@ -144,12 +144,19 @@ public class EndScreenTests
 		Finish(game, 0);
 		Assert.False(game.rateUsPopup.activeSelf);
 
-		// Offline the feedback button says so; from rate-us it stays silent.
+		// The end screen's Feedback opens the form; Send opens the feedback page and closes it.
 		game.feedbackPanel.SetActive(false);
+		Tap("LevelEnd/Feedback");
+		Assert.True(game.feedbackPanel.activeSelf && !GameLogic.isFeedbackFromRateUs);
+		Tap("Feedback/Send");
+		Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("/feedback/"));
+		Assert.False(game.feedbackPanel.activeSelf);
+
+		// Offline the feedback button says so; from rate-us it stays silent.
 		Application.internetReachability = NetworkReachability.NotReachable;
 		game.OnFeedbackButton(true);
 		Assert.Null(EtceteraAndroid.CurrentAlert);
-		Tap("Feedback/Send");
+		Tap("LevelEnd/Feedback");
 		Assert.Equal("No Internet connection", TestGame.AnswerAlert());
 		Assert.False(game.feedbackPanel.activeSelf);
 	}
