@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources: TextAssets from files under Resources/ beside the program, prefabs
-// the host registered (EngineHost.RegisterPrefab), null for art that does not exist.
+// the host registered (EngineHost.RegisterPrefab), and for art that has no file (textures, sprites) a
+// blank placeholder named after its path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,12 +14,14 @@ namespace UnityEngine
         internal static readonly Dictionary<string, TextAsset> Texts = new Dictionary<string, TextAsset>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        /// <summary>The registered prefab, else a text file
-        /// Resources/&lt;path&gt;.&lt;ext&gt; as a TextAsset, else null.</summary>
+        /// <summary>The registered prefab, else a blank texture or sprite named path when one is asked for,
+        /// else a text file Resources/&lt;path&gt;.&lt;ext&gt; as a TextAsset, else null.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
             if (Prefabs.TryGetValue(path, out GameObject prefab) && prefab) return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
+            if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) return new Texture2D(1, 1) { name = path };
+            if (systemTypeInstance == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1) { name = path }, new Rect(0, 0, 1, 1), Vector2.zero);
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (Texts.TryGetValue(path, out TextAsset cached)) return cached;
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);

@@ -225,7 +225,14 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/GarageMenu/Paint2");
 		Assert.Equal(2, P.LastPainted[0]);
 		Assert.Equal(new[] { false, false, true, false }, g.Paint.Select(b => b.Painted));
+
+		// The chosen paint's (placeholder) texture is on the car's body, in the garage and in the race.
+		string paint = GameSettings.Instance.AllVehicle[0].paints[2].Paint;
+		Assert.Equal(paint, BodyTexture(UnityEngine.Object.FindObjectOfType<TextureChanger>()));
+		Assert.Equal(paint, BodyTexture(TestGame.StartFreeRide().PlayerVehicle.GetComponentInChildren<TextureChanger>()));
 	}
+
+	static string BodyTexture(TextureChanger body) { return body.GetComponent<Renderer>().material.mainTexture.name; }
 
 	[Fact]
 	public void GarageWrapsAndPricesCarsFromSettingsOrTheStore()
