@@ -565,9 +565,10 @@ public class Garage : MonoBehaviour
     
         comboButton.SetActive(!PlayerProfile.Instance.ComboPurchased);
         SelectButton.gameObject.SetActive(RALVENIXHelper.IsDirectGarage);
-        Next.gameObject.SetActive(!RALVENIXHelper.IsDirectGarage && PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
-        BuyWithCoins.gameObject.SetActive(!PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
-        Unlock.gameObject.SetActive(!PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex));
+        bool carUnlocked = PlayerProfile.Instance.IsCarUnlocked(PlayerProfile.Instance.PlayerVehicleIndex);
+        Next.gameObject.SetActive(!RALVENIXHelper.IsDirectGarage && carUnlocked);
+        BuyWithCoins.gameObject.SetActive(!carUnlocked);
+        Unlock.gameObject.SetActive(!carUnlocked);
         
         selected_car = PlayerProfile.Instance.PlayerVehicleIndex;
         RefreshDecalButtons();

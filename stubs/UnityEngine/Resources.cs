@@ -21,7 +21,7 @@ namespace UnityEngine
             if (path == null) return null;
             if (Prefabs.TryGetValue(path, out GameObject prefab) && prefab) return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
             if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) return new Texture2D(1, 1) { name = path };
-            if (systemTypeInstance == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1) { name = path }, new Rect(0, 0, 1, 1), Vector2.zero);
+            if (systemTypeInstance == typeof(Sprite)) return Sprite.Create(Load<Texture2D>(path), new Rect(0, 0, 1, 1), Vector2.zero);
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             if (Texts.TryGetValue(path, out TextAsset cached)) return cached;
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
