@@ -166,6 +166,26 @@ public class SettingsShopTests
 	}
 
 	[Fact]
+	public void BackKeyOnTheRaceOptionsSavesAndReturnsToThePausePanelThenResumes()
+	{
+		TestGame.Reset();
+		GameLogic g = TestGame.StartFreeRide(1f);
+		Scenes.Tap("Canvas/HUD/Pause");
+		Scenes.Tap("Canvas/PausePanel/Settings");
+		g.optionsPanel.GetComponent<Options>().sfxSlider.value = 0.3f;
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Run(0.6f);
+		Assert.False(g.optionsCanvas.activeSelf);
+		Assert.True(g.PausePanel.gameObject.activeInHierarchy);
+		Assert.Equal(GameState.Paused, g.GameState);
+		Assert.Equal(0.3f, PlayerPrefs.GetFloat("SFXVolume", 0));
+
+		EngineHost.TapKey(KeyCode.Escape);
+		EngineHost.Run(0.6f);
+		Assert.Equal(GameState.Racing, g.GameState);
+	}
+
+	[Fact]
 	public void GarageBuysACarAndAPaintWithCoinsAndSendsTheShortToTheShop()
 	{
 		MenuLogic m = Menu();
