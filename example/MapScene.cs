@@ -112,7 +112,6 @@ public static partial class Scenes
 		g.optionsPanel = om;
 		Btn("Settings", pp, C(g, "SettingsGA"), C(g.optionsCanvas, "SetActive", true), C(pp, "SetActive", false));
 		BuildOptionsPanel(om, C(g, "OnSettingsBack"));
-		om.transform.Find("Back").gameObject.AddComponent<ClickButtonOnBack>();
 	}
 
 	static void BuildResults(GameLogic g, GameObject canvas)

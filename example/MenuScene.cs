@@ -97,7 +97,6 @@ public static partial class Scenes
 		BuildQuickRaceMenus(m);
 		BuildGarage(m);
 		BuildOptionsPanel(m.OptionsMenu, C(m, "OnBackMenu"));
-		m.OptionsMenu.transform.Find("Back").gameObject.AddComponent<ClickButtonOnBack>();
 		BuildCredits(m);
 		BuildLanguage(m);
 		BuildAlsoPlay(m);
@@ -251,7 +250,7 @@ public static partial class Scenes
 		Btn("Back", gm, C(g, "OnBack"), C(m, "OnBackMenu"));
 	}
 
-	/// <summary>The settings panel (menu and race scenes); Back saves, then makes the given calls.</summary>
+	/// <summary>The settings panel (menu and race scenes); Back (button or key) saves, then makes the given calls.</summary>
 	static void BuildOptionsPanel(GameObject om, params Call[] back)
 	{
 		Options o = om.AddComponent<Options>();
@@ -295,6 +294,7 @@ public static partial class Scenes
 		Link("MoreGames", om, LinkButton.LinkType.MoreGames, "https://games.example/more-games");
 		Button b = Btn("Back", om, C(o, "OnBack"));
 		Wire(b.onClick, back);
+		b.gameObject.AddComponent<ClickButtonOnBack>();
 	}
 
 	static void BuildCredits(MenuLogic m)
