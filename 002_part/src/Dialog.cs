@@ -65,6 +65,8 @@ public class Dialog : MonoBehaviour
 		{
 			Title.text = title;
 			Message.text = message.ToUpper();
+			buttonOK.GetComponentInChildren<Text>(true).text = "OK";
+			buttonCancel.GetComponentInChildren<Text>(true).text = "Cancel".ToUpper();
 	
 			switch (style) 
 			{
@@ -78,8 +80,8 @@ public class Dialog : MonoBehaviour
 					buttonCancel.gameObject.SetActive(false);
 					break;
 					
-				// Only this style rewrites the button captions; the captions stay on the buttons
-				// and are not restored for later dialogs.
+				// Only this style rewrites the button captions; every dialog first sets them back to
+				// OK and CANCEL above.
 				case eDialogButton.Later_BuyCoins :
 					buttonOK.gameObject.SetActive(true);
 					buttonCancel.gameObject.SetActive(true);

@@ -52,7 +52,7 @@ public class MusicEmitter : MonoBehaviour
 
         random = PlayerProfile.Instance.RandomMusic;
 
-        if (FMOD_event.Length > 0 && FMOD_event_parameter != string.Empty)
+        if (FMOD_event.Length > 0)
         {
             if (MusicEvent == null)
             {

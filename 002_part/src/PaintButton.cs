@@ -40,10 +40,9 @@ public class PaintButton : MonoBehaviour
         set
         {
             locked = value;
-            // Both the unavailable marker and the price are hidden whatever the value, so locking
-            // only changes the stored flag.
-            unavailable.gameObject.SetActive(false);
-            priceLabel.gameObject.SetActive(false);
+            // A locked paint shows the unavailable marker and its price.
+            unavailable.gameObject.SetActive(locked);
+            priceLabel.gameObject.SetActive(locked);
         }
     }
 

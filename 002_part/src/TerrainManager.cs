@@ -65,7 +65,7 @@ public class TerrainManager : MonoBehaviour {
         Vector4[] tgts = fromMesh.tangents.Length == fromMeshVertexCount ? new Vector4[fromMeshVertexCount * instanceCount] : null;
         Vector2[] uvs = fromMesh.uv.Length == fromMeshVertexCount ? new Vector2[fromMeshVertexCount * instanceCount] : null;
         Vector2[] uv2s = fromMesh.uv2.Length == fromMeshVertexCount ? new Vector2[fromMeshVertexCount * instanceCount] : null;
-        Vector2[] uv3s = fromMesh.uv2.Length == fromMeshVertexCount ? new Vector2[fromMeshVertexCount * instanceCount] : null;
+        Vector2[] uv3s = fromMesh.uv3.Length == fromMeshVertexCount ? new Vector2[fromMeshVertexCount * instanceCount] : null;
         Vector3[] verts = new Vector3[instanceCount * fromMeshVertexCount];
         
         for (int i = 0; i < instanceCount; i++) {
@@ -82,7 +82,7 @@ public class TerrainManager : MonoBehaviour {
                 if (tgts != null) tgts[idx] = fromMesh.tangents[j];
                 if (uvs != null) uvs[idx] = fromMesh.uv[j];
                 if (uv2s != null) uv2s[idx] = fromMesh.uv2[j];
-                if (uv3s != null) uv3s[idx] = fromMesh.uv2[j];
+                if (uv3s != null) uv3s[idx] = fromMesh.uv3[j];
             }
         }
         
@@ -105,7 +105,7 @@ public class TerrainManager : MonoBehaviour {
         
         Mesh combinedMesh = new Mesh();
         combinedMesh.vertices = verts;
-        fromMesh.bindposes.CopyTo(combinedMesh.bindposes,0);
+        combinedMesh.bindposes = fromMesh.bindposes;
         if (bws != null)    combinedMesh.boneWeights = bws;
         if (cols != null)   combinedMesh.colors = cols;
         if (cols32 != null) combinedMesh.colors32 = cols32;
@@ -113,7 +113,7 @@ public class TerrainManager : MonoBehaviour {
         if (tgts != null)   combinedMesh.tangents = tgts;
         if (uvs != null)    combinedMesh.uv = uvs;
         if (uv2s != null)   combinedMesh.uv2 = uv2s;
-        if (uv3s != null)   combinedMesh.uv2 = uv3s;
+        if (uv3s != null)   combinedMesh.uv3 = uv3s;
         
         // subMeshCount must be set before SetTriangles, or indices beyond submesh 0 are rejected.
         combinedMesh.subMeshCount = submeshTris.Count;
@@ -298,7 +298,7 @@ public class TerrainManager : MonoBehaviour {
                     Material[] originalMaterials = terrainData.treePrototypes[prefabIndex].prefab.GetComponent<Renderer>().sharedMaterials;
                     // Renderer.materials returns instanced copies, so each new renderer gets its
                     // own materials rather than editing the prefab's shared ones.
-                    meshRenderer.materials = new Material[originalMaterials.Length];
+                    meshRenderer.materials = originalMaterials;
                     for (int i = 0; i < originalMaterials.Length; i++) {
                         Texture originalDiffuseTex = originalMaterials[i].GetTexture("_MainTex");
                         Vector2 originalDiffuseTexOffset = originalMaterials[i].GetTextureOffset("_MainTex");
@@ -479,7 +479,7 @@ public class TerrainManager : MonoBehaviour {
                             for (int i = 0; i < excluded.Length; i++) {
                                 Transform obj = curr.transform.Find(excluded[i]);
                                 if (obj) {
-                                    transform.parent = null;
+                                    obj.parent = null;
                                     DestroyImmediate(obj.gameObject);
                                 }
                             }

@@ -15,9 +15,10 @@ namespace UnityEngine
         // Channels are kept here and handed out as copies, as Unity does.
         Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
         Vector4[] m_Tangents = new Vector4[0];
-        Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0];
+        Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0], m_Uv3 = new Vector2[0];
         Color[] m_Colors = new Color[0];
         BoneWeight[] m_BoneWeights = new BoneWeight[0];
+        Matrix4x4[] m_Bindposes = new Matrix4x4[0];
         List<int[]> m_Indices = new List<int[]> { new int[0] };
         Bounds m_Bounds;
         internal MeshFilter instanceOwner;
@@ -31,6 +32,7 @@ namespace UnityEngine
         public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
         public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
         public Vector2[] uv2 { get { return Copy(m_Uv2); } set { m_Uv2 = Copy(value); } }
+        public Vector2[] uv3 { get { return Copy(m_Uv3); } set { m_Uv3 = Copy(value); } }
         // colors and colors32 are one channel in two formats.
         public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
         public Color32[] colors32
@@ -39,7 +41,7 @@ namespace UnityEngine
             set { m_Colors = new Color[value == null ? 0 : value.Length]; for (int i = 0; i < m_Colors.Length; i++) m_Colors[i] = value[i]; }
         }
         public BoneWeight[] boneWeights { get { return Copy(m_BoneWeights); } set { m_BoneWeights = Copy(value); } }
-        public Matrix4x4[] bindposes { get { return new Matrix4x4[0]; } }
+        public Matrix4x4[] bindposes { get { return Copy(m_Bindposes); } set { m_Bindposes = Copy(value); } }
         public int vertexCount { get { return m_Vertices.Length; } }
         public Bounds bounds { get { return m_Bounds; } }
 
@@ -102,8 +104,8 @@ namespace UnityEngine
         {
             Mesh m = new Mesh();
             m.name = name + " Instance";
-            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2;
-            m.m_Colors = m_Colors; m.m_BoneWeights = m_BoneWeights; m.m_Bounds = m_Bounds;
+            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2; m.m_Uv3 = m_Uv3;
+            m.m_Colors = m_Colors; m.m_BoneWeights = m_BoneWeights; m.m_Bindposes = m_Bindposes; m.m_Bounds = m_Bounds;
             m.m_Indices = new List<int[]>(m_Indices);
             return m;
         }

@@ -23,10 +23,10 @@ namespace UnityEngine
         Material Own(int i)
         {
             Material m = m_Materials[i];
-            if (m == null || !ReferenceEquals(m.instanceOwner, this))
+            // An empty slot stays empty.
+            if (m != null && !ReferenceEquals(m.instanceOwner, this))
             {
-                // An empty slot gets a fresh material so callers can set its properties.
-                m = m == null ? new Material(Shader.Find("Standard")) { name = "Default-Material (Instance)" } : new Material(m) { name = m.name + " (Instance)" };
+                m = new Material(m) { name = m.name + " (Instance)" };
                 m.instanceOwner = this;
                 m_Materials[i] = m;
             }

@@ -116,6 +116,7 @@ public class BehaviourTests
 		Transform slice = area.transform.Find("Tree_Slice_10");
 		Assert.Equal(1, slice.childCount);
 		Assert.Equal(new Vector3(250, 2, 250), slice.GetComponent<MeshFilter>().sharedMesh.vertices[1]);
+		Assert.Single(slice.GetComponent<MeshFilter>().sharedMesh.bindposes);
 		Assert.Equal("Mobile/Diffuse", slice.GetComponent<MeshRenderer>().materials[0].shader.name);
 		Assert.Equal(0.5f, slice.Find("Tree Collider").GetComponent<CapsuleCollider>().radius);
 
@@ -131,7 +132,7 @@ public class BehaviourTests
 	static GameObject TreeKind(string name)
 	{
 		GameObject kind = EngineHost.CreatePrefab(name);
-		kind.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+		kind.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 }, bindposes = new[] { Matrix4x4.Scale(Vector3.one) } };
 		kind.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Nature/Tree Soft Occlusion Bark")) };
 		return kind;
 	}
@@ -271,8 +272,8 @@ public class BehaviourTests
 			TestGame.Make<SoundManager>("soundmanager");
 			fixedTrack = TestGame.Make<MusicEmitter>("Static");
 			fixedTrack.Static = true;
+			// With no parameter name: the parameter is optional.
 			fixedTrack.FMOD_event = new[] { "event:/Music/A", "event:/Music/B" };
-			fixedTrack.FMOD_event_parameter = "Intensity";
 		});
 		PlayerProfile.Instance.LastTrackIndex = 0;
 		EngineHost.Step();

@@ -418,6 +418,7 @@ public class MenuTests
 		// Cancel closes without the callback; OK of a dialog without one closes too.
 		d.ShowDialog("T", "m", eDialogButton.Cancel, () => oks++);
 		Assert.False(d.buttonOK.gameObject.activeSelf);
+		Assert.Equal("CANCEL", d.buttonCancel.GetComponentInChildren<Text>().text);
 		Scenes.Tap("Canvas/Dialog/Cancel");
 		d.ShowDialog("T", "m", eDialogButton.Ok);
 		Assert.False(d.buttonCancel.gameObject.activeSelf);

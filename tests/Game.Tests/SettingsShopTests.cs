@@ -238,7 +238,7 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/GarageMenu/Paint0");
 		Scenes.Tap("Canvas/GarageMenu/Paint2");
 		Assert.Equal(0, P.LastPainted[0]);
-		Assert.True(g.Paint[2].Locked);
+		Assert.True(g.Paint[2].Locked && g.Paint[2].unavailable.gameObject.activeSelf && g.Paint[2].priceLabel.gameObject.activeSelf);
 		Assert.DoesNotContain(g.Paint, b => b.Painted);
 		P.Coins = 100000;
 		Scenes.Tap("Canvas/GarageMenu/Paint2/BuyPaint2");
