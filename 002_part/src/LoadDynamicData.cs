@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -80,9 +81,8 @@ public class LoadDynamicData : MonoBehaviour
 				}
 				if (null != lv)
 				{
-					// Plain float.Parse uses the device culture, so a dotted version can fail to
-					// parse where the comma is the decimal mark.
-					RALVENIXHelper.LatestAppVersion = float.Parse(lv.Value);
+					// Read with the invariant culture, so the dot is the decimal mark on every device.
+					RALVENIXHelper.LatestAppVersion = float.Parse(lv.Value, CultureInfo.InvariantCulture);
 				}
 
 				// These keys are required: a missing or non-numeric value throws here and ends the
@@ -103,7 +103,8 @@ public class LoadDynamicData : MonoBehaviour
 				yield return www_econData;
 				if (!string.IsNullOrEmpty(www_econData.error))
 				{
-					yield break;
+					// Economy defaults stay; the promos below and PlayerPrefs.Save do not need them.
+					Debug.Log("www_econData error: " + www_econData.error);
 				}
 				else
 				{
@@ -121,19 +122,19 @@ public class LoadDynamicData : MonoBehaviour
 					}
 					for (int i = 1; i <= 6; i++)
 					{
-						carDollarCosts[i - 1] = float.Parse(carsEconomy["car_" + i + "_dollar_cost"].Value.Trim());
+						carDollarCosts[i - 1] = float.Parse(carsEconomy["car_" + i + "_dollar_cost"].Value.Trim(), CultureInfo.InvariantCulture);
 					}
 
 					RALVENIXDynamicConstants.CarCoinCosts = carCosts;
 					RALVENIXDynamicConstants.CarDollarCosts = carDollarCosts;
 
-					RALVENIXDynamicConstants.RemoveAdsDollarCost = float.Parse(storeEconomy["store_remove_ads_dollar_cost"].Value);
-					RALVENIXDynamicConstants.ComboDollarCost = float.Parse(storeEconomy["store_combo_dollar_cost"].Value);
-					RALVENIXDynamicConstants.Coinpack1DollarCost = float.Parse(storeEconomy["store_coin_pack_1_dollar_cost"].Value);
+					RALVENIXDynamicConstants.RemoveAdsDollarCost = float.Parse(storeEconomy["store_remove_ads_dollar_cost"].Value, CultureInfo.InvariantCulture);
+					RALVENIXDynamicConstants.ComboDollarCost = float.Parse(storeEconomy["store_combo_dollar_cost"].Value, CultureInfo.InvariantCulture);
+					RALVENIXDynamicConstants.Coinpack1DollarCost = float.Parse(storeEconomy["store_coin_pack_1_dollar_cost"].Value, CultureInfo.InvariantCulture);
 					RALVENIXDynamicConstants.Coinpack1Value = int.Parse(storeEconomy["store_coin_pack_1_coin_value"].Value);
-					RALVENIXDynamicConstants.Coinpack2DollarCost = float.Parse(storeEconomy["store_coin_pack_2_dollar_cost"].Value);
+					RALVENIXDynamicConstants.Coinpack2DollarCost = float.Parse(storeEconomy["store_coin_pack_2_dollar_cost"].Value, CultureInfo.InvariantCulture);
 					RALVENIXDynamicConstants.Coinpack2Value = int.Parse(storeEconomy["store_coin_pack_2_coin_value"].Value);
-					RALVENIXDynamicConstants.Coinpack3DollarCost = float.Parse(storeEconomy["store_coin_pack_3_dollar_cost"].Value);
+					RALVENIXDynamicConstants.Coinpack3DollarCost = float.Parse(storeEconomy["store_coin_pack_3_dollar_cost"].Value, CultureInfo.InvariantCulture);
 					RALVENIXDynamicConstants.Coinpack3Value = int.Parse(storeEconomy["store_coin_pack_3_coin_value"].Value);
 
 					// Fifty career races; each key holds a three-item array read as 1st, 2nd and
@@ -236,9 +237,10 @@ public class LoadDynamicData : MonoBehaviour
 					}
 					else
 					{
+						Texture2D texture = www_yoyoImage.texture;
 						YoyoCaching.yoyoImages.Add(Sprite.Create(
-							www_yoyoImage.texture,
-							new Rect(0, 0, www_yoyoImage.texture.width, www_yoyoImage.texture.height),
+							texture,
+							new Rect(0, 0, texture.width, texture.height),
 							Vector2.one * 0.5f)
 						  );
 						YoyoCaching.clickURLs.Add(yoyo_["click_url"].Value.ToString().Trim());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Prime31;
 using UnityEngine;
@@ -21,17 +22,29 @@ public class BootTests
 		return server;
 	}
 
-	[Fact]
-	public void BootReachesMenuWithServerSettings()
+	// A device whose culture writes the decimal mark as a comma reads the server's dotted prices and version alike.
+	[Theory]
+	[InlineData("")]
+	[InlineData("de-DE")]
+	public void BootReachesMenuWithServerSettings(string culture)
 	{
-		GameServer server = BootWith(true);
-		Assert.True(Scenes.StepUntil(() => YoyoCaching.yoyoImages.Count == 2, 120f), "promo banners not cached");
+		CultureInfo device = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		GameServer server;
+		try
+		{
+			server = BootWith(true);
+			Assert.True(Scenes.StepUntil(() => YoyoCaching.yoyoImages.Count == 2, 120f), "promo banners not cached");
+		}
+		finally { CultureInfo.CurrentCulture = device; }
 		server.Stop();
 
 		Assert.Equal(new[] { "/games/init", "/games/level-data" }, server.Requests.Where(r => r.Path.StartsWith("/games")).Select(r => r.Path));
 		Assert.Equal(10, RALVENIXDynamicConstants.CareerWinsToUnlockQR);
 		Assert.Equal(new[] { 0, 4000, 12000, 12000, 25000, 25000 }, RALVENIXDynamicConstants.CarCoinCosts);
 		Assert.Equal(7.99f, RALVENIXDynamicConstants.ComboDollarCost);
+		Assert.Equal(0.99f, RALVENIXDynamicConstants.CarDollarCosts[1]);
+		Assert.Equal(1.3f, RALVENIXHelper.LatestAppVersion);
 		Assert.Equal(50, RALVENIXDynamicConstants.CareerRewardCoins1stPlace.Length);
 		Assert.Equal(440, RALVENIXDynamicConstants.CareerRewardCoins1stPlace[0]);
 		Assert.Equal(2400, RALVENIXDynamicConstants.CareerRewardCoins1stPlace[49]);
@@ -64,13 +77,13 @@ public class BootTests
 	{
 		GameServer server = BootWith(true, "/games/level-data");
 		Assert.True(Scenes.StepUntil(() => server.Requests.Any(r => r.Path == "/games/level-data"), 120f));
-		Scenes.StepUntil(() => false, 2f);
+		// The promos do not need the economy, so they are still cached.
+		Assert.True(Scenes.StepUntil(() => YoyoCaching.yoyoImages.Count == 2, 120f), "promo banners not cached");
 		server.Stop();
 
 		Assert.Equal(10, RALVENIXDynamicConstants.CareerWinsToUnlockQR);
 		Assert.Equal(5000, RALVENIXDynamicConstants.CarCoinCosts[1]);
 		Assert.Equal(1000, RALVENIXDynamicConstants.QRBLRewardCoins1stPlace[0]);
-		Assert.Empty(YoyoCaching.yoyoImages);
 	}
 
 	[Fact]
