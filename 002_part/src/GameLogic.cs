@@ -2327,7 +2327,7 @@ public class GameLogic : MonoBehaviour {
 		// running.
 		if (!focus)
 			if (gameState != GameState.Starting && gameState != GameState.Ending && gameState != GameState.Ended)
-				OnPause();
+				OnPause(false);
 	}
 	
 	void RestartFunction() {

@@ -60,6 +60,8 @@ public class IntroSceneScript : MonoBehaviour
 
 	public void GotoMenuScene()
 	{
+		if (isLoading) return;
+		isLoading = true;
 		// Cancels the pending timed call so a tap and the timer cannot both start loading the
 		// menu.
 		CancelInvoke("GotoMenuScene");
@@ -89,12 +91,15 @@ public class IntroSceneScript : MonoBehaviour
 
 	private IEnumerator AnimateLoading()
 	{
-		// Adds a dot and folds four dots back to one, so the label cycles "." to "...". The
-		// coroutine yields once and ends, so each call advances the label by one step.
-		loading += ".";
-		loading = loading.Replace("....", ".");
-		lblTapToContinue.text = loading;
-		yield return new WaitForSecondsRealtime(0.15f);
+		// Adds a dot and folds four dots back to one, so the label cycles "." to "..." every
+		// 0.15 seconds until the scene changes.
+		while (true)
+		{
+			loading += ".";
+			loading = loading.Replace("....", ".");
+			lblTapToContinue.text = loading;
+			yield return new WaitForSecondsRealtime(0.15f);
+		}
 	}
 
 	private IEnumerator LoadMenu()
@@ -119,6 +124,12 @@ public class IntroSceneScript : MonoBehaviour
 			EtceteraAndroidManager.alertCancelledEvent += EtceteraAndroidManager_alertCancelledEvent;
 			EtceteraAndroid.showAlert("Exit?", "Are you sure you want to exit the game?", "Yes", "No");
 		}
+	}
+
+	private void OnDestroy()
+	{
+		EtceteraAndroidManager.alertButtonClickedEvent -= EtceteraAndroidManager_AlertButtonClickedEvent;
+		EtceteraAndroidManager.alertCancelledEvent -= EtceteraAndroidManager_alertCancelledEvent;
 	}
 
 	/// <summary>

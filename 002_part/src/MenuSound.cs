@@ -29,6 +29,12 @@ public class MenuSound : MonoBehaviour
         }
 	}
 
+	void OnDestroy()
+	{
+		if (GUIEvent != null)
+			GUIEvent.release();
+	}
+
 	// Update is called once per frame
 	void Update ()
     {

@@ -162,8 +162,8 @@ public class PlayerProfile
     public int Coins
     {
         get { return _Coins; }
-        // Every change is tallied into the session earned or spent totals by its difference, so
-        // the Load assignment from 0 counts the stored balance as coins earned.
+        // Every change is tallied into the session earned or spent totals by its difference; Load
+        // sets the stored balance directly, so it counts as neither.
         set
         {
             // Equal values touch neither total.
@@ -323,7 +323,7 @@ public class PlayerProfile
 
         ShowLoadingTip = Prime31.P31Prefs.getInt("ShowLoadingTip", 1) > 0;
         LoadingInfoCount = Prime31.P31Prefs.getInt("LoadingInfoCount", 0);
-        Coins = Prime31.P31Prefs.getInt("Coins", 0);
+        _Coins = Prime31.P31Prefs.getInt("Coins", 0);
 
         //load careerRewards
         List<string> li = new List<string>(
@@ -568,15 +568,14 @@ public class PlayerProfile
         }
         else
         {
-            // Pads the gap up to eventIndex. Example: Count 2, eventIndex 4, LastPlayedCareerLevel
-            // 3: adds 0 at 2, reward at 3, then 0 at 4; if the level matches no gap slot, the
-            // reward is not stored.
+            // Pads the gap up to eventIndex with 0 and stores the reward at eventIndex. Example:
+            // Count 2, eventIndex 4: adds 0 at 2 and 3, then the reward at 4.
             for (int i = 0; i < eventIndex + 1; i++)
             {
                 if (i < _careerRewards.Count)
                     continue;
 
-                if (i == PlayerProfile.Instance.LastPlayedCareerLevel)
+                if (i == eventIndex)
                 {
                     _careerRewards.Add(reward);
                 }

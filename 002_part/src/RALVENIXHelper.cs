@@ -45,7 +45,7 @@ public static class RALVENIXHelper
 
     private const string MoreGameUrl = "http://www.gamestudio.example/en/android-games/android-game-apps.asp";
     private const string ComingSoonUrl = "http://www.gamestudio.example/en/iphone/coming-soon/hill-car-racing.asp";
-    private const string FeedbackUrl = "http://s01.gameservices.example/feedback/view?game_id=hill_car_racing_ioshill_car_racing_android";
+    private const string FeedbackUrl = "http://s01.gameservices.example/feedback/view?game_id=hill_car_racing_android";
 
     internal const string PRIVACY_POLICY_URL = "http://www.gamestudio.example/corporate/privacy-policy.asp";
 
@@ -207,9 +207,8 @@ public static class RALVENIXHelper
             // play.
             if (!RALVENIXHelper.GracePlayLevels.Contains(levelStr.Trim().ToLower()))
             {
-                // Equality, not >=, is the cutoff; a stored count above GRACEPLAYS would fall
-                // through to the else and write past the limit.
-                if (playCount == (int)(RALVENIXDynamicConstants.GRACEPLAYS))
+                // A stored count at or above GRACEPLAYS, e.g. after the limit was lowered, blocks.
+                if (playCount >= (int)(RALVENIXDynamicConstants.GRACEPLAYS))
                 {
                     RALVENIXHelper.ShowAlert("No Internet Connection", "Please switch on your internet to continue playing.");
                     RALVENIXAnalyticsHelper.LogFirebaseEvent("graceplay_popup", new object[] { "shown", "popup_shown" });

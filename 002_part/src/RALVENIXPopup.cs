@@ -6,14 +6,17 @@ using MarkLight;
 public class RALVENIXPopup : MonoBehaviour
 {
     public ClickButtonOnBack mainMenuBackHandler;
+    static int openPopups;
     private void OnEnable()
     {
         // The main menu back handler stays off while any popup is enabled; this throws if it is
         // not assigned.
+        openPopups++;
         mainMenuBackHandler.enabled = false;
     }
     private void OnDisable()
     {
-        mainMenuBackHandler.enabled = true;
+        if (--openPopups == 0)
+            mainMenuBackHandler.enabled = true;
     }
 }
