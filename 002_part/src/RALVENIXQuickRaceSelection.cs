@@ -322,6 +322,8 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 		}
 
 		GameSettings.Instance.mapPath = map;
+		// Quick races run on track 0, not on the track of the last career event.
+		GameSettings.Instance.raceTrack = 0;
 
 		GameSettings.Instance.GameType = GameType.QUickRace;
 		GameSettings.Instance.lastEvent = GameSettings.LastEvent.QuickRace;		
@@ -405,6 +407,7 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 		}
 
 		GameSettings.Instance.mapPath = map;
+		GameSettings.Instance.raceTrack = 0;
 
 		GameSettings.Instance.GameType = GameType.QUickRace;
 		GameSettings.Instance.lastEvent = GameSettings.LastEvent.QuickRace;

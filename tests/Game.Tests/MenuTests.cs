@@ -129,12 +129,14 @@ public class MenuTests
 		RALVENIXQuickRaceSelection.BLStageUnlocked = 1;
 		MenuLogic m = TestGame.Menu();
 		GameSettings s = GameSettings.Instance;
+		// The last career event ran on track 1; a quick race runs on track 0.
+		s.raceTrack = 1;
 		Scenes.Tap("Canvas/MainMenu/QuickRace");
 
 		// Beginner race 2, "Knockout 3 3": one lap per opponent, whatever its length.
 		Scenes.Tap("Canvas/QuickRaceMenu/LeagueSelection/BeginnerLeague");
 		Scenes.Tap("Canvas/QuickRaceMenu/RaceSelection/BLRaces/Race2");
-		Assert.Equal((GameMode.Knockout, 3, 4, "Hawaii", 0f), (s.GameMode, s.laps, s.NumberOfDrivers, s.mapPath, s.difficulty));
+		Assert.Equal((GameMode.Knockout, 3, 4, "Hawaii", 0f, 0), (s.GameMode, s.laps, s.NumberOfDrivers, s.mapPath, s.difficulty, s.raceTrack));
 		Assert.Equal((GameType.QUickRace, GameSettings.LastEvent.QuickRace), (s.GameType, s.lastEvent));
 		Assert.Equal(1, RALVENIXQuickRaceSelection.currentRace);
 		Assert.Same(m.GarageMenu, m.CurrentMenu);
