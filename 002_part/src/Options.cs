@@ -419,8 +419,9 @@ public class Options : MonoBehaviour
 
     public void OnControl()
     {
-        // Cycles input types by enum value and wraps to TouchAll when the next value would be 4.
-        if ((int)PlayerProfile.Instance.InputType + 1 == 4)
+        // Cycles the four touch and tilt types by enum value and wraps to TouchAll from the last of
+        // them or from a wheel type.
+        if ((int)PlayerProfile.Instance.InputType + 1 >= 4)
         {
             PlayerProfile.Instance.InputType = InputType.TouchAll;
         }

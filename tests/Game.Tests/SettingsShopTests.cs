@@ -83,13 +83,14 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/MainMenu/Settings");
 		EngineHost.Step();
 		var seen = new List<InputType>();
-		foreach (string b in new[] { "Wheel", "AutoGas", "Tilt", "ManualGas", "Tilt", "Arrows", "AutoGas", "ManualGas" })
+		// The scheme button cycles the touch and tilt types and leads from a wheel type back to TouchAll.
+		foreach (string b in new[] { "Wheel", "AutoGas", "Tilt", "ManualGas", "Tilt", "Arrows", "AutoGas", "ManualGas", "Wheel", "ControlScheme" })
 		{
 			Scenes.Tap("Canvas/OptionsMenu/ControlsTab/" + b);
 			seen.Add(P.InputType);
 		}
 		Assert.Equal(new[] { InputType.WheelTouchGas, InputType.WheelAutoGas, InputType.GyroAutoGas, InputType.GyroTouchGas,
-			InputType.GyroTouchGas, InputType.TouchAll, InputType.TouchAutoGas, InputType.TouchAll }, seen);
+			InputType.GyroTouchGas, InputType.TouchAll, InputType.TouchAutoGas, InputType.TouchAll, InputType.WheelTouchGas, InputType.TouchAll }, seen);
 
 		// Flip is a toggle the profile keeps.
 		Options o = m.OptionsMenu.GetComponent<Options>();
