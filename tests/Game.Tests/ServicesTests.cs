@@ -126,9 +126,9 @@ public class ServicesTests
 		TestGame.Reset();
 		Locale.Load("en");
 		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!Directory.Exists(Path.Combine(dir.FullName, "002_part")))
+		while (!Directory.Exists(Path.Combine(dir.FullName, "src")))
 			dir = dir.Parent;
-		var keys = Directory.GetFiles(Path.Combine(dir.FullName, "002_part", "src"), "*.cs")
+		var keys = Directory.GetFiles(Path.Combine(dir.FullName, "src"), "*.cs")
 			.SelectMany(f => Regex.Matches(File.ReadAllText(f), "Locale\\.Get *\\(\"([^\"]+)\"\\)").Select(x => x.Groups[1].Value))
 			.Concat(Enumerable.Range(0, 7).Select(n => "format." + n)).Distinct().ToList();
 		Assert.True(keys.Count > 20);
