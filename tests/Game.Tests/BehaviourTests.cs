@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11 (terrain tiles), 15 (sound) and 16 (small behaviours), run in the map scene or in small scenes built here.
+// Terrain tiles, sound and the small behaviours, run in the map scene or in small scenes built here.
 public class BehaviourTests
 {
 	static IEnumerable<EventInstance> Events(string prefix)

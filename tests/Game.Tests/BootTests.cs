@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1 (boot through the game server to the menu) and 2 (the intro), in the example's scenes.
+// Boot through the game server to the menu, and the intro, in the example's scenes.
 public class BootTests
 {
 	static GameServer BootWith(bool serverUp, string missing = null)

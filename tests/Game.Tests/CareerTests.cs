@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9 past the event chooser (GameDataTests) and the race itself (RaceTests): a career win's results, the map it
+// The career past the event chooser (GameDataTests) and the race itself (RaceTests): a career win's results, the map it
 // unlocks shown on the reward panel, Next to the following event, and the achievements. The player drives an AB
 // race through its checkpoints (no physics: the tests send the trigger messages).
 public class CareerTests

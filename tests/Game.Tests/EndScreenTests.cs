@@ -4,7 +4,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// Job 10, the rest of the race: pause and resume, the pause panel's routes through the confirm popup, the end
+// The rest of the race: pause and resume, the pause panel's routes through the confirm popup, the end
 // screens' routes, medal colours, rate-us, feedback, double reward, end-screen purchases and offline grace plays,
 // tapped through the example's map scene.
 public class EndScreenTests

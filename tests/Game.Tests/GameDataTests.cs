@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 9's event chooser and the game data it reads, career map unlocks (job 13), the loading scene (job 17).
+// The career event chooser and the game data it reads, career map unlocks, the loading scene.
 public class GameDataTests
 {
 	// The example's menu scene, on the career stage list.

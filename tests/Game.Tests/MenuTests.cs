@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 3 (menu), 4 (language), 8 (quick-race menu) and the menu's way into job 17, in the example's MenuScene.
+// The menu, language, the quick-race menu and the menu's way into the loading scene, in the example's MenuScene.
 public class MenuTests
 {
 	static void Back()

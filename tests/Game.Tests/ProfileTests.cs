@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using League = RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague;
 
-// Job 13 (profile save/load, unlocks, stars, Encrypt/Decrypt) and job 1's optional dynamic-data keys.
+// Profile save/load, unlocks, stars, Encrypt/Decrypt, and the boot's optional dynamic-data keys.
 public class ProfileTests
 {
 	[Fact]

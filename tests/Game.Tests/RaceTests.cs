@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 10: races driven through GameLogic on the example's GreenFields scene. There is no physics, so the tests send
+// Races driven through GameLogic on the example's GreenFields scene. There is no physics, so the tests send
 // the trigger messages a car entering a checkpoint, gate or item would cause.
 public class RaceTests
 {

@@ -10,8 +10,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The services the jobs rest on: analytics, ads and reward video, sound manager, strings file, daily reward
-// (jobs 10 and 12), the Back key under popups, push (job 14).
+// The services the game rests on: analytics, ads and reward video, sound manager, strings file, daily reward,
+// the Back key under popups, push.
 public class ServicesTests
 {
 	[Fact]

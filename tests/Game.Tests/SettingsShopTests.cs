@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 5 (settings: Options, PausePanel), 6 (garage) and 7 (shop), run from the example's scenes.
+// Settings (Options, PausePanel), the garage and the shop, run from the example's scenes.
 public class SettingsShopTests
 {
 	/// <summary>The menu scene on a fresh game, on its main menu.</summary>
