@@ -7,10 +7,10 @@ public partial class FreeCamera : MonoBehaviour {
     /// Defaults; Shift multiplies the fly speed by accelerationRatio, Ctrl by slowDownRatio.
     /// </summary>
     public FreeCamera() {
-        this.flySpeed = (float) 0.5;
+        this.flySpeed = 0.5f;
         this.accelerationAmount = 3;
         this.accelerationRatio = 3;
-        this.slowDownRatio = (float) 0.5;
+        this.slowDownRatio = 0.5f;
     }
 
     /// <summary>
@@ -42,9 +42,9 @@ public partial class FreeCamera : MonoBehaviour {
             this.transform.Translate(-this.defaultCam.transform.right * flySpeed * Input.GetAxis("Horizontal"));
         // E takes precedence over Q when both are held; vertical speed is half of flySpeed.
         if(Input.GetKey(KeyCode.E))
-            this.transform.Translate(this.defaultCam.transform.up * flySpeed * (float) 0.5);
+            this.transform.Translate(this.defaultCam.transform.up * flySpeed * 0.5f);
         else if(Input.GetKey(KeyCode.Q))
-            this.transform.Translate(-this.defaultCam.transform.up * flySpeed * (float) 0.5);
+            this.transform.Translate(-this.defaultCam.transform.up * flySpeed * 0.5f);
         if(Input.GetKeyDown(KeyCode.F2))
             switchCamera();
 

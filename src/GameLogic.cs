@@ -1330,7 +1330,7 @@ public class GameLogic : MonoBehaviour {
 				
 				PreResultsPanel.gameObject.SetActive(true);
 				CompassPanel.gameObject.SetActive(false);
-				WorldArrow.gameObject.SetActive(false);
+				WorldArrow.SetActive(false);
 				TopInfoLabel.transform.parent.gameObject.SetActive(false);
 				playerSpeedPanel.SetActive(false);
 				gameendedonce = true;
@@ -1653,7 +1653,7 @@ public class GameLogic : MonoBehaviour {
 		countDown -= Time.deltaTime;
 
 		Rescue.gameObject.SetActive(false);
-		CameraChangedButton.gameObject.SetActive(false);
+		CameraChangedButton.SetActive(false);
 		CompassPanel.gameObject.SetActive(false);
 		WorldArrow.SetActive(false);
 		
@@ -1671,7 +1671,7 @@ public class GameLogic : MonoBehaviour {
 			Rescue.gameObject.SetActive(true);
 			CompassPanel.gameObject.SetActive(!(GameMode.Freeride == gameMode));
 			WorldArrow.SetActive(!(GameMode.Freeride == gameMode));
-			CameraChangedButton.gameObject.SetActive(true);
+			CameraChangedButton.SetActive(true);
 			
 			PauseButton.gameObject.SetActive(true);
 			
@@ -1682,7 +1682,7 @@ public class GameLogic : MonoBehaviour {
 
             // countdownlastnumber holds the floor of the previous value, so each voice cue plays
             // once per step. It does not replay every frame inside the same second.
-            if (Mathf.FloorToInt(countdownlastnumber) != 0)
+            if (countdownlastnumber != 0)
             {
                 Voices.PlayEvent(eVoices.Go, 0);
             }
@@ -1698,7 +1698,7 @@ public class GameLogic : MonoBehaviour {
 		}
 		else if (countDown <= 2.0f) {
 
-            if (Mathf.FloorToInt(countdownlastnumber) != 1)
+            if (countdownlastnumber != 1)
             {
                 Voices.PlayEvent(eVoices.One, 0);
             }
@@ -1708,7 +1708,7 @@ public class GameLogic : MonoBehaviour {
         }
 		else if (countDown <= 3.0f) {
 
-            if (Mathf.FloorToInt(countdownlastnumber) != 2)
+            if (countdownlastnumber != 2)
             {
                 Voices.PlayEvent(eVoices.Two, 0);
             }
@@ -1717,7 +1717,7 @@ public class GameLogic : MonoBehaviour {
         }
 		else if (countDown <= 4.0f) {
 
-            if (Mathf.FloorToInt(countdownlastnumber) != 3)
+            if (countdownlastnumber != 3)
             {
                 Voices.PlayEvent(eVoices.Three, 0);
             }
@@ -2037,7 +2037,7 @@ public class GameLogic : MonoBehaviour {
             {
                 OpponentPlayer _OpponentVehicle = CurrentCareerEvent._Opponents[i];
 
-                GameObject spawnedVehicle = (GameObject)Instantiate(Resources.Load<GameObject>(_OpponentVehicle.GetCar()), Vector3.zero, Quaternion.identity);
+                GameObject spawnedVehicle = Instantiate(Resources.Load<GameObject>(_OpponentVehicle.GetCar()), Vector3.zero, Quaternion.identity);
                 // Vehicles are named by index. The position list sorts by this name during the
                 // first seconds.
                 spawnedVehicle.name = i.ToString();
@@ -2107,7 +2107,7 @@ public class GameLogic : MonoBehaviour {
                 bool applySamePaint = (GameSettings.Instance.opponents == OpponentsType.Same);
                 VehicleInfo carInfo = applySamePaint ? GameSettings.Instance.PlayerVehicle : newVehicleArray[i];
 
-                GameObject spawnedVehicle = (GameObject)Instantiate(Resources.Load<GameObject>(carInfo.Id), Vector3.zero, Quaternion.identity);
+                GameObject spawnedVehicle = Instantiate(Resources.Load<GameObject>(carInfo.Id), Vector3.zero, Quaternion.identity);
                 spawnedVehicle.name = i.ToString();
                 DriverAI ai = spawnedVehicle.AddComponent<DriverAI>();
                 Driver driver = spawnedVehicle.GetComponent<Driver>();
@@ -2176,7 +2176,7 @@ public class GameLogic : MonoBehaviour {
 		}
 
 		
-		GameObject playerVehicleObject = (GameObject)Instantiate(Resources.Load<GameObject>(_PlayerVehicle.Id), Vector3.zero, Quaternion.identity);
+		GameObject playerVehicleObject = Instantiate(Resources.Load<GameObject>(_PlayerVehicle.Id), Vector3.zero, Quaternion.identity);
 		
 		playerVehicle = playerVehicleObject.AddComponent<DriverPlayer>();
 	    
@@ -2545,7 +2545,7 @@ public class GameLogic : MonoBehaviour {
 		Time.timeScale = defaultTimeScale;
 		InputManager.Instance.InputHolder.SetActive(true);
 		CompassPanel.gameObject.SetActive(false);
-		WorldArrow.gameObject.SetActive(false);
+		WorldArrow.SetActive(false);
 		PausePanel.gameObject.SetActive(false);
 		TopInfoLabel.transform.parent.gameObject.SetActive(false);
 		playerSpeedPanel.SetActive(false);
@@ -2752,7 +2752,7 @@ public class GameLogic : MonoBehaviour {
 			InputManager.Instance.InputHolder.SetActive(false);
 		}
 		CompassPanel.gameObject.SetActive(false);
-		WorldArrow.gameObject.SetActive(false);
+		WorldArrow.SetActive(false);
 		PausePanel.gameObject.SetActive(true);
 		GameStateChanged();
         // Only a pause from the button sets the source. A focus-loss pause leaves it unchanged.
@@ -2800,7 +2800,7 @@ public class GameLogic : MonoBehaviour {
 		
 		CompassPanel.gameObject.SetActive(!(GameMode.Freeride == gameMode));
 		
-		WorldArrow.gameObject.SetActive(!(GameMode.Freeride == gameMode));
+		WorldArrow.SetActive(!(GameMode.Freeride == gameMode));
 		
 		PausePanel.gameObject.SetActive(false);
 		
@@ -2825,7 +2825,7 @@ public class GameLogic : MonoBehaviour {
 		
 		CompassPanel.gameObject.SetActive(!(GameMode.Freeride == gameMode));
 		
-		WorldArrow.gameObject.SetActive(!(GameMode.Freeride == gameMode));
+		WorldArrow.SetActive(!(GameMode.Freeride == gameMode));
 		
 		PausePanel.gameObject.SetActive(false);
 		
@@ -2877,13 +2877,13 @@ public class GameLogic : MonoBehaviour {
 		
 		trackLength = 0;
 		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
-		Transform Objectage = (Transform) Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
 		for (int i = 0; i < checkpointList.childCount; ++i) {
 			
-			Transform t = (Transform) Instantiate(checkpointList.GetChild(i));
+			Transform t = Instantiate(checkpointList.GetChild(i));
 			
 			t.position = new Vector3(t.position.x + diff.x, t.position.y, t.position.z + diff.z);
 			
@@ -2917,7 +2917,7 @@ public class GameLogic : MonoBehaviour {
 		
 		Transform checkpointArray = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Checkpoints");
 		
-		Transform Objectage = (Transform) Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -2925,7 +2925,7 @@ public class GameLogic : MonoBehaviour {
 		mode.Checkpoints = new Transform[checkpointArray.childCount];
 		for (int i = 0; i < checkpointArray.childCount; ++i) {
 			
-			Transform t = (Transform) Instantiate(checkpointArray.GetChild(i));
+			Transform t = Instantiate(checkpointArray.GetChild(i));
 			
 			// Jam gates are placed on the terrain height sampled at the reference x and z, before
 			// the play-area offset is applied.
@@ -2946,7 +2946,7 @@ public class GameLogic : MonoBehaviour {
 		Vector3 diff = terrainManager.GetPlayerArea().transform.position - referenceTerrain.transform.position;
 		
 		
-		Transform Objectage = (Transform) Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -2956,7 +2956,7 @@ public class GameLogic : MonoBehaviour {
 		Transform checkpointArray = referenceTerrain.transform.Find("Collector/Checkpoints");
 		mode.Checkpoints = new Transform[checkpointArray.childCount];
 		for (int i = 0; i < mode.Checkpoints.Length; ++i) {
-			Transform t = (Transform) Instantiate(checkpointArray.GetChild(i));
+			Transform t = Instantiate(checkpointArray.GetChild(i));
 			t.position = new Vector3(t.position.x + diff.x, terrainManager.GetHeight(t.position.x ,t.position.z), t.position.z + diff.z);
 			mode.Checkpoints[i] = t;
 		}
@@ -2971,7 +2971,7 @@ public class GameLogic : MonoBehaviour {
 		
 		Transform checkpointList = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Checkpoints");
 		
-		Transform Objectage = (Transform) Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString()).Find("Objects"));
 		
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
@@ -2979,7 +2979,7 @@ public class GameLogic : MonoBehaviour {
 		mode.Checkpoints = new Transform[checkpointList.childCount];
 		for (int i = 0; i < checkpointList.childCount; ++i) {
 			
-			Transform t = (Transform) Instantiate(checkpointList.GetChild(i));
+			Transform t = Instantiate(checkpointList.GetChild(i));
 			
 			t.position = new Vector3(t.position.x + diff.x, t.position.y, t.position.z + diff.z);
 			
@@ -3001,7 +3001,7 @@ public class GameLogic : MonoBehaviour {
 		
 		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
 		
-		Transform Objectage = (Transform) Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -3010,7 +3010,7 @@ public class GameLogic : MonoBehaviour {
 		
 		for (int i = 0; i < checkpointList.childCount; ++i) {
 			
-			Transform t = (Transform) Instantiate(checkpointList.GetChild(i));
+			Transform t = Instantiate(checkpointList.GetChild(i));
 			
 			t.position = new Vector3(t.position.x + diff.x, t.position.y, t.position.z + diff.z);
 			
@@ -3034,7 +3034,7 @@ public class GameLogic : MonoBehaviour {
 		
 		if (child) {
 			
-			Transform mod = (Transform)Instantiate(child);
+			Transform mod = Instantiate(child);
 			
 			if (mod != null) {
 				
@@ -3077,7 +3077,7 @@ public class GameLogic : MonoBehaviour {
 		
 		//Instantiate
 		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
-		Transform Objectage = (Transform) Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -3087,7 +3087,7 @@ public class GameLogic : MonoBehaviour {
 		
 		for (int i = 0; i < checkpointList.childCount; ++i) {
 			
-			Transform t = (Transform) Instantiate(checkpointList.GetChild(i));
+			Transform t = Instantiate(checkpointList.GetChild(i));
 			
 			t.position = new Vector3(t.position.x + diff.x, t.position.y, t.position.z + diff.z);
 			

@@ -160,7 +160,7 @@ public class Garage : MonoBehaviour
 				loaded_car = Instantiate(
                     Resources.Load<GameObject>(info.Id),
                     Vector3.zero,
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
 				loaded_car.GetComponent<CarControl>().MenuMode(true);
 				loaded_car.GetComponent<Rigidbody>().useGravity = false;
 				textureChanger = loaded_car.GetComponentInChildren<TextureChanger>();
@@ -691,7 +691,7 @@ public class Garage : MonoBehaviour
 	    {
 		    RALVENIXAnalyticsHelper.LogFirebaseEvent ("iap_car_used", 
 			    (selected_car + 1).ToString(), 
-			    GameSettings.Instance.AllVehicle [selected_car].Name.FormatForFirebase().ToString()
+			    GameSettings.Instance.AllVehicle [selected_car].Name.FormatForFirebase()
 		    );
 	    }
     }

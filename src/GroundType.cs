@@ -11,7 +11,7 @@ public class GroundType : MonoBehaviour {
     void Awake () {
 
         // Each GroundType spawns its own copy of the ground prefab on Awake.
-        GameObject go = (GameObject)Instantiate(groundPrefab);
+        GameObject go = Instantiate(groundPrefab);
         groundData = go.GetComponent<GroundData>();
 
     }

@@ -223,9 +223,9 @@ public class LoadDynamicData : MonoBehaviour
 				{
 					Debug.Log("No error " + i);
 					Debug.Log("Image URL: " + yoyo_["image_url"].ToString());
-					PlayerPrefs.SetString("yoyoimageurl", yoyo_["image_url"].Value.ToString());
+					PlayerPrefs.SetString("yoyoimageurl", yoyo_["image_url"].Value);
 					Debug.Log("Click URL : " + yoyo_["click_url"].ToString());
-					WWW www_yoyoImage = new WWW(yoyo_["image_url"].Value.ToString());
+					WWW www_yoyoImage = new WWW(yoyo_["image_url"].Value);
 					yield return www_yoyoImage;
 
 					if (!string.IsNullOrEmpty(www_yoyoImage.error))
@@ -243,8 +243,8 @@ public class LoadDynamicData : MonoBehaviour
 							new Rect(0, 0, texture.width, texture.height),
 							Vector2.one * 0.5f)
 						  );
-						YoyoCaching.clickURLs.Add(yoyo_["click_url"].Value.ToString().Trim());
-						YoyoCaching.campaigns.Add(yoyo_["campaign"].Value.ToString().FormatForFirebase());
+						YoyoCaching.clickURLs.Add(yoyo_["click_url"].Value.Trim());
+						YoyoCaching.campaigns.Add(yoyo_["campaign"].Value.FormatForFirebase());
 					}
 				}
 				else

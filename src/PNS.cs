@@ -116,7 +116,7 @@ public class PNS : MonoBehaviour
         Debug.Log("Registration Recieved " + regID);
         StringBuilder regSB = new StringBuilder();
         regSB.AppendFormat("?registration_id={0}", WWW.EscapeURL(regID));
-        regSB.AppendFormat("&app_id={0}", WWW.EscapeURL(((ushort)pnsID).ToString()));
+        regSB.AppendFormat("&app_id={0}", WWW.EscapeURL(pnsID.ToString()));
         regSB.AppendFormat("&app_version={0}", WWW.EscapeURL(PNS.pnsAppVersion));
         regSB.AppendFormat("&apns_env={0}", WWW.EscapeURL(pnsEnvironment));
         regURL = regSB.ToString();

@@ -136,8 +136,7 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 			"MAX OPPONENT COUNT: " +
 			Mathf.Max (new int[] {
 				System.Linq.Enumerable.Max (BeginnerLeagueRaces, r => r.opponentCount),
-				Mathf.Max (new int[] {
-					System.Linq.Enumerable.Max (MediumLeagueRaces, r => r.opponentCount) }),
+				System.Linq.Enumerable.Max (MediumLeagueRaces, r => r.opponentCount),
 				System.Linq.Enumerable.Max (ProLeagueRaces, r => r.opponentCount)}));
 	}
 

@@ -4,8 +4,8 @@ using UnityEngine;
 [Serializable]
 public partial class ScrollUV : MonoBehaviour {
     public ScrollUV() {
-        this.scrollSpeed_X = (float) 0.5;
-        this.scrollSpeed_Y = (float) 0.5;
+        this.scrollSpeed_X = 0.5f;
+        this.scrollSpeed_Y = 0.5f;
     }
 
     /// <summary>

@@ -149,7 +149,7 @@ public class TerrainManager : MonoBehaviour {
         // Horizontal scale is the world spacing of one kept sample; the y scale turns normalized
         // heights (0..1) into world height.
         Vector3 terrainScale = new Vector3(terrain.size.x / (samplesX - 1) * deltaSample, terrain.size.y, terrain.size.z / (samplesY - 1) * deltaSample);
-        Vector3 oneDelta = new Vector2(1f / (samplesX - 1), 1f / (samplesY - 1));
+        Vector2 oneDelta = new Vector2(1f / (samplesX - 1), 1f / (samplesY - 1));
 
         float[,] heights = terrain.GetHeights(0, 0, samplesX, samplesY);
 
@@ -471,7 +471,7 @@ public class TerrainManager : MonoBehaviour {
 
                         GameObject curr;
                         if (previousTerrain == null) {
-                            curr = (GameObject)Instantiate(referenceTerrain, new Vector3(currX, 0, currZ), Quaternion.identity);
+                            curr = Instantiate(referenceTerrain, new Vector3(currX, 0, currZ), Quaternion.identity);
                             curr.GetComponent<Terrain>().castShadows = false;
                             curr.layer = LayerMask.NameToLayer("Terrain");
 
