@@ -27,8 +27,7 @@ public static partial class Scenes
 		SoundManagerObject().musicPool = new string[0];
 		GameObject reference = ReferenceTerrain(map);
 		EventSystem sys = EventSystemObject();
-		GameObject logicObj = Root("GameLogic");
-		GameLogic g = logicObj.AddComponent<GameLogic>();
+		GameLogic g = Root("GameLogic").AddComponent<GameLogic>();
 		g.referenceTerrain = reference;
 		g.evSys = sys;
 		g.StartCamera = Root("StartCamera");

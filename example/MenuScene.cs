@@ -51,8 +51,7 @@ public static partial class Scenes
 		guiSound = Root("Sounds").AddComponent<MenuSound>();
 
 		EventSystemObject();
-		GameObject menuLogicObj = Root("MenuLogic");
-		MenuLogic m = menuLogicObj.AddComponent<MenuLogic>();
+		MenuLogic m = Root("MenuLogic").AddComponent<MenuLogic>();
 		m.dontDestroyObjects = new GameObject[0];
 		m.center = Root("center");
 		m.map = Root("map");

@@ -19,10 +19,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("MenuScene", BuildMenu);
 		EngineHost.RegisterScene("LoadingScene", BuildLoading);
 		foreach (string map in Maps)
-		{
-			string m = map;
-			EngineHost.RegisterScene(m, () => BuildMap(m));
-		}
+			EngineHost.RegisterScene(map, () => BuildMap(map));
 		RegisterPrefabs();
 	}
 

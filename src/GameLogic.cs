@@ -684,7 +684,6 @@ public class GameLogic : MonoBehaviour {
 			List<KeyValuePair<Driver, int>> sortedPos_sublist = new List<KeyValuePair<Driver, int>>();
 			List<KeyValuePair<Driver, int>> sortedPos_temp = new List<KeyValuePair<Driver, int>>();
 			
-			int num = 1;
 			int i = 0;
 			
 			// This walks the score-sorted list one block of equal scores at a time. Each block is
@@ -699,7 +698,6 @@ public class GameLogic : MonoBehaviour {
 				// The inner scan stops at the first different score. This works only because
 				// _positions is already sorted by score.
 				for (int j = i; j < _positions.Count; j++) {
-					num = num + j;
 					if (_positions [j].Key.Score == tempScore) {
 						sortedPos_sublist.Add (_positions[j]);
 					} else {
@@ -2029,7 +2027,6 @@ public class GameLogic : MonoBehaviour {
         int tempPaint = 1;
         if (GameSettings.Instance.GameType == GameType.Career)
         {
-            CareerSettings Temp = CareerSettings.Instance;
             CurrentCareerEvent = CareerSettings.Instance.Career[GameSettings.Instance.currentCareerEvent];
             // The player is not counted, so NumberOfDrivers − 1 opponents are made, each taken
             // from the career event's opponent list.
@@ -2243,8 +2240,6 @@ public class GameLogic : MonoBehaviour {
 	
 	
 	void CreateCarrierGameMode() {
-		CareerSettings Temp = CareerSettings.Instance;
-		
 		CurrentCareerEvent = CareerSettings.Instance.Career[GameSettings.Instance.currentCareerEvent];
 		
 		switch (gameMode) {
@@ -2812,9 +2807,7 @@ public class GameLogic : MonoBehaviour {
 	
 	IEnumerator resumeCoroutinefromLoading() {
 		isFromLoading = true;
-		float pauseEndTime = Time.realtimeSinceStartup + 0.5f;
-		// The fixed 0.01 s real-time wait replaces the 0.5 s delay used elsewhere. pauseEndTime is
-		// left unused.
+		// The fixed 0.01 s real-time wait replaces the 0.5 s delay used elsewhere.
 		yield return new WaitForSecondsRealtime(0.01f);
 		Input.multiTouchEnabled = true;
 		Time.timeScale = defaultTimeScale;
@@ -3150,8 +3143,6 @@ public class GameLogic : MonoBehaviour {
                 Positions_temp.Clear ();
                 Positions_sublist.Clear ();
 
-                int num = 1;
-
                 int i = 0;
 				
 				// Score modes rank by score, and ties go to the earlier lastPickupTime. This uses
@@ -3160,7 +3151,6 @@ public class GameLogic : MonoBehaviour {
 					tempScore = Positions [i].Key.Score;
 					Positions_sublist.Clear ();
 					for (int j = i; j < Positions.Count; j++) {
-						num = num + j;
 						if (Positions [j].Key.Score == tempScore) {
 							Positions_sublist.Add (Positions [j]);
 						} else {

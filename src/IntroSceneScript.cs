@@ -20,7 +20,6 @@ public class IntroSceneScript : MonoBehaviour
 	public Text lblTapToContinue;
 
 	private bool isLoading;
-	private int c;
 	private bool isPopupShown;
 	private string loading = "LOADING..";
 
@@ -104,8 +103,7 @@ public class IntroSceneScript : MonoBehaviour
 
 	private IEnumerator LoadMenu()
 	{
-		var async = SceneManager.LoadSceneAsync("MenuScene");
-		yield return async;
+		yield return SceneManager.LoadSceneAsync("MenuScene");
 	}
 
 	private void Update()
