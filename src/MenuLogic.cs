@@ -97,7 +97,7 @@ public class MenuLogic : MonoBehaviour
             }
             else
             {
-                if (MoPubAndroid.CurrentConsentStatus == MoPubAndroid.ConsentStatus.Unknown && AdvertManager.Instance.isGDPRConsentLoaded)
+                if (MoPubAndroid.CurrentConsentStatus == MoPubBase.Consent.Status.Unknown && AdvertManager.Instance.isGDPRConsentLoaded)
                 {
                     MoPubManager.OnConsentStatusChangedEvent += MoPubManager_OnConsentStatusChangedEvent;
                     MoPubAndroid.ShowConsentDialog();
@@ -495,7 +495,7 @@ public class MenuLogic : MonoBehaviour
         GDPR_Popup.SetActive(false);
         MainMenu.SetActive(true);
         Invoke("ResumeEscape", 0.5f);        
-        if (MoPubAndroid.CurrentConsentStatus == MoPubAndroid.ConsentStatus.Unknown && AdvertManager.Instance.isGDPRConsentLoaded)
+        if (MoPubAndroid.CurrentConsentStatus == MoPubBase.Consent.Status.Unknown && AdvertManager.Instance.isGDPRConsentLoaded)
         {
             MoPubManager.OnConsentStatusChangedEvent += MoPubManager_OnConsentStatusChangedEvent;
             MoPubAndroid.ShowConsentDialog();

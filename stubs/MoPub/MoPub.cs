@@ -14,12 +14,6 @@ public class MoPubBase
         public enum Status { Unknown }
     }
 
-    /// <summary>The consent values under the name MenuLogic compares with (MoPubAndroid.ConsentStatus.Unknown).</summary>
-    public static class ConsentStatus
-    {
-        public const Consent.Status Unknown = Consent.Status.Unknown;
-    }
-
     public enum AdPosition { BottomCenter }
 }
 
