@@ -14,7 +14,7 @@ public class G2WDR : MonoBehaviour
 	public static bool ignoreEscape;
 	public static G2WDR Instance;
 
-	const int MaxDays = 30;
+	public const int MaxDays = 30;
 	const string DaysKey = "DR_CLAIMED_DAYS";
 	const string DateKey = "DR_LAST_CLAIM_DATE";
 

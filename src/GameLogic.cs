@@ -3417,7 +3417,7 @@ public class GameLogic : MonoBehaviour {
 		lePanel.gameObject.SetActive(true);
 		blip.SetActive(G2WDR.isRewardAvailable);
 		// The daily reward button is shown only while fewer than 30 days have been claimed.
-		dailyRewardButton.SetActive(G2WDR.Instance.lastClaimedDay < 30);
+		dailyRewardButton.SetActive(G2WDR.Instance.lastClaimedDay < G2WDR.MaxDays);
 		
 		ResultsPanel.transform.Find("Results").gameObject.SetActive(false);
 		

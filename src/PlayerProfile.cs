@@ -353,7 +353,7 @@ public class PlayerProfile
         MetricSystem = Prime31.P31Prefs.getInt("MetricSystem", 1) > 0;
         Locale = Prime31.P31Prefs.getString("Locale", "undefined", true);
 
-        InputType = (InputType)Prime31.P31Prefs.getInt("InputType", 0);
+        InputType = (InputType)Prime31.P31Prefs.getInt("InputType", (int)InputType.TouchAll);
 
         BrakeOnSteer = Prime31.P31Prefs.getInt("BrakeOnSteer", 1);
 
@@ -367,7 +367,7 @@ public class PlayerProfile
         TiltSensitivity = Prime31.P31Prefs.getFloat("TiltSensitivity", 1f);
         ScreenTilt = Prime31.P31Prefs.getInt("ScreenTilt", 0) > 0;
 
-        Quality = (QualityGame)Prime31.P31Prefs.getInt("Quality", 2);
+        Quality = (QualityGame)Prime31.P31Prefs.getInt("Quality", (int)QualityGame.QG_High);
 
         ShowAds = Prime31.P31Prefs.getInt("ShowADS", 1);
         ComboPurchased = Prime31.P31Prefs.getInt("ComboPurchased", 0) == 1;
