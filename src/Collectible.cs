@@ -23,12 +23,12 @@ public class Collectible : MonoBehaviour
     {
         // The collider's name must be a whole-number index into vehicles, or the conversion or
         // lookup throws.
-        Driver objBarrel = GameLogic.Instance.vehicles[Convert.ToInt32(other.name)];
+        Driver driver = GameLogic.Instance.vehicles[Convert.ToInt32(other.name)];
         if (CollectibleHandler != null)
         {
             nearestAI = null;
 
-            CollectibleHandler(this, objBarrel);
+            CollectibleHandler(this, driver);
         }
     }
 }

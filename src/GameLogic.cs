@@ -240,7 +240,7 @@ public class GameLogic : MonoBehaviour {
         countdownlastnumber = 4;
         // Career builds the mode from the event data. Quick race builds it from GameSettings.
         if (GameSettings.Instance.GameType == GameType.Career) {
-			CreateCarrierGameMode ();
+			CreateCareerGameMode ();
 		} else {
 			CreateGameMode();
 		}
@@ -540,11 +540,11 @@ public class GameLogic : MonoBehaviour {
 						// scaled by the progress gap. For example, player time 100 s, player
 						// progress 1.0 and opponent progress 0.8 give 100 × (1 + 1.0 − 0.8) = 120
 						// s.
-						float timetoadd = playerVehicle.time * (1.0f + playerVehicle.DistanceTraveled - 0.0f - _positions[i].Key.DistanceTraveled);
+						float estimatedTime = playerVehicle.time * (1.0f + playerVehicle.DistanceTraveled - 0.0f - _positions[i].Key.DistanceTraveled);
 						
 						// This writes the estimate onto the Driver itself, so the times shown from
 						// the finished list below include it.
-						_positions[i].Key.time = timetoadd;
+						_positions[i].Key.time = estimatedTime;
 					}
 				}
 			}
@@ -580,12 +580,12 @@ public class GameLogic : MonoBehaviour {
 				// against float rounding.
 				int minutes = Mathf.FloorToInt(finished[i].time / 60.0f);
 				float seconds = Mathf.Clamp( finished[i].time - (minutes*60),0, 60.0f);
-				string niceTime="{0:00}:{1:00.000}";
-				string realTime = string.Format(niceTime, minutes, seconds);
+				string timeFormat="{0:00}:{1:00.000}";
+				string timeText = string.Format(timeFormat, minutes, seconds);
 				
 				// The reward index passed is 3 − i for the top three and 0 from fourth place on.
 				// For example, i = 0 gives 3 and i = 3 gives 0.
-				resultsPositionLabels[i].SetValues(finished[i].identifier, realTime,finished[i].carName, (i+1)+".",3-i>0?3-i:0, finished[i].Equals(playerVehicle), GameSettings.Instance.GameType == GameType.Career);
+				resultsPositionLabels[i].SetValues(finished[i].identifier, timeText,finished[i].carName, (i+1)+".",3-i>0?3-i:0, finished[i].Equals(playerVehicle), GameSettings.Instance.GameType == GameType.Career);
 				if (finished[i].Equals(playerVehicle)) {
 					
 					_myPosition = i+1;
@@ -619,9 +619,9 @@ public class GameLogic : MonoBehaviour {
 					{
 						// Same extrapolation as the Race branch. Point-to-point races rank
 						// unfinished drivers by the player's time scaled by the progress gap.
-						float timetoadd = playerVehicle.time * (1.0f + playerVehicle.DistanceTraveled - 0.0f - _positions[i].Key.DistanceTraveled);
+						float estimatedTime = playerVehicle.time * (1.0f + playerVehicle.DistanceTraveled - 0.0f - _positions[i].Key.DistanceTraveled);
 						
-						_positions[i].Key.time = timetoadd;
+						_positions[i].Key.time = estimatedTime;
 					}
 				}
 			}
@@ -649,10 +649,10 @@ public class GameLogic : MonoBehaviour {
 				
 				int minutes = Mathf.FloorToInt(finished[i].time / 60.0f);
 				float seconds = Mathf.Clamp( finished[i].time - (minutes*60),0, 60.0f);
-				string niceTime="{0:00}:{1:00.000}";
-				string realTime = string.Format(niceTime, minutes, seconds);
+				string timeFormat="{0:00}:{1:00.000}";
+				string timeText = string.Format(timeFormat, minutes, seconds);
 				
-				resultsPositionLabels[i].SetValues(finished[i].identifier, realTime,finished[i].carName, (i+1)+".",3-i>0?3-i:0, finished[i].Equals(playerVehicle), GameSettings.Instance.GameType == GameType.Career);
+				resultsPositionLabels[i].SetValues(finished[i].identifier, timeText,finished[i].carName, (i+1)+".",3-i>0?3-i:0, finished[i].Equals(playerVehicle), GameSettings.Instance.GameType == GameType.Career);
 				if (finished[i].Equals(playerVehicle)) {
 					
 					_myPosition = i+1;
@@ -999,18 +999,18 @@ public class GameLogic : MonoBehaviour {
 		
 		UpdateEntryFee();
 
-		Dictionary<string, string> newDict = new Dictionary<string, string> ();
+		Dictionary<string, string> finishEventParams = new Dictionary<string, string> ();
 		string FBEventString;
 		if (GameSettings.Instance.GameType == GameType.Career)
 		{
 			FBEventString = "Finish Career Event";
-			newDict.Add ("Career Event", CurrentCareerEvent._EventName);
+			finishEventParams.Add ("Career Event", CurrentCareerEvent._EventName);
 		} else {
 			FBEventString = "Finish Quick Race";
 		}
-		newDict.Add ("GameMode", gameMode.ToString ());
-		newDict.Add ("Player Car", GameSettings.Instance.PlayerVehicle.Name);
-		newDict.Add ("pos", _myPosition.ToString());
+		finishEventParams.Add ("GameMode", gameMode.ToString ());
+		finishEventParams.Add ("Player Car", GameSettings.Instance.PlayerVehicle.Name);
+		finishEventParams.Add ("pos", _myPosition.ToString());
 
 		// The reward row layout is switched off and re-enabled after 0.25 s, so the group rebuilds
 		// once the new reward text has its size.
@@ -1365,7 +1365,7 @@ public class GameLogic : MonoBehaviour {
 			WorldArrow.transform.LookAt(new Vector3(playerVehicle.Target.position.x, WorldArrow.transform.position.y - 0.5f, playerVehicle.Target.position.z));
 			WorldArrow.transform.localRotation = Quaternion.Euler(-2.0f, WorldArrow.transform.localRotation.eulerAngles.y, 0.0f);
 			
-			float sticky = WorldArrow.transform.localRotation.eulerAngles.y;
+			float arrowYaw = WorldArrow.transform.localRotation.eulerAngles.y;
 			
 			Vector3 sideUp = Vector3.up;
 			
@@ -1378,14 +1378,14 @@ public class GameLogic : MonoBehaviour {
 			// left. Anything outside is clamped to the edge and the sprite switches to the arrow
 			// form. For example, a yaw of 120 becomes 50 with the arrow sprite, and a yaw of 200
 			// becomes 310 with sideUp flipped.
-			if (sticky < 180) {
-				if (sticky > 50) {
-					sticky = 50;
+			if (arrowYaw < 180) {
+				if (arrowYaw > 50) {
+					arrowYaw = 50;
 					CompassTargetIndicator.sprite = CompasstargetSpriteArrow;
 				}
 			} else {
-				if (sticky < 310) {
-					sticky = 310;
+				if (arrowYaw < 310) {
+					arrowYaw = 310;
 					CompassTargetIndicator.sprite = CompasstargetSpriteArrow;
 					// On the left edge the target indicator looks at the camera with a downward
 					// up-vector, so the arrow sprite mirrors to point left.
@@ -1393,7 +1393,7 @@ public class GameLogic : MonoBehaviour {
 				}
 			}
 			
-			GUIArrow.transform.localRotation = Quaternion.Euler(0f, sticky, 0f);
+			GUIArrow.transform.localRotation = Quaternion.Euler(0f, arrowYaw, 0f);
 			Compass.transform.rotation = Quaternion.Euler(0f, -Camera.main.transform.rotation.eulerAngles.y, 0f);
 			
 			GUIArrowTarget.transform.LookAt(RTCam.transform, sideUp);
@@ -1834,13 +1834,13 @@ public class GameLogic : MonoBehaviour {
 			} else {
 				int cLvl = 1;
 				
-				QuickRaceInfo o = null;
+				QuickRaceInfo raceInfo = null;
 				string cLeague = string.Empty;
 				int unlockState = 0;
 				switch (RALVENIXQuickRaceSelection.LeagueSelected) {
 					
 				case RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.BeginnerLeague:
-					o = RALVENIXQuickRaceSelection.BeginnerLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
+					raceInfo = RALVENIXQuickRaceSelection.BeginnerLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
 					cLeague = "BL";
 					unlockState = RALVENIXQuickRaceSelection.BLStageUnlocked;
 					
@@ -1852,7 +1852,7 @@ public class GameLogic : MonoBehaviour {
 					}
 					break;
 				case RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.MediumLeague:
-					o = RALVENIXQuickRaceSelection.MediumLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
+					raceInfo = RALVENIXQuickRaceSelection.MediumLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
 					cLeague = "ML";
 					unlockState = RALVENIXQuickRaceSelection.MLStageUnlocked;
 					
@@ -1864,7 +1864,7 @@ public class GameLogic : MonoBehaviour {
 					}
 					break;
 				case RALVENIXQuickRaceSelection.RALVENIXQuickRaceLeague.ProLeague:
-					o = RALVENIXQuickRaceSelection.ProLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
+					raceInfo = RALVENIXQuickRaceSelection.ProLeagueRaces_ST [RALVENIXQuickRaceSelection.currentRace];
 					cLeague = "PL";
 					unlockState = RALVENIXQuickRaceSelection.PLStageUnlocked;
 
@@ -1966,11 +1966,11 @@ public class GameLogic : MonoBehaviour {
         GameMode type = GameSettings.Instance.GameMode;
         // Knockout reuses the Race layout. Any mode without its own node falls back to the Jam
         // layout.
-        Transform mode = referenceTerrain.transform.Find((type == GameMode.Knockout) ? GameMode.Race.ToString() : type.ToString());
+        Transform modeNode = referenceTerrain.transform.Find((type == GameMode.Knockout) ? GameMode.Race.ToString() : type.ToString());
         
-        if (mode == null)
+        if (modeNode == null)
         {
-            mode = referenceTerrain.transform.Find("Jam");
+            modeNode = referenceTerrain.transform.Find("Jam");
         }
                         
         Transform spawnArray;
@@ -1979,11 +1979,11 @@ public class GameLogic : MonoBehaviour {
         {
             // Track-based modes keep spawn sets under the track number. Other modes keep a single
             // SpawnPoints group.
-            spawnArray = mode.Find(currentRaceTrack.ToString() + "/SpawnPoints");
+            spawnArray = modeNode.Find(currentRaceTrack.ToString() + "/SpawnPoints");
         }
         else
         {
-            spawnArray = mode.Find("SpawnPoints");
+            spawnArray = modeNode.Find("SpawnPoints");
         }
 
         // One spawn set is picked at random for the whole session. Random.Range with ints excludes
@@ -2024,7 +2024,7 @@ public class GameLogic : MonoBehaviour {
         VehicleInfo _PlayerVehicle = GameSettings.Instance.PlayerVehicle;
 
         int _PlayerCurrentSelectedPaint = PlayerProfile.Instance.LastPainted[PlayerProfile.Instance.PlayerVehicleIndex];
-        int tempPaint = 1;
+        int paintStep = 1;
         if (GameSettings.Instance.GameType == GameType.Career)
         {
             CurrentCareerEvent = CareerSettings.Instance.Career[GameSettings.Instance.currentCareerEvent];
@@ -2064,10 +2064,10 @@ public class GameLogic : MonoBehaviour {
                 // An opponent in the player's car and paint is moved to a neighbouring paint.
                 if (newInfo.Id == _PlayerVehicle.Id && paint == _PlayerCurrentSelectedPaint)
                 {
-                    paint += tempPaint;
-                    // tempPaint alternates between +1 and −1 (~0 = −1, ~(−2) = 1), so repeat
+                    paint += paintStep;
+                    // paintStep alternates between +1 and −1 (~0 = −1, ~(−2) = 1), so repeat
                     // clashes step in opposite directions.
-                    tempPaint = ~(tempPaint - 1);
+                    paintStep = ~(paintStep - 1);
                     // The paint index wraps at both ends. For example, with 4 paints, 4 becomes 0
                     // and −1 becomes 3.
                     if (paint >= newInfo.paints.Length)
@@ -2128,8 +2128,8 @@ public class GameLogic : MonoBehaviour {
                     paintIndex = i % carInfo.paints.Length;
                     if (paintIndex == _PlayerCurrentSelectedPaint)
                     {
-                        paintIndex += tempPaint;
-                        tempPaint = ~(tempPaint - 1);
+                        paintIndex += paintStep;
+                        paintStep = ~(paintStep - 1);
                         if (paintIndex >= carInfo.paints.Length)
                         {
                             paintIndex = 0;
@@ -2145,8 +2145,8 @@ public class GameLogic : MonoBehaviour {
                     paintIndex = UnityEngine.Random.Range(0, carInfo.paints.Length);
                     if (carInfo.Id == _PlayerVehicle.Id && paintIndex == _PlayerCurrentSelectedPaint)
                     {
-                        paintIndex += tempPaint;
-                        tempPaint = ~(tempPaint - 1);
+                        paintIndex += paintStep;
+                        paintStep = ~(paintStep - 1);
                         if (paintIndex >= carInfo.paints.Length)
                         {
                             paintIndex = 0;
@@ -2239,7 +2239,7 @@ public class GameLogic : MonoBehaviour {
 	}
 	
 	
-	void CreateCarrierGameMode() {
+	void CreateCareerGameMode() {
 		CurrentCareerEvent = CareerSettings.Instance.Career[GameSettings.Instance.currentCareerEvent];
 		
 		switch (gameMode) {
@@ -2862,15 +2862,15 @@ public class GameLogic : MonoBehaviour {
 		
 		Vector3 diff = terrainManager.GetPlayerArea().transform.position - referenceTerrain.transform.position;
 		
-		Transform checkpointArray = referenceTerrain.transform.Find(GameMode.Race.ToString());
-		Transform checkpointList = checkpointArray.Find(currentRaceTrack.ToString()).Find("Checkpoints");
+		Transform modeNode = referenceTerrain.transform.Find(GameMode.Race.ToString());
+		Transform checkpointList = modeNode.Find(currentRaceTrack.ToString()).Find("Checkpoints");
 		// This sets only capacity. Count begins at 0, so every step takes the Add branch and
 		// Checkpoints follows child order.
 		mode.Checkpoints = new List<CheckPoint>(checkpointList.childCount);
 		
 		trackLength = 0;
-		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
-		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		GetSpline(modeNode.Find(currentRaceTrack.ToString()));
+		Transform Objectage = Instantiate(modeNode.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -2988,13 +2988,13 @@ public class GameLogic : MonoBehaviour {
 		
 		Vector3 diff = terrainManager.GetPlayerArea().transform.position - referenceTerrain.transform.position;
 		
-		Transform checkpointArray = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString());
+		Transform modeNode = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString());
 		
-		Transform checkpointList = checkpointArray.Find(currentRaceTrack.ToString()).Find("Checkpoints");
+		Transform checkpointList = modeNode.Find(currentRaceTrack.ToString()).Find("Checkpoints");
 		
-		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
+		GetSpline(modeNode.Find(currentRaceTrack.ToString()));
 		
-		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		Transform Objectage = Instantiate(modeNode.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		
@@ -3064,13 +3064,13 @@ public class GameLogic : MonoBehaviour {
 		
 		Vector3 diff = terrainManager.GetPlayerArea().transform.position - referenceTerrain.transform.position;
 		
-		Transform checkpointArray = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString());
+		Transform modeNode = referenceTerrain.transform.Find(GameSettings.Instance.GameMode.ToString());
 		
-		Transform checkpointList = checkpointArray.Find(currentRaceTrack.ToString()).Find("Checkpoints");
+		Transform checkpointList = modeNode.Find(currentRaceTrack.ToString()).Find("Checkpoints");
 		
 		//Instantiate
-		GetSpline(checkpointArray.Find(currentRaceTrack.ToString()));
-		Transform Objectage = Instantiate(checkpointArray.Find(currentRaceTrack.ToString()).Find("Objects"));
+		GetSpline(modeNode.Find(currentRaceTrack.ToString()));
+		Transform Objectage = Instantiate(modeNode.Find(currentRaceTrack.ToString()).Find("Objects"));
 		
 		Objectage.position += new Vector3(diff.x, 0, diff.z);
 		

@@ -325,12 +325,12 @@ public class Garage : MonoBehaviour
         
         RALVENIXAnalyticsHelper.LogFirebaseEvent("not_enough_coins", "car", GAstr, "action", "buy");
         
-        MenuLogic m = FindObjectOfType<MenuLogic>();
+        MenuLogic menuLogic = FindObjectOfType<MenuLogic>();
         // Opening the shop can clear IsDirectGarage through OnDisable, so the flag is saved and
         // put back.
-        bool s = RALVENIXHelper.IsDirectGarage;
-        m.OnShowMenu(m.shopMenu);
-        RALVENIXHelper.IsDirectGarage = s;
+        bool wasDirectGarage = RALVENIXHelper.IsDirectGarage;
+        menuLogic.OnShowMenu(menuLogic.shopMenu);
+        RALVENIXHelper.IsDirectGarage = wasDirectGarage;
     }
 
     private void BuyCarWithMoney()

@@ -141,13 +141,13 @@ public class IntroSceneScript : MonoBehaviour
 		isPopupShown = false;
 	}
 
-	private void EtceteraAndroidManager_AlertButtonClickedEvent(string obj)
+	private void EtceteraAndroidManager_AlertButtonClickedEvent(string buttonText)
 	{
 		isPopupShown = false;
 		EtceteraAndroidManager.alertButtonClickedEvent -= EtceteraAndroidManager_AlertButtonClickedEvent;
 		EtceteraAndroidManager.alertCancelledEvent -= EtceteraAndroidManager_alertCancelledEvent;
-		RALVENIXAnalyticsHelper.LogEvent("Exit Popup", obj);
-		if (obj == "Yes")
+		RALVENIXAnalyticsHelper.LogEvent("Exit Popup", buttonText);
+		if (buttonText == "Yes")
 		{
 			Application.Quit();
 		}

@@ -63,7 +63,7 @@ public class LoadDynamicData : MonoBehaviour
 				Debug.Log("INTERSTIT:" + RALVENIXDynamicConstants.InterstitialTimerSeconds);
 
 				JSONNode extras = json_root["result"]["extras"];
-				JSONNode lv = extras["latest_version"];
+				JSONNode latestVersion = extras["latest_version"];
 				JSONNode gp = extras["grace_plays"];
 				JSONNode careerwins2unlockqr = extras["career_wins_to_unlock_qr"];
 				// Optional keys are applied only when present and non-empty, so a missing key
@@ -79,10 +79,10 @@ public class LoadDynamicData : MonoBehaviour
 					// Only the value 1 enables the banner; any other number disables it.
 					RALVENIXDynamicConstants.InGameBannerEnabled = ingameBanner.AsInt == 1;
 				}
-				if (null != lv)
+				if (null != latestVersion)
 				{
 					// Read with the invariant culture, so the dot is the decimal mark on every device.
-					RALVENIXHelper.LatestAppVersion = float.Parse(lv.Value, CultureInfo.InvariantCulture);
+					RALVENIXHelper.LatestAppVersion = float.Parse(latestVersion.Value, CultureInfo.InvariantCulture);
 				}
 
 				// These keys are required: a missing or non-numeric value throws here and ends the
@@ -213,19 +213,19 @@ public class LoadDynamicData : MonoBehaviour
 		{
 			for (int i = 0; i < yoyo.Count; i++)
 			{
-				JSONNode yoyo_ = yoyo[(i + 1).ToString()];
+				JSONNode yoyoEntry = yoyo[(i + 1).ToString()];
 				// Downloads only when the image URL differs from the one stored for this slot.
 				// ToString keeps the JSON quotes and the stored key is never written here, so the
 				// comparison always differs.
-				if (null != yoyo_
+				if (null != yoyoEntry
 				    &&
-				    PlayerPrefs.GetString("yoyo_image_url" + i) != yoyo_["image_url"].ToString())
+				    PlayerPrefs.GetString("yoyo_image_url" + i) != yoyoEntry["image_url"].ToString())
 				{
 					Debug.Log("No error " + i);
-					Debug.Log("Image URL: " + yoyo_["image_url"].ToString());
-					PlayerPrefs.SetString("yoyoimageurl", yoyo_["image_url"].Value);
-					Debug.Log("Click URL : " + yoyo_["click_url"].ToString());
-					WWW www_yoyoImage = new WWW(yoyo_["image_url"].Value);
+					Debug.Log("Image URL: " + yoyoEntry["image_url"].ToString());
+					PlayerPrefs.SetString("yoyoimageurl", yoyoEntry["image_url"].Value);
+					Debug.Log("Click URL : " + yoyoEntry["click_url"].ToString());
+					WWW www_yoyoImage = new WWW(yoyoEntry["image_url"].Value);
 					yield return www_yoyoImage;
 
 					if (!string.IsNullOrEmpty(www_yoyoImage.error))
@@ -243,8 +243,8 @@ public class LoadDynamicData : MonoBehaviour
 							new Rect(0, 0, texture.width, texture.height),
 							Vector2.one * 0.5f)
 						  );
-						YoyoCaching.clickURLs.Add(yoyo_["click_url"].Value.Trim());
-						YoyoCaching.campaigns.Add(yoyo_["campaign"].Value.FormatForFirebase());
+						YoyoCaching.clickURLs.Add(yoyoEntry["click_url"].Value.Trim());
+						YoyoCaching.campaigns.Add(yoyoEntry["campaign"].Value.FormatForFirebase());
 					}
 				}
 				else

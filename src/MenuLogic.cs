@@ -117,7 +117,7 @@ public class MenuLogic : MonoBehaviour
         PermissionScript.instance.ShowPermissionPopup();
 
     }
-    private void MoPubManager_OnConsentStatusChangedEvent(MoPubBase.Consent.Status arg1, MoPubBase.Consent.Status arg2, bool arg3)
+    private void MoPubManager_OnConsentStatusChangedEvent(MoPubBase.Consent.Status oldStatus, MoPubBase.Consent.Status newStatus, bool canCollectPersonalInfo)
     {
         
             MoPubManager.OnConsentStatusChangedEvent -= MoPubManager_OnConsentStatusChangedEvent;
@@ -460,9 +460,9 @@ public class MenuLogic : MonoBehaviour
         }
     }
 
-    public void UpdatePopupButtonClicked(string obj){
-        Debug.Log(obj + " CLICKED");
-        if (obj.Trim().ToLower() == "update now")
+    public void UpdatePopupButtonClicked(string buttonLabel){
+        Debug.Log(buttonLabel + " CLICKED");
+        if (buttonLabel.Trim().ToLower() == "update now")
         {
             UpdateNow();
         }

@@ -155,9 +155,9 @@ public class Options : MonoBehaviour
         this.TSSliderButtonTextParent.color = ((!PlayerProfile.Instance.ScreenTilt) ? this.offColor : this.onColor);
 
         this.RMSliderButtonTextParent = this.RMSliderButtonText.transform.parent.GetComponent<Image>();
-        // The metric switch is inverted: slider value 1 means MetricSystem is false, and
-        // OnMetricSystem applies the same inversion when reading it back.
-        this.MetricSystemSwitch.value = (float)((!PlayerProfile.Instance.MetricSystem) ? 1 : 0);
+        // Slider value 1 is the metric system (ImperialUnits false), and OnMetricSystem reads it
+        // back the same way.
+        this.MetricSystemSwitch.value = (float)((!PlayerProfile.Instance.ImperialUnits) ? 1 : 0);
         this.RMSliderButtonTextParent.color = this.onColor;
         if (this.QualitySlider != null)
         {
@@ -321,10 +321,10 @@ public class Options : MonoBehaviour
 
     public void OnMetricSystem()
     {
-        PlayerProfile.Instance.MetricSystem = this.MetricSystemSwitch.value != 1f;
-        // MetricSystem false shows kmh and true shows mph, so the label follows the stored flag,
+        PlayerProfile.Instance.ImperialUnits = this.MetricSystemSwitch.value != 1f;
+        // ImperialUnits false shows kmh and true shows mph, so the label follows the stored flag,
         // not the slider position.
-        this.RMSliderButtonText.text = ((!PlayerProfile.Instance.MetricSystem) ? Locale.Get("kmh") : Locale.Get("mph"));
+        this.RMSliderButtonText.text = ((!PlayerProfile.Instance.ImperialUnits) ? Locale.Get("kmh") : Locale.Get("mph"));
         this.RMSliderButtonTextParent.color = this.onColor;
         Dictionary<string, string> eventValues = new Dictionary<string, string>();
         eventValues.Add("MetricSystem", RMSliderButtonText.text);
@@ -386,7 +386,7 @@ public class Options : MonoBehaviour
         // reset profile and the handlers write it back.
         PlayerProfile.Instance.ResetControls();
 
-        this.MetricSystemSwitch.value = (float)((!PlayerProfile.Instance.MetricSystem) ? 1 : 0);
+        this.MetricSystemSwitch.value = (float)((!PlayerProfile.Instance.ImperialUnits) ? 1 : 0);
         this.RMSliderButtonTextParent.color = this.onColor;
 
         this.TiltScreenSwitch.value = (float)((!PlayerProfile.Instance.ScreenTilt) ? 0 : 1);

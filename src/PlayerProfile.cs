@@ -56,7 +56,7 @@ public class PlayerProfile
     private int _brakeOnSteer = 1;
     private float _tiltSensitivity = 1.0f;
 
-    private bool _metricSystem = true;
+    private bool _imperialUnits = true;
 
     public string playerName = "Player";
     private bool ProfileLoaded = false;
@@ -274,33 +274,33 @@ public class PlayerProfile
         }
     }
 
-    public bool MetricSystem
+    public bool ImperialUnits
     {
-        get { return _metricSystem; }
-        set { _metricSystem = value; }
+        get { return _imperialUnits; }
+        set { _imperialUnits = value; }
     }
 
     /// <summary>
-    /// Despite the name, MetricSystem true yields miles per hour here. Example: 10 m/s is 36 km/h,
+    /// ImperialUnits true yields miles per hour. Example: 10 m/s is 36 km/h,
     /// times 0.621371 gives 22 MPH after truncation.
     /// </summary>
     public string GetSpeed(float speed)
     {
         // speed is in m/s
-        if (_metricSystem)
+        if (_imperialUnits)
             return (int)(speed * 3.6F * 0.6213710F) + " MPH";
         else
             return (int)(speed * 3.6F) + " km/h";
     }
 
     /// <summary>
-    /// MetricSystem true yields feet. Example: 10 m times 3.28084 is 32.8, shown as 32ft because
+    /// ImperialUnits true yields feet. Example: 10 m times 3.28084 is 32.8, shown as 32ft because
     /// the cast truncates.
     /// </summary>
     public string GetDistance(float distance)
     {
         //distance is in meter
-        if (_metricSystem)
+        if (_imperialUnits)
             return (int)(distance * 3.28084) + "ft";
         else
             return (int)distance + "m";
@@ -326,18 +326,18 @@ public class PlayerProfile
         _Coins = Prime31.P31Prefs.getInt("Coins", 0);
 
         //load careerRewards
-        List<string> li = new List<string>(
+        List<string> careerRewardEntries = new List<string>(
             Prime31.P31Prefs.getString("careerRewards", "0", false).Split(new char[] { ',' })
         );
         _careerRewards = new List<int>();
         _qrBLStars = new List<int>();
         _qrMLStars = new List<int>();
         _qrPLStars = new List<int>();
-        for (int i = 0; i < li.Count; i++)
+        for (int i = 0; i < careerRewardEntries.Count; i++)
         {
             // Each comma-separated entry must parse as an integer; an empty or malformed entry
             // makes Convert.ToInt32 throw and Load stops partway.
-            _careerRewards.Add(System.Convert.ToInt32(li[i]));
+            _careerRewards.Add(System.Convert.ToInt32(careerRewardEntries[i]));
         }
 
 
@@ -350,7 +350,7 @@ public class PlayerProfile
         //load CareerStageUnlocked
         CareerStageUnlocked = System.Convert.ToInt32(PlayerPrefs.GetString("CareerStageUnlocked", "0"));
 
-        MetricSystem = Prime31.P31Prefs.getInt("MetricSystem", 1) > 0;
+        ImperialUnits = Prime31.P31Prefs.getInt("MetricSystem", 1) > 0;
         Locale = Prime31.P31Prefs.getString("Locale", "undefined", true);
 
         InputType = (InputType)Prime31.P31Prefs.getInt("InputType", (int)InputType.TouchAll);
@@ -428,7 +428,7 @@ public class PlayerProfile
             true
         );
 
-        Prime31.P31Prefs.setInt("MetricSystem", MetricSystem ? 1 : 0);
+        Prime31.P31Prefs.setInt("MetricSystem", ImperialUnits ? 1 : 0);
         Prime31.P31Prefs.setString("Locale", Locale, true);
 
         Prime31.P31Prefs.setInt("InputType", (int)InputType);
@@ -768,7 +768,7 @@ public class PlayerProfile
         VoiceVolume = 0.8f;
         TiltSensitivity = 1f;
         ScreenTilt = false;
-        MetricSystem = true;
+        ImperialUnits = true;
 
         Save();
     }

@@ -170,12 +170,12 @@ public static class RALVENIXHelper
     {
         get
         {
-            DateTime t2 = DateTime.UtcNow;
+            DateTime now = DateTime.UtcNow;
             // Throws if FIRST_LAUNCHED_ON was never stored or is not a tick count, since
             // long.Parse gets no fallback.
-            DateTime t1 = new DateTime(long.Parse(PlayerPrefs.GetString("FIRST_LAUNCHED_ON")));
+            DateTime firstLaunch = new DateTime(long.Parse(PlayerPrefs.GetString("FIRST_LAUNCHED_ON")));
             // Whole elapsed days only, for example 47 hours gives 1.
-            return t2.Subtract(t1).Days;
+            return now.Subtract(firstLaunch).Days;
         }
     }
 

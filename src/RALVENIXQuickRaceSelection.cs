@@ -338,7 +338,7 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 	internal static bool NextLevel () {
 		int currentLevel = 1;
 		string map = "Greenfields";
-		QuickRaceInfo currentRace = null;
+		QuickRaceInfo nextRace = null;
 		string LeagueName = string.Empty;
 
 		switch (LeagueSelected) {
@@ -348,21 +348,21 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 			}
 			// The pre-increment saves the new index, so repeated calls move through the league in
 			// order.
-			currentRace = BeginnerLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
+			nextRace = BeginnerLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
 			LeagueName = "BL";
 			break;
 		case RALVENIXQuickRaceLeague.MediumLeague:
 			if (RALVENIXQuickRaceSelection.currentRace == (MediumLeagueRaces_ST.Length - 1)) {
 				return false;
 			}
-			currentRace = MediumLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
+			nextRace = MediumLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
 			LeagueName = "ML";
 			break;
 		case RALVENIXQuickRaceLeague.ProLeague:
 			if (RALVENIXQuickRaceSelection.currentRace == (ProLeagueRaces_ST.Length - 1)) {
 				return false;
 			}
-			currentRace = ProLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
+			nextRace = ProLeagueRaces_ST [++RALVENIXQuickRaceSelection.currentRace];
 			LeagueName = "PL";
 			break;
 		default:
@@ -392,17 +392,17 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 		}
 			
 		// Unlike OnSelectScene, A-to-B races here use length as laps and are not forced to one.
-		GameSettings.Instance.laps = currentRace.length;
+		GameSettings.Instance.laps = nextRace.length;
 
-		GameSettings.Instance.GameMode = currentRace.mode;	
-		GameSettings.Instance.NumberOfDrivers = currentRace.opponentCount + 1;
+		GameSettings.Instance.GameMode = nextRace.mode;	
+		GameSettings.Instance.NumberOfDrivers = nextRace.opponentCount + 1;
 
-		if (currentRace.mode == GameMode.Knockout) {
+		if (nextRace.mode == GameMode.Knockout) {
 			GameSettings.Instance.laps = GameSettings.Instance.NumberOfDrivers - 1;
 		}
 
-		if (currentRace.mode == GameMode.Jam || currentRace.mode == GameMode.Collector) {
-			GameSettings.Instance.checkpointAmmount = currentRace.length;
+		if (nextRace.mode == GameMode.Jam || nextRace.mode == GameMode.Collector) {
+			GameSettings.Instance.checkpointAmmount = nextRace.length;
 		}
 
 		GameSettings.Instance.mapPath = map;
@@ -439,8 +439,8 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 		// Per-map counter of free-drive plays, saved with Prime31 prefs and sent as a user
 		// property.
 		string key = "fd_" + map.FormatForFirebase () + "_played";
-		int avg = Prime31.P31Prefs.getInt (key, 0) + 1;
-		Prime31.P31Prefs.setInt (key, avg);
+		int timesPlayed = Prime31.P31Prefs.getInt (key, 0) + 1;
+		Prime31.P31Prefs.setInt (key, timesPlayed);
 		RALVENIXAnalyticsHelper.LogFirebaseEvent (
 			"select_chapter",
 			new object[] {
@@ -450,7 +450,7 @@ public class RALVENIXQuickRaceSelection : MonoBehaviour {
 				"unlocked"
 			}
 		);
-		RALVENIXAnalyticsHelper.SetFirebaseUserProperty (key, avg);
+		RALVENIXAnalyticsHelper.SetFirebaseUserProperty (key, timesPlayed);
 		
 		GameSettings.Instance.mapPath = map;
 		OnSelect ();

@@ -127,9 +127,9 @@ public class Shop : MonoBehaviour {
             go.transform.SetParent(null);
         }
 
-        foreach (var inv in itemsOrder)
+        foreach (var entry in itemsOrder)
         {
-            goOrders.Add(new OrderedItem { name = inv.Key , order = inv.Value.AsInt});
+            goOrders.Add(new OrderedItem { name = entry.Key , order = entry.Value.AsInt});
         }
 
         goOrders = goOrders.OrderBy(o => o.order).ToList();

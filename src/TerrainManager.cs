@@ -409,13 +409,13 @@ public class TerrainManager : MonoBehaviour {
                                 Vector2 offset = originalTerrain.splatPrototypes[i].tileOffset;
                                 Vector2 size = originalTerrain.splatPrototypes[i].tileSize;
 
-                                string name = "_Splat" + i.ToString();
+                                string splatName = "_Splat" + i.ToString();
 
-                                meshRenderer.material.SetTexture(name, tex);
-                                meshRenderer.material.SetTextureOffset(name, offset);
+                                meshRenderer.material.SetTexture(splatName, tex);
+                                meshRenderer.material.SetTextureOffset(splatName, offset);
                                 // Tiling uses referenceSize.x for both axes, so it assumes a
                                 // square terrain.
-                                meshRenderer.material.SetTextureScale(name, new Vector2(referenceSize.x / size.x, referenceSize.x / size.y));
+                                meshRenderer.material.SetTextureScale(splatName, new Vector2(referenceSize.x / size.x, referenceSize.x / size.y));
                             }
                             meshRenderer.material.SetTexture("_Control", GetTerrainAlphaTexture());
 
@@ -477,10 +477,10 @@ public class TerrainManager : MonoBehaviour {
 
                             // Destroy unnecessary child objects
                             for (int i = 0; i < excluded.Length; i++) {
-                                Transform obj = curr.transform.Find(excluded[i]);
-                                if (obj) {
-                                    obj.parent = null;
-                                    DestroyImmediate(obj.gameObject);
+                                Transform excludedChild = curr.transform.Find(excluded[i]);
+                                if (excludedChild) {
+                                    excludedChild.parent = null;
+                                    DestroyImmediate(excludedChild.gameObject);
                                 }
                             }
                             previousTerrain = curr;
@@ -512,16 +512,16 @@ public class TerrainManager : MonoBehaviour {
                 for (int j = 0; j < NUM_TERRAINS; j++) {
                     // Row j+1 is used as bottom and j-1 as top, with edge tiles getting null
                     // neighbours.
-                    int jmin = j + 1;
-                    int jmax = j - 1;
+                    int jmax = j + 1;
+                    int jmin = j - 1;
                     for (int i = 0; i < NUM_TERRAINS; i++) {
                         int imin = i - 1;
                         int imax = i + 1;
 
                         Terrain left = imin >= 0 ? terrains[j * NUM_TERRAINS + imin].GetComponent<Terrain>() : null;
                         Terrain right = imax < NUM_TERRAINS ? terrains[j * NUM_TERRAINS + imax].GetComponent<Terrain>() : null;
-                        Terrain bottom = jmin < NUM_TERRAINS ? terrains[jmin * NUM_TERRAINS + i].GetComponent<Terrain>() : null;
-                        Terrain top = jmax >= 0 ? terrains[jmax * NUM_TERRAINS + i].GetComponent<Terrain>() : null;
+                        Terrain bottom = jmax < NUM_TERRAINS ? terrains[jmax * NUM_TERRAINS + i].GetComponent<Terrain>() : null;
+                        Terrain top = jmin >= 0 ? terrains[jmin * NUM_TERRAINS + i].GetComponent<Terrain>() : null;
 
                         Terrain ownTerrainComponent = terrains[j * NUM_TERRAINS + i].GetComponent<Terrain>();
                         if (ownTerrainComponent != null) {

@@ -4,7 +4,7 @@ using UnityEngine;
 using FMOD.Studio;
 
 public class VoiceEmitter : MonoBehaviour {
-	private FMOD.Studio.EventInstance GUIEvent;
+	private FMOD.Studio.EventInstance voiceEvent;
 
 	/// <summary>
 	/// Playback starts after lag seconds; a newer call releases the previous instance.
@@ -16,23 +16,23 @@ public class VoiceEmitter : MonoBehaviour {
 	IEnumerator Play (eVoices value, float lag){
 		yield return new WaitForSeconds(lag);
 
-		if(GUIEvent != null){
-			GUIEvent.release();
+		if(voiceEvent != null){
+			voiceEvent.release();
 		}
 
-		GUIEvent = SoundManager.Instance.GetEvent("event:/VoiceOver");
-		if (GUIEvent != null) {
+		voiceEvent = SoundManager.Instance.GetEvent("event:/VoiceOver");
+		if (voiceEvent != null) {
 			FMOD.Studio.ATTRIBUTES_3D attributes = FMOD.Studio.UnityUtil.to3DAttributes(Camera.main.gameObject);
-			GUIEvent.set3DAttributes(attributes);
+			voiceEvent.set3DAttributes(attributes);
 			FMOD.Studio.ParameterInstance param = null;
 			
-			GUIEvent.getParameter("Voice",out param);
+			voiceEvent.getParameter("Voice",out param);
             // Adding 0.5 puts the parameter value in the middle of the enum entry's range rather
             // than on its boundary.
             param.setValue((float)value + 0.5f);
 
-			GUIEvent.setVolume(PlayerProfile.Instance.VoiceVolume);
-			GUIEvent.start();
+			voiceEvent.setVolume(PlayerProfile.Instance.VoiceVolume);
+			voiceEvent.start();
 		}
 	}
 
@@ -40,9 +40,9 @@ public class VoiceEmitter : MonoBehaviour {
 	/// Keeps the voice positioned at the main camera every frame while an instance exists.
 	/// </summary>
 	void Update () {
-		if (GUIEvent != null) {
+		if (voiceEvent != null) {
 			FMOD.Studio.ATTRIBUTES_3D attributes = FMOD.Studio.UnityUtil.to3DAttributes(Camera.main.gameObject);
-			GUIEvent.set3DAttributes(attributes);
+			voiceEvent.set3DAttributes(attributes);
 		}
 	}
 }

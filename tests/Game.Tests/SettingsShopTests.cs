@@ -58,7 +58,7 @@ public class SettingsShopTests
 
 		// Back saved them: a fresh profile loads what the handlers wrote.
 		TestGame.ForgetProfile();
-		Assert.False(P.MetricSystem);
+		Assert.False(P.ImperialUnits);
 		Assert.True(P.ScreenTilt);
 		Assert.Equal(3, P.BrakeOnSteer);
 		Assert.Equal(0.25f, P.MusicVolume);
@@ -69,7 +69,7 @@ public class SettingsShopTests
 		Scenes.Tap("Canvas/OptionsMenu/ControlsTab/ControlScheme");
 		Scenes.Tap("Canvas/OptionsMenu/Reset");
 		Assert.Equal(InputType.TouchAll, P.InputType);
-		Assert.True(P.MetricSystem && !P.ScreenTilt);
+		Assert.True(P.ImperialUnits && !P.ScreenTilt);
 		Assert.Equal(Locale.Get("mph"), o.RMSliderButtonText.text);
 		Assert.Equal(Locale.Get("NO"), o.TSSliderButtonText.text);
 		Assert.Equal(new[] { 1f, 0.8f }, new[] { o.TiltScreenSensitivitySlider.value, o.MusicSlider.value });
